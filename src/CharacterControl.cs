@@ -1,0 +1,8 @@
+/// <summary>
+/// AI is zero, so an unassigned field defaults to AI control.
+/// </summary>
+public enum CharacterControl
+{
+	AI,
+	Player
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DataSaveGlobal : DataSave
+{
+	public int version = 1;
+}

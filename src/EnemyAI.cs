@@ -1,0 +1,232 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Rolls each attack on its own timer and launches one when the chance roll and all of
+/// CanDoAttack's gates pass.
+/// </summary>
+public class EnemyAI : MonoComponent
+{
+  public bool debugDisableAttacks;
+  public EnemyAttack[] attacks;
+  [HideInInspector]
+  public bool tryingOK;
+  private bool tryingMove;
+  private Character character;
+  private Enemy enemy;
+
+  private void Awake()
+  {
+    this.character = this.GetComponentUpwards<Character>();
+    this.enemy = this.GetComponentUpwards<Enemy>();
+    this.enemy.activeAI = this;
+    foreach (EnemyAttack attack in this.attacks)
+    {
+      // Random offsets to start time and interval keep enemies that share a setup from attacking
+      // in lockstep. For example, a 1 s interval becomes 0.9 to 1.1 s.
+      attack.timeCheck = Random.Range(-1f, 0.0f);
+      attack.checkEverySeconds *= Random.Range(0.9f, 1.1f);
+    }
+  }
+
+  private void FixedUpdate()
+  {
+    // Dizzy enemies neither advance their timers nor attack.
+    if (this.character.state.Is("Dizzy"))
+      return;
+    foreach (EnemyAttack attack in this.attacks)
+    {
+      if (attack.debugForceFire)
+      {
+        attack.debugForceFire = false;
+        // A forced fire skips every gate and the timer and interrupts the current move; it is used
+        // for debugging.
+        this.character.DoMoveInterrupt(attack.move, false);
+      }
+      else
+      {
+        attack.timeCheck += Time.deltaTime;
+        if ((double) attack.timeCheck > (double) attack.checkEverySeconds)
+        {
+          // The timer resets even when the roll is skipped or fails, so a busy enemy waits a full
+          // interval before trying again.
+          attack.timeCheck = 0.0f;
+          if (!this.tryingMove && !(bool) (Object) this.character.currentMove)
+          {
+            // Hostility shifts the base chance. For example, 0.5 + (-1 × 0.3) = 0.2. A result of 1
+            // or more always passes, and 0 or less never does.
+            float num = attack.chanceOfAttack + attack.hostilityModifier * this.character.hostility;
+            if (attack.debugConsole)
+              Debug.Log((object) (attack.name + " chance: " + (object) num));
+            float random = Random.Range(0.0f, 1f);
+            if (attack.debugConsole)
+              Debug.Log((object) (attack.name + " roll: " + (object) random));
+            bool flag = (double) random < (double) num;
+            if (!(!flag || !this.CanDoAttack(attack)) && flag)
+              this.StartCoroutine(this.TryAttack(attack));
+          }
+        }
+      }
+    }
+  }
+
+  /// <summary>
+  /// Gates checked in order: debug disable, move-type counts, queue placement, sight of the player,
+  /// move state rules, then local, global and repeat cooldowns. The first gate that fails rejects
+  /// the attack.
+  /// </summary>
+  private bool CanDoAttack(EnemyAttack attack)
+  {
+    if (this.debugDisableAttacks)
+      return false;
+    if (!this.VerifyCounts(attack))
+    {
+      if (attack.debugConsole)
+        Debug.Log((object) (attack.name + " can't attack due to VerifyCounts"));
+      return false;
+    }
+    // Order 0 is the enemy closest in the stack, and both bounds are inclusive.
+    if (this.enemy.order < attack.minimumPlacement || this.enemy.order > attack.maximumPlacement)
+    {
+      if (attack.debugConsole)
+        Debug.Log((object) (attack.name + " can't attack due to placement"));
+      return false;
+    }
+    if (attack.mustSeePlayer && !(bool) (Object) this.enemy.player)
+    {
+      if (attack.debugConsole)
+        Debug.Log((object) (attack.name + " can't attack due to can't see player"));
+      return false;
+    }
+    // Inputs are not checked for AI-driven moves, only state requirements and opponents.
+    if (!attack.move.CanPerformBy(this.character, false))
+    {
+      if (attack.debugConsole)
+        Debug.Log((object) (attack.name + " can't attack due character state limits"));
+      return false;
+    }
+    float num1 = Time.time - attack.timeOfLastUse;
+    // The global cooldown is shared by every enemy that uses the same move, as tracked by
+    // CombatDirector.
+    float num2 = Time.time - MonoSingleton<CombatDirector>.use.GetLastMoveTime(attack.move);
+    if ((double) num1 < (double) attack.timeCooldown)
+    {
+      if (attack.debugConsole)
+        Debug.Log((object) (attack.name + " can't attack due to local cooldown"));
+      return false;
+    }
+    if ((double) num2 < (double) attack.timeGlobalCooldown)
+    {
+      if (attack.debugConsole)
+        Debug.Log((object) (attack.name + " can't attack due to global cooldown"));
+      return false;
+    }
+    // The repeat cooldown applies only when no other attack from this AI has started since this
+    // one, so alternating attacks can skip it.
+    if ((double) num1 < (double) attack.timeRepeatCooldown && (double) attack.timeOfLastOther < (double) attack.timeOfLastUse)
+    {
+      if (attack.debugConsole)
+        Debug.Log((object) (attack.name + " can't attack due to repeat cooldown"));
+      return false;
+    }
+    return true;
+  }
+
+  /// <summary>
+  /// Fails if any maximum count is already reached, or any required count is not yet met. Empty
+  /// arrays pass.
+  /// </summary>
+  private bool VerifyCounts(EnemyAttack attack)
+  {
+    bool flag = true;
+    foreach (PairTypeAmount requiredActiveMoveType in attack.maximumActiveMoveTypes)
+    {
+      if (MonoSingleton<CombatDirector>.use.GetActiveTypeAI(requiredActiveMoveType.name) >= requiredActiveMoveType.amount)
+        flag = false;
+    }
+    foreach (PairTypeAmount requiredActiveMoveType in attack.requiredActiveMoveTypes)
+    {
+      if (MonoSingleton<CombatDirector>.use.GetActiveTypeAI(requiredActiveMoveType.name) < requiredActiveMoveType.amount)
+        flag = false;
+    }
+    return flag;
+  }
+
+  private IEnumerator TryAttack(EnemyAttack attack)
+  {
+    EnemyAI enemyAi = this;
+    enemyAi.tryingMove = true;
+    // Moves that need positioning wait until the PositionForMove component removes itself, and
+    // that component is expected to set tryingOK.
+    if ((bool) (Object) attack.move.cachePosition)
+    {
+      PositionForMove positionForMove = enemyAi.character.gameObject.AddComponent<PositionForMove>();
+      positionForMove.move = attack.move;
+      positionForMove.ai = enemyAi;
+      positionForMove.attack = attack;
+      enemyAi.character.moveStatus = CharacterMoveStatus.Positioning;
+      // Polls each frame while the enemy moves into position; tryingMove blocks new rolls in the
+      // meantime.
+      while ((bool) (Object) positionForMove)
+        yield return (object) 0;
+    }
+    else
+      enemyAi.tryingOK = true;
+    // The player may be lost during positioning, so sight is checked again before committing.
+    if (attack.mustSeePlayer && !(bool) (Object) enemyAi.enemy.player)
+      enemyAi.tryingOK = false;
+    // A move that started during positioning also cancels the attack.
+    if (enemyAi.tryingOK && !(bool) (Object) enemyAi.character.currentMove)
+    {
+      attack.timeOfLastUse = Time.time;
+      enemyAi.character.FaceDirection(MonoSingleton<CombatDirector>.use.player.transform.position - enemyAi.transform.position);
+      MonoSingleton<CombatDirector>.use.SetLastMoveTime(attack.move);
+      // Marks that another attack happened, which lifts the repeat cooldown on every attack of
+      // this AI, including the one just used.
+      foreach (EnemyAttack attack1 in enemyAi.attacks)
+        attack1.timeOfLastOther = Time.time;
+      enemyAi.character.StartCoroutine(enemyAi.character.DoMove(attack.move, false));
+    }
+    enemyAi.tryingMove = false;
+  }
+
+  /// <summary>
+  /// Picks uniformly among attacks that pass every gate right now; does nothing if none pass.
+  /// </summary>
+  public void DoRandomAttack()
+  {
+    if (this.attacks.Length == 0)
+      return;
+    List<EnemyAttack> enemyAttackList = new List<EnemyAttack>();
+    foreach (EnemyAttack attack in this.attacks)
+    {
+      if (this.CanDoAttack(attack))
+        enemyAttackList.Add(attack);
+    }
+    if (enemyAttackList.Count <= 0)
+      return;
+    this.StartCoroutine(this.TryAttack(enemyAttackList.GetRandom<EnemyAttack>()));
+  }
+
+  /// <summary>
+  /// Skips CanDoAttack and the chance roll; positioning and the sight recheck in TryAttack still
+  /// apply.
+  /// </summary>
+  public void DoSpecificAttack(EnemyAttack attack)
+  {
+    this.StartCoroutine(this.TryAttack(attack));
+  }
+
+  /// <summary>
+  /// Appends rather than clears, so several AIs can add to one shared list.
+  /// </summary>
+  public void AddValidAttacksToList(ref List<EnemyAttackPair> possible)
+  {
+    foreach (EnemyAttack attack in this.attacks)
+    {
+      if (this.CanDoAttack(attack))
+        possible.Add(new EnemyAttackPair(this.enemy, attack, this));
+    }
+  }
+}

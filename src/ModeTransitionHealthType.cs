@@ -1,0 +1,9 @@
+/// <summary>
+/// NoCheck is zero, so an unset field holds NoCheck.
+/// </summary>
+public enum ModeTransitionHealthType
+{
+	NoCheck,
+	Absolute,
+	Relative
+}

@@ -1,0 +1,478 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A single combat action spawned onto a character: it applies states, sets up hitboxes, registers
+/// with CombatDirector, and undoes its states when it ends.
+/// </summary>
+public class Move : MonoComponent
+{
+  [HideInInspector]
+  public Move prefab;
+  [HideInInspector]
+  public int version = 1;
+  public bool debug;
+  [InspectorNote("Gameplay", "")]
+  public bool noteGameplay;
+  public float damage;
+  public bool deathBlow;
+  /// <summary>
+  /// Values of -1 mean "unset" or automatic.
+  /// </summary>
+  public float inputOverrideStrength = -1f;
+  public float interestLevel = -1f;
+  public float interestTime = -1f;
+  public string[] type;
+  public string[] addStates;
+  public string[] addStatesPersistent;
+  public StateAndSeconds[] addStatesTemporary;
+  public string[] removeStates;
+  [InspectorNote("Triggering", "Requirements for this move to fire")]
+  public bool noteTrigger;
+  public string[] requiredStates;
+  public StateRequirement requirement;
+  public string[] notInStates;
+  public int priority;
+  [InspectorNote("Move Canceling", "Doing any of these will stop the move")]
+  public bool noteCancel;
+  public bool movementWillCancel;
+  public bool neutralWillCancel;
+  public bool jumpWillCancel;
+  public bool dashWillCancel;
+  public bool absorbWillCancel;
+  [InspectorNote("Character Movement", "Cancellation and facing options")]
+  public bool noteMovement;
+  public bool allowIfPreviousMissed;
+  public bool allowDuringMove;
+  public bool allowDirectionChange = true;
+  public CharacterFacing forceDirection;
+  [InspectorNote("Animation and Results", "Our clips and hit result links")]
+  public bool noteAnimations;
+  public bool loop;
+  [HideInInspector]
+  public AnimationClip clip;
+  public AnimationClip[] clips;
+  public Move[] hitResult;
+  public List<MoveResultOverride> hitResultOverrides = new List<MoveResultOverride>();
+  public string[] hitResultIgnoreStates = new string[1]
+  {
+    "Ignoring Strucks"
+  };
+  public Move[] deathResult;
+  public List<MoveResultOverride> deathResultOverrides = new List<MoveResultOverride>();
+  public Move opponentSyncMove;
+  [HideInInspector]
+  public MoveHitbox[] cacheHitboxes;
+  [HideInInspector]
+  public MoveOpponent[] cacheOpponents;
+  [HideInInspector]
+  public MovePositionAI cachePosition;
+  [HideInInspector]
+  public MoveTranslate cacheTranslate;
+  [HideInInspector]
+  public float sync;
+  [HideInInspector]
+  public Character character;
+  [HideInInspector]
+  public bool effectsOnly;
+  [HideInInspector]
+  public MoveHitbox lastHitbox;
+  [InspectorNote("Physics Response", "Momentum/etc related physics options")]
+  public bool notePhysics;
+  public bool stopCharacterVelocity;
+  public bool stopCharacterVelocityX;
+  public bool stopCharacterVelocityY;
+  [InspectorNote("Camera Action", "Camera directions (-1 = automatic)")]
+  public bool noteCamera;
+  [HideInInspector]
+  public bool isAttack;
+  [HideInInspector]
+  public List<string> states = new List<string>();
+  [HideInInspector]
+  public List<string> statesForNextMove = new List<string>();
+  [HideInInspector]
+  public InputType[] inputs;
+  [InspectorNote("Reference", "")]
+  public bool noteStates;
+  [InspectorText("moves.txt", true)]
+  public bool textTypes;
+  [InspectorText("states.txt", true)]
+  public bool textStates;
+  private bool isEnded;
+  private bool isBegun;
+
+  private void OnValidate()
+  {
+    // Caches the input components in the editor; inputs added at runtime are not seen.
+    this.inputs = this.GetComponents<InputType>();
+    if (!this.debug)
+      return;
+    Debug.Log((object) ("OnValidate: " + this.name + " at version: " + (object) this.version));
+  }
+
+  /// <summary>
+  /// Runs at most once. The state changes made here are reversed in End, except for persistent and
+  /// temporary states.
+  /// </summary>
+  public void Begin()
+  {
+    if (this.isBegun)
+      return;
+    this.isBegun = true;
+    this.hitResultOverrides.Sort();
+    this.AddState("Move");
+    foreach (string add in this.addStates)
+      this.AddState(add);
+    foreach (string statesPersistent in this.addStatesPersistent)
+      this.AddStatePersistent(statesPersistent);
+    if ((bool) (Object) this.character)
+    {
+      foreach (StateAndSeconds stateAndSeconds in this.addStatesTemporary)
+        this.character.state.AddTemporary(stateAndSeconds.state, stateAndSeconds.seconds);
+    }
+    // Adds a "Move <type>" state for each type, and End removes them.
+    foreach (string type in this.type)
+      this.character.state.Add("Move " + type);
+    foreach (string str in this.removeStates)
+      this.RemoveState(str);
+    if (!this.effectsOnly)
+    {
+      if (this.forceDirection != CharacterFacing.Automatic)
+        this.character.FaceDirection(this.forceDirection);
+      if (this.stopCharacterVelocity)
+        this.character.rigidbody.velocity = Vector3.zero;
+      if (this.stopCharacterVelocityX)
+        this.character.rigidbody.velocity = this.character.rigidbody.velocity.SetX(0.0f);
+      if (this.stopCharacterVelocityY)
+        this.character.rigidbody.velocity = this.character.rigidbody.velocity.SetY(0.0f);
+    }
+    // Reads the character's layer, so the character is required here as well.
+    int layer = this.character.gameObject.layer;
+    this.cacheHitboxes = this.GetComponentsInChildren<MoveHitbox>();
+    if (this.cacheHitboxes.Length > 0)
+      this.AddState("Move Hitbox");
+    this.cacheTranslate = this.GetComponentInChildren<MoveTranslate>();
+    // Effects-only copies strip their hitboxes and translation. The destroyed hitboxes stay in the
+    // cached array, so later loops must check them for null.
+    if (this.effectsOnly)
+    {
+      foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
+        Object.Destroy((Object) cacheHitbox);
+      if ((bool) (Object) this.cacheTranslate)
+        Object.Destroy((Object) this.cacheTranslate);
+    }
+    foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
+    {
+      // Hitboxes left on Default take the owner's side, Player or Enemy, so they can only hit the
+      // other side.
+      if (cacheHitbox.gameObject.layer == Layers.Default)
+      {
+        if (layer == Layers.Player || layer == Layers.PlayerNoCollide)
+          cacheHitbox.gameObject.layer = Layers.PlayerAttack;
+        if (layer == Layers.Enemy || layer == Layers.EnemyNoCollide)
+          cacheHitbox.gameObject.layer = Layers.EnemyAttack;
+      }
+      if (MonoSingleton<CombatDirector>.use.IsAttackLayer(layer, cacheHitbox.gameObject.layer))
+        this.isAttack = true;
+    }
+    MonoSingleton<CombatDirector>.use.MoveBegin(this);
+  }
+
+  private void Awake()
+  {
+    // Picks one clip at random when the move wakes, and it stays fixed for the move's life.
+    if (this.clips.Length == 0)
+    {
+      Debug.LogWarning((object) ("Move has no clips defined: " + this.name), (Object) this);
+    }
+    else
+    {
+      this.clip = this.clips[Random.Range(0, this.clips.Length)];
+    }
+  }
+
+  private void Start()
+  {
+    // A move spawned without a character is sent back to the pool.
+    if ((bool) (Object) this.character)
+      this.Begin();
+    else
+      ObjectPoolController.Destroy(this.gameObject);
+  }
+
+  /// <summary>
+  /// Reports a miss only if no hitbox of the move has hit.
+  /// </summary>
+  public void HitboxOff(MoveHitbox hitbox)
+  {
+    bool flag = true;
+    foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
+    {
+      if (cacheHitbox.hasHit)
+        flag = false;
+    }
+    if (!flag)
+      return;
+    new MessageCombatMoveMissed(this.character, this);
+    this.character.state.Add("Move Missed");
+  }
+
+  public void CharacterEvent(string name)
+  {
+    if (!(bool) (Object) this.character)
+      return;
+    this.character.PerformEvent(name);
+  }
+
+  public void TimeEvent(string name)
+  {
+    // The log points at the missing director, but the next line still calls it.
+    if (!(bool) (Object) MonoSingleton<TimeDirector>.use)
+      Debug.LogWarning((object) "TimeDirector not found.  Add the _Time Director prefab to scene!");
+    MonoSingleton<TimeDirector>.use.Trigger(name, this.gameObject);
+  }
+
+  public void AddState(string state)
+  {
+    if ((bool) (Object) this.character)
+      this.character.state.Add(state);
+    this.states.Add(state);
+  }
+
+  public void AddStatePersistent(string state)
+  {
+    if (!(bool) (Object) this.character)
+      return;
+    this.character.state.Add(state);
+  }
+
+  public void RemoveState(string state)
+  {
+    if (!(bool) (Object) this.character)
+      return;
+    this.character.state.Remove(state);
+  }
+
+  public void ChangeWeapon(string weapon)
+  {
+    if ((bool) (Object) this.character)
+      this.character.ChangeToWeapon(weapon);
+  }
+
+  public void GoRagdoll()
+  {
+    this.StartCoroutine(this.GoRagdollInternal());
+  }
+
+  public void KillCharacterNoBake()
+  {
+    if ((bool) (Object) this.character)
+      this.character.Die(false);
+  }
+
+  public void KillCharacterWithBake()
+  {
+    if ((bool) (Object) this.character)
+      this.character.Die(true);
+  }
+
+  public void Disarm(string type) => this.character.Disarm(type);
+
+  /// <summary>
+  /// Passes only if an input fires (or checkInputs is false), the state requirements hold, and
+  /// every opponent condition is met. Characters that are not players never pass the input check.
+  /// </summary>
+  public bool CanPerformBy(Character testCharacter, bool checkInputs = true)
+  {
+    if ((Object) testCharacter == (Object) null)
+      return false;
+    bool flag1 = false;
+    if (!checkInputs)
+      flag1 = true;
+    if (checkInputs && testCharacter.control == CharacterControl.Player && !testCharacter.state.Is("Stop Input"))
+    {
+      foreach (InputType input in this.inputs)
+      {
+        if (input.TriggerDown() && testCharacter.state.All(input.requiredStates))
+          flag1 = true;
+      }
+    }
+    if (!flag1)
+      return false;
+    if (this.debug)
+      Debug.Log((object) (this.name + " inputs OK"));
+    if (this.requirement == StateRequirement.All)
+    {
+      if (!testCharacter.state.All(this.requiredStates))
+        flag1 = false;
+    }
+    else if (this.requirement == StateRequirement.Any && !testCharacter.state.Any(this.requiredStates))
+      flag1 = false;
+    if (this.notInStates.Length > 0 && testCharacter.state.Any(this.notInStates))
+      flag1 = false;
+    if (!flag1)
+      return false;
+    if (this.debug)
+      Debug.Log((object) (this.name + " states OK"));
+    // Each opponent entry needs either a grappled target in the given states, or a character of
+    // the opposing layer within the sweep volume.
+    if (this.cacheOpponents.Length > 0)
+    {
+      foreach (MoveOpponent cacheOpponent in this.cacheOpponents)
+      {
+        if (!(bool) (Object) cacheOpponent)
+          continue;
+        if (cacheOpponent.grappleRequired)
+        {
+          if ((Object) testCharacter.grapple.grabbing == (Object) null)
+            flag1 = false;
+          else if (!testCharacter.grapple.grabbing.character.state.All(cacheOpponent.opponentStates))
+            flag1 = false;
+        }
+        else
+        {
+          // The sweep starts 3 units in front of the point on z and runs 6 units forward, covering
+          // about ±3 units of depth.
+          Vector3 vector3 = testCharacter.transform.TransformPoint(cacheOpponent.transform.localPosition);
+          vector3.z -= 3f;
+          int[] layerArray = new int[1]
+          {
+            MonoSingleton<CombatDirector>.use.GetOpponentLayer(testCharacter.gameObject.layer)
+          };
+          int layerMask = (int) Layers.CreateInclusiveMask(layerArray);
+          RaycastHit[] raycastHitArray = Physics.SphereCastAll(vector3, cacheOpponent.radius, Vector3.forward, 6f, layerMask);
+          if (raycastHitArray.Length > 0)
+          {
+            bool flag2 = false;
+            foreach (RaycastHit raycastHit in raycastHitArray)
+            {
+              Character component = ((Component) raycastHit.collider).GetComponent<Character>();
+              if (cacheOpponent.opponentStates.Length > 0)
+              {
+                if (component.state.All(cacheOpponent.opponentStates))
+                  flag2 = true;
+              }
+              else if (cacheOpponent.opponentStates.Length == 0)
+                flag2 = true;
+            }
+            if (!flag2)
+              flag1 = false;
+          }
+          else
+            flag1 = false;
+        }
+      }
+    }
+    return flag1;
+  }
+
+  private IEnumerator GoRagdollInternal()
+  {
+    // Waits one physics step before going ragdoll, so the current step finishes first.
+    yield return Yielders.FixedUpdate;
+    if ((bool) (Object) this.character)
+    {
+      Ragdoll component = this.character.GetComponent<Ragdoll>();
+      if ((bool) (Object) component)
+        component.BeginRagdoll();
+    }
+  }
+
+  /// <summary>
+  /// Destroying the move always ends it; End guards against running twice.
+  /// </summary>
+  private void OnDestroy() => this.End();
+
+  public Move GetHitResult(Character testCharacter)
+  {
+    Move[] hitResult = this.hitResult;
+    List<MoveResultOverride> moveResultOverrideList = this.hitResultOverrides;
+    // A hitbox with its own results replaces the move's results and overrides together.
+    if ((Object) this.lastHitbox != (Object) null && this.lastHitbox.hitResult.Length > 0)
+    {
+      hitResult = this.lastHitbox.hitResult;
+      moveResultOverrideList = this.lastHitbox.hitResultOverrides;
+    }
+    // Overrides are sorted by descending priority in Begin, so the first match wins.
+    foreach (MoveResultOverride moveResultOverride in moveResultOverrideList)
+    {
+      if (moveResultOverride.stateCheck.Check(testCharacter.state, true))
+      {
+        Move[] result = moveResultOverride.result;
+        return result[Random.Range(0, result.Length)];
+      }
+    }
+    return hitResult[Random.Range(0, hitResult.Length)];
+  }
+
+  public Move GetDeathResult(Character testCharacter)
+  {
+    Move[] deathResult = this.deathResult;
+    List<MoveResultOverride> moveResultOverrideList = this.deathResultOverrides;
+    if ((Object) this.lastHitbox != (Object) null && this.lastHitbox.deathResult.Length > 0)
+    {
+      deathResult = this.lastHitbox.deathResult;
+      moveResultOverrideList = this.lastHitbox.deathResultOverrides;
+    }
+    foreach (MoveResultOverride moveResultOverride in moveResultOverrideList)
+    {
+      if (moveResultOverride.stateCheck.Check(testCharacter.state, true))
+      {
+        Move[] result = moveResultOverride.result;
+        return result[Random.Range(0, result.Length)];
+      }
+    }
+    // Returns null when there is no death result, unlike GetHitResult, which expects at least one
+    // result.
+    return deathResult.Length == 0 ? (Move) null : deathResult[Random.Range(0, deathResult.Length)];
+  }
+
+  public void End()
+  {
+    if (this.isEnded)
+      return;
+    this.isEnded = true;
+    foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
+    {
+      if ((bool) (Object) cacheHitbox && cacheHitbox.on)
+        this.HitboxOff(cacheHitbox);
+    }
+    if ((bool) (Object) this.character && this.character.state.Is("Move Hitbox Thrown"))
+      this.statesForNextMove.Add(this.character.state.Is("Move Connected") ? "Last Move Connected" : "Last Move Missed");
+    if ((bool) (Object) MonoSingleton<CombatDirector>.use)
+      MonoSingleton<CombatDirector>.use.MoveEnd(this);
+    new MessageCombatMoveFinished(this.character, this);
+    if (!this.effectsOnly && (Object) this.character != (Object) null && (Object) this.character.animator != (Object) null)
+      this.character.animator.RemoveClip(this.clip);
+    if (!(bool) (Object) this.character)
+      return;
+    foreach (string state in this.states)
+      this.character.state.Remove(state);
+    foreach (string type in this.type)
+      this.character.state.Remove("Move " + type);
+    this.character.state.Remove("Move");
+    this.character.state.Remove("Move Hitbox");
+    if (this.effectsOnly)
+      return;
+    // Effects-only moves leave currentMove alone, because they are not the character's main move.
+    this.character.currentMove = (Move) null;
+  }
+
+  public void Log(string text)
+  {
+    if (!this.debug)
+      return;
+    Debug.Log((object) ("MOVE " + this.name + ": " + text + "(" + (object) Time.time + ")"));
+  }
+
+  public void PlaySound(string name)
+  {
+    AudioController.Play(name, this.transform.position, (Transform) null);
+  }
+
+  public void GlobalTest(string data)
+  {
+    new MessageGlobalTest(data);
+  }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no behavior of its own.
+/// </summary>
+public class OverlayFreeCamera : MonoComponent
+{
+}

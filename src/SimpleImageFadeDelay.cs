@@ -1,0 +1,33 @@
+using System.Runtime.CompilerServices;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SimpleImageFadeDelay : MonoComponent
+{
+	public float delay;
+	public float fadeFrom;
+	public float fadeTo;
+	public float fadeTime;
+	public Ease easeType;
+	private Image image;
+	[HideInInspector]
+	public float percent;
+
+	private void Start()
+	{
+		this.image = base.GetComponent<Image>();
+		this.image.color = this.image.color.SetAlpha(this.fadeFrom);
+		// SetUpdate(true) runs the tween on unscaled time, so it still plays when timeScale is 0.
+		DOTween.To(() => this.percent, delegate(float x)
+		{
+			this.percent = x;
+		}, this.fadeTo, this.fadeTime).SetEase(this.easeType).OnUpdate(new TweenCallback(this.OnUpdate)).SetUpdate(true).SetDelay(this.delay);
+	}
+
+	private void OnUpdate()
+	{
+		// InverseLerp clamps to 0..1; with fadeFrom 0 and fadeTo 1, percent 0.25 gives alpha 0.25.
+		this.image.color = this.image.color.SetAlpha(Mathf.InverseLerp(this.fadeFrom, this.fadeTo, this.percent));
+	}
+}
