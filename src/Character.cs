@@ -664,7 +664,7 @@ public class Character : MonoComponent
 
 		// When killed.
 		// Kicked / dizzy super special case.
-		if ((move.deathBlow && this.health <= 0f) || (this.state.Is("Dizzy") && this.hitByMove.lastHitbox && !Mathf.Approximately(this.hitByMove.damage, 0f) && this.hitByMove.lastHitbox.hitboxType == HitboxType.Normal))
+		if ((move.deathBlow && this.health <= 0f) || (this.state.Is("Dizzy") && this.hitByMove.lastHitbox && !Mathf.Approximately(this.hitByMove.damage, 0f) && this.hitByMove.lastHitbox.hitboxType == HitboxType.Hit))
 		{
 			this.isDead = true;
 			this.gameObject.SendMessage("OnKilled", move, SendMessageOptions.DontRequireReceiver);

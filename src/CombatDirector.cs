@@ -247,7 +247,7 @@ public class CombatDirector : MonoSingleton<CombatDirector>
         this.activeMoves.Add(move);
 
         // Only AI moves are counted. The "*" key counts all running AI moves.
-        if (move.character.control == Control.AI)
+        if (move.character.control == CharacterControl.AI)
         {
             foreach (string type in move.type)
             {
@@ -284,7 +284,7 @@ public class CombatDirector : MonoSingleton<CombatDirector>
         this.activeMoves.Remove(move);
 
         // If the move's character is gone, the type counts stay as they are.
-        if (move.character && move.character.control == Control.AI)
+        if (move.character && move.character.control == CharacterControl.AI)
         {
             foreach (string type in move.type)
             {
@@ -298,7 +298,7 @@ public class CombatDirector : MonoSingleton<CombatDirector>
     private List<EnemyAttackPair> possibleRandomAttacks = new List<EnemyAttackPair>();
 
     /// <summary>
-    /// Only idle enemies contribute: no current move, status Wait, and an active AI. An enemy with
+    /// Only idle enemies contribute: no current move, status None, and an active AI. An enemy with
     /// more valid attacks in the list is more likely to be picked.
     /// </summary>
     public void DoRandomEnemyAttack()
@@ -311,7 +311,7 @@ public class CombatDirector : MonoSingleton<CombatDirector>
         foreach (Enemy enemy in this.activeEnemies)
         {
 			if (enemy.character.currentMove == null &&
-				enemy.character.moveStatus == MoveStatus.Wait &&
+				enemy.character.moveStatus == CharacterMoveStatus.None &&
 				enemy.activeAI != null)
            {
                 enemy.activeAI.AddValidAttacksToList(ref this.possibleRandomAttacks);

@@ -84,7 +84,7 @@ public class EmpireGame : MonoSingleton<EmpireGame> {
 		Loading.loadComplete = true;
 		
 		// initial empire placement
-		if (SaveManager.use.game.phase == GamePhase.None) {
+		if (SaveManager.use.game.phase == GamePhase.NewGame) {
 			SaveManager.use.game.phase = GamePhase.NewTurn;
 			SaveManager.use.game.turn = 1;
 		}

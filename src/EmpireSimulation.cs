@@ -68,7 +68,8 @@ public class EmpireSimulation : MonoSingleton<EmpireSimulation> {
 
 	/// <summary>
 	/// Each tick writes into nextTick from values at tick. The order matters: clear, set random
-	/// noise, diffuse, add city inflow, tally cities, cap, then sum totals.
+	/// noise, marker and packet emissions, diffuse, add city inflow, tally cities, cap, then sum
+	/// totals.
 	/// </summary>
 	public void Simulate(int from, int to) {
 		Debug.Log("Simulating from " + from + " to " + to);
@@ -84,6 +85,13 @@ public class EmpireSimulation : MonoSingleton<EmpireSimulation> {
 			// Clearing resets modified, which GridDiffuse reads, so every cell diffuses each tick.
 			GridClear(nextTick);
 			GridRandom(tick, nextTick);
+			// Markers and energy packets emit into this tick, so their devotion diffuses below.
+			foreach (Cell cell in Grid.use.allCells){
+				foreach (Marker marker in cell.markers){
+					TickMarker(marker, tick, nextTick);
+				}
+			}
+			new MessageEmpireTick(nextTick, tick);
 			GridDiffuse(tick, nextTick);
 			GridReactions(tick, nextTick);
 

@@ -21,7 +21,7 @@ public class EnergyStore {
 		}
 		if (amount < 0)
 			amount = 0;
-		// Slot index is tick*10 + type: tick 3, Food(3) is slot 33.
+		// Slot index is tick*10 + type: tick 3, Devotion(3) is slot 33.
 		store[((int)type) + (tick*10)] = (byte)amount;
 		return amount;
 	}

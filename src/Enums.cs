@@ -18,14 +18,6 @@ class CellTypeComparer : IEqualityComparer<CellType> {
 	public static readonly CellTypeComparer Instance = new CellTypeComparer();
 }
 
-public enum CellType {
-	Plains,
-	Ocean,
-	Coast,
-	Island,
-	Mountain,
-}
-
 public static class EnergyTypes {
 	public static EnergyType[] all;
 	static EnergyTypes() {
@@ -37,23 +29,4 @@ class EnergyTypeComparer : IEqualityComparer<EnergyType> {
 	public bool Equals(EnergyType x, EnergyType y) { return x == y; }
 	public int GetHashCode(EnergyType obj) { return (int)obj; }
 	public static readonly EnergyTypeComparer Instance = new EnergyTypeComparer();
-}
-
-/// <summary>
-/// EnergyStore keeps 10 slots per tick, indexed by these values, so this enum must hold at most 10
-/// members.
-/// </summary>
-public enum EnergyType : int {
-	Growth,
-	Power,
-	Industry,
-	Food,
-	Rage,
-	Science,
-	Piety,
-	Water,
-
-	Defense,
-
-	Random,
 }

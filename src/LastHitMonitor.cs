@@ -28,7 +28,7 @@ public class LastHitMonitor : MonoComponent
 	{
 		if(MonoSingleton<CombatDirector>.use.activeEnemies.Count > 1)
 			return;
-		if(MonoSingleton<CombatDirector>.use.activeEnemies.Count == 1 && MonoSingleton<CombatDirector>.use.activeEnemies[0] != msg.victim)
+		if(MonoSingleton<CombatDirector>.use.activeEnemies.Count == 1 && MonoSingleton<CombatDirector>.use.activeEnemies[0].character != msg.victim)
 			return;
 
 		// With no attacker, no last-hit marker is shown, but the fight is still cleared.

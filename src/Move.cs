@@ -138,7 +138,7 @@ public class Move : MonoComponent
       this.RemoveState(str);
     if (!this.effectsOnly)
     {
-      if (this.forceDirection != CharacterFacing.Automatic)
+      if (this.forceDirection != CharacterFacing.Default)
         this.character.FaceDirection(this.forceDirection);
       if (this.stopCharacterVelocity)
         this.character.rigidbody.velocity = Vector3.zero;

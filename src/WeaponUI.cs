@@ -22,7 +22,7 @@ public class WeaponUI : MonoComponent {
 
 
   void OnDisable() {
-    Messenger.use.Listen<MessageCombatWeaponSwitched>(_CombatWeaponSwitched);
+    Messenger.use.Stop<MessageCombatWeaponSwitched>(_CombatWeaponSwitched);
   }
 
 
