@@ -1,0 +1,5 @@
+// Scene builder (placeholder until written).
+public static class EmpireSetupScene
+{
+	public static void Build() { }
+}
