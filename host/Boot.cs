@@ -15,6 +15,7 @@ public static class Boot
 		Engine.RegisterScene("Teaser", 3, TeaserScene.Build);
 		Engine.RegisterScene("Empire Setup", 7, EmpireSetupScene.Build);
 		Engine.RegisterScene("Empire Turn", 8, EmpireTurnScene.Build);
+		Engine.RegisterScene("Empire Setup Develop", 9, EmpireSetupScene.BuildDevelop);
 		Engine.RegisterScene("Hub", 1, HubScene.Build);
 		FightScenes.Register();
 	}

@@ -49,7 +49,7 @@ public class Cell {
 	/// </summary>
 	public void SetTileFromPrefab(Tile prefab, int rotation = -1) {
 		if (tile != null)
-			GameObject.Destroy(tile);
+			GameObject.Destroy(tile.gameObject);
 
 		tile = MonoComponent.Instantiate(prefab);
 		tile.originalPrefab = prefab;

@@ -196,7 +196,7 @@ public class City : MonoComponent {
           };
           links.Add(link);
         } else {
-          links.Add(linkBack.CopyAndReverse(this));
+          links.Add(linkBack.CopyAndReverse(city));
         }
       }
     }

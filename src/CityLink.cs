@@ -8,7 +8,7 @@ public class CityLink {
   public CellList path;
 
   /// <summary>
-  /// Builds the link from `from` back to this link's owner. Distance is measured between the
+  /// Builds the reverse link, back to `from`, the city that owns this link. Distance is measured between the
   /// transforms, not the cells.
   /// </summary>
   public CityLink CopyAndReverse(City from) {

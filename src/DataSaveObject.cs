@@ -8,7 +8,7 @@ public class DataSaveField
 {
 	public string component;
 	[DefaultValue("")]
-	public string child;
+	public string child = string.Empty;
 	public string field;
 	
 	public DataSave d;

@@ -83,12 +83,12 @@ public class EmpireSetup : MonoComponent {
 		// terrain and city markers.
 		yield return StartCoroutine(SetupCities());
 
+		// Now that terrain and cities are set up, let the machines do their thang (marker requirements read these states)
+		yield return StartCoroutine(SetupCellPermanentStates());
+
 		// Deliver markers
 		yield return StartCoroutine(Step("MARKER SETUP"));
 		yield return StartCoroutine(SetupMarkers());
-
-		// Now that everything has been set up, let the machines do their thang
-		yield return StartCoroutine(SetupCellPermanentStates());
 
 		// Decorate the map with some Stuff
 		yield return StartCoroutine(Step("DECORATION"));

@@ -22,12 +22,12 @@ public class SimpleImageFadeDelay : MonoComponent
 		DOTween.To(() => this.percent, delegate(float x)
 		{
 			this.percent = x;
-		}, this.fadeTo, this.fadeTime).SetEase(this.easeType).OnUpdate(new TweenCallback(this.OnUpdate)).SetUpdate(true).SetDelay(this.delay);
+		}, 1f, this.fadeTime).SetEase(this.easeType).OnUpdate(new TweenCallback(this.OnUpdate)).SetUpdate(true).SetDelay(this.delay);
 	}
 
 	private void OnUpdate()
 	{
-		// InverseLerp clamps to 0..1; with fadeFrom 0 and fadeTo 1, percent 0.25 gives alpha 0.25.
-		this.image.color = this.image.color.SetAlpha(Mathf.InverseLerp(this.fadeFrom, this.fadeTo, this.percent));
+		// percent runs 0..1; with fadeFrom 1 and fadeTo 0, percent 0.25 gives alpha 0.75.
+		this.image.color = this.image.color.SetAlpha(Mathf.Lerp(this.fadeFrom, this.fadeTo, this.percent));
 	}
 }

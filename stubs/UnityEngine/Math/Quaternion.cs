@@ -216,9 +216,11 @@ namespace UnityEngine
 			if (dot >= 1f - 1e-6f) return identity;
 			if (dot <= -1f + 1e-6f)
 			{
-				// Opposite directions: half a turn about any axis perpendicular to from.
-				Vector3 axis = Vector3.Cross(Vector3.right, from);
-				if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(Vector3.up, from);
+				// Opposite directions: half a turn about the axis Unity takes, the cross of from's smallest
+				// component axis with from (right to left turns about Y).
+				float ax = Math.Abs(from.x), ay = Math.Abs(from.y), az = Math.Abs(from.z);
+				Vector3 basis = ax < ay ? (ax < az ? Vector3.right : Vector3.forward) : (ay < az ? Vector3.up : Vector3.forward);
+				Vector3 axis = Vector3.Cross(basis, from);
 				axis.Normalize();
 				return new Quaternion(axis.x, axis.y, axis.z, 0f);
 			}
