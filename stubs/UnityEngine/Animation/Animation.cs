@@ -1,9 +1,5 @@
-// Engine stand-in: the legacy Animation component. Keeps a persistent list of clips (copied by
-// Instantiate) and, at run time, one AnimationState per clip. Animation.InternalUpdateAll(deltaTime),
-// called by the frame loop after Update and coroutines, advances every playing state of every live
-// Animation by deltaTime x speed, fades weights, samples the clips' curves (lower layers first, so
-// the highest layer and then the heaviest, most recently played state wins) and then fires the
-// events whose time was passed, by SendMessage to the Animation's GameObject.
+// Engine stand-in: the legacy Animation component: clips, one AnimationState per clip, and the per-frame
+// update (advance, fade, sample curves with the highest layer / heaviest / latest state winning, fire events).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +11,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool animatePhysics;
 		public AnimationCullingType cullingType = AnimationCullingType.AlwaysAnimate;
 
 		// Persistent: the clips and the names they were added under.
@@ -23,7 +18,6 @@ namespace UnityEngine
 		List<string> clipNames = new List<string>();
 
 		[NonSerialized] List<AnimationState> states;
-		[NonSerialized] List<KeyValuePair<AnimationState, float>> queued;
 		[NonSerialized] bool registered;
 
 		static readonly List<Animation> liveAnimations = new List<Animation>();
@@ -54,16 +48,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return Find(name); } }
 
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in States)
-					if (s.playing) return true;
-				return false;
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = Find(name);
@@ -71,14 +55,6 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return States.ToArray().GetEnumerator(); }
-
-		public int GetClipCount() { return clipList.Count; }
-
-		public AnimationClip GetClip(string name)
-		{
-			int i = clipNames.IndexOf(name);
-			return i >= 0 ? clipList[i] : null;
-		}
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -162,19 +138,6 @@ namespace UnityEngine
 			if (s != null) StopState(s);
 		}
 
-		public void Rewind()
-		{
-			foreach (AnimationState s in States) s.time = 0f;
-		}
-
-		public void Rewind(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null) s.time = 0f;
-		}
-
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-
 		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
 
 		// Fades this state's weight towards targetWeight; other states are left alone.
@@ -185,8 +148,6 @@ namespace UnityEngine
 			if (!s.playing) StartState(s);
 			FadeTo(s, targetWeight, fadeLength, false);
 		}
-
-		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
 
 		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
 
@@ -199,43 +160,6 @@ namespace UnityEngine
 			FadeTo(s, 1f, fadeLength, false);
 			foreach (AnimationState other in States)
 				if (other != s && other.playing && (mode == PlayMode.StopAll || other.layer == s.layer)) FadeTo(other, 0f, fadeLength, true);
-		}
-
-		public AnimationState PlayQueued(string animation) { return Queued(animation, -1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return Queued(animation, -1f, queue, PlayMode.StopSameLayer); }
-
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return Queued(animation, -1f, queue, mode); }
-
-		public AnimationState CrossFadeQueued(string animation) { return Queued(animation, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return Queued(animation, fadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return Queued(animation, fadeLength, queue, PlayMode.StopSameLayer); }
-
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return Queued(animation, fadeLength, queue, mode); }
-
-		// A queued state starts once nothing else plays in its layer (fade < 0: Play, else CrossFade).
-		AnimationState Queued(string animation, float fade, QueueMode queue, PlayMode mode)
-		{
-			AnimationState s = Find(animation);
-			if (s == null) return null;
-			if (queue == QueueMode.PlayNow || !LayerBusy(s))
-			{
-				if (fade < 0f) Play(animation, mode);
-				else CrossFade(animation, fade, mode);
-				return s;
-			}
-			if (queued == null) queued = new List<KeyValuePair<AnimationState, float>>();
-			queued.Add(new KeyValuePair<AnimationState, float>(s, fade));
-			return s;
-		}
-
-		bool LayerBusy(AnimationState s)
-		{
-			foreach (AnimationState other in States)
-				if (other != s && other.playing && other.layer == s.layer) return true;
-			return false;
 		}
 
 		internal void StartState(AnimationState s)
@@ -318,7 +242,7 @@ namespace UnityEngine
 
 		void UpdateStates(float dt)
 		{
-			List<KeyValuePair<AnimationState, AnimationEvent>> fired = new List<KeyValuePair<AnimationState, AnimationEvent>>();
+			List<AnimationEvent> fired = new List<AnimationEvent>();
 			List<AnimationState> finished = new List<AnimationState>();
 			foreach (AnimationState s in States.ToArray())
 			{
@@ -351,32 +275,17 @@ namespace UnityEngine
 			ApplyCurves();
 			// Once: the state stops at the end and its time goes back to the start.
 			foreach (AnimationState s in finished) StopState(s);
-			StartQueued();
 
-			foreach (KeyValuePair<AnimationState, AnimationEvent> pair in fired)
+			foreach (AnimationEvent e in fired)
 			{
 				if (destroyed || gameObject == null) break;
-				Fire(pair.Key, pair.Value);
-			}
-		}
-
-		void StartQueued()
-		{
-			if (queued == null) return;
-			for (int i = 0; i < queued.Count; i++)
-			{
-				AnimationState s = queued[i].Key;
-				if (!s || LayerBusy(s)) continue;
-				float fade = queued[i].Value;
-				queued.RemoveAt(i--);
-				if (fade < 0f) Play(s.name);
-				else CrossFade(s.name, fade);
+				Fire(e);
 			}
 		}
 
 		// Events whose time lies in (from, to] (or [from, to] on the first update after Play); loops
 		// and ping-pong unroll over their cycles; negative speed runs the window backwards.
-		static void CollectEvents(AnimationState s, float from, float to, bool includeStart, WrapMode mode, List<KeyValuePair<AnimationState, AnimationEvent>> fired)
+		static void CollectEvents(AnimationState s, float from, float to, bool includeStart, WrapMode mode, List<AnimationEvent> fired)
 		{
 			List<AnimationEvent> events = s.clip.EventList;
 			if (events.Count == 0 || (from == to && !includeStart)) return;
@@ -398,7 +307,7 @@ namespace UnityEngine
 				}
 			}
 			found.Sort((a, b) => forward ? a.Key.CompareTo(b.Key) : b.Key.CompareTo(a.Key));
-			foreach (KeyValuePair<float, AnimationEvent> f in found) fired.Add(new KeyValuePair<AnimationState, AnimationEvent>(s, f.Value));
+			foreach (KeyValuePair<float, AnimationEvent> f in found) fired.Add(f.Value);
 		}
 
 		static void Consider(float t, AnimationEvent e, float from, float to, bool forward, bool includeStart, List<KeyValuePair<float, AnimationEvent>> found)
@@ -409,10 +318,9 @@ namespace UnityEngine
 
 		// Sends the event's function by name; its argument follows the receiving method's parameter
 		// type, as the engine does (string, float, int, an Object, the AnimationEvent, or none).
-		void Fire(AnimationState s, AnimationEvent e)
+		void Fire(AnimationEvent e)
 		{
 			if (string.IsNullOrEmpty(e.functionName)) return;
-			e.animationState = s;
 			bool found;
 			Type parameter = AnimationSampler.EventParameter(gameObject, e.functionName, out found);
 			if (!found || parameter == null) gameObject.SendMessage(e.functionName, e.messageOptions);
@@ -437,7 +345,6 @@ namespace UnityEngine
 			liveAnimations.Remove(this);
 		}
 
-		// Called by the host's Engine.Reset.
 		internal static void InternalReset()
 		{
 			liveAnimations.Clear();

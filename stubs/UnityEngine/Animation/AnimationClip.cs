@@ -8,9 +8,7 @@ namespace UnityEngine
 {
 	public class AnimationClip : Object
 	{
-		public float frameRate = 60f;
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool legacy = true;
 
 		internal readonly List<CurveBinding> bindings = new List<CurveBinding>();
 		readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
@@ -31,19 +29,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool empty { get { return bindings.Count == 0; } }
-
-		public AnimationEvent[] events
-		{
-			get { return eventList.ToArray(); }
-			set
-			{
-				eventList.Clear();
-				if (value != null)
-					foreach (AnimationEvent e in value) AddEvent(e);
-			}
-		}
-
 		public void AddEvent(AnimationEvent evt)
 		{
 			if (evt == null) return;
@@ -52,10 +37,8 @@ namespace UnityEngine
 			eventList.Insert(i, evt);
 		}
 
-		// relativePath: "" for the animated object itself, else a child path like "Hitbox" or "a/b".
-		// type: Transform, GameObject or a component type. propertyName: a field or property, with
-		// ".x"/".y"/... for a part of a vector, quaternion or colour ("m_LocalPosition.x",
-		// "localPosition.x", "m_Enabled", a script's bool field...). A null curve removes the binding.
+		// relativePath: "" for the animated object itself, else a child path; propertyName: a field or
+		// property, with ".x"-style parts ("m_LocalPosition.x", a script's bool field). Null curve: removed.
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
 		{
 			relativePath = relativePath ?? "";
@@ -63,14 +46,6 @@ namespace UnityEngine
 			if (curve != null) bindings.Add(new CurveBinding { path = relativePath, type = type, property = propertyName, curve = curve });
 			curveVersion++;
 		}
-
-		public void ClearCurves()
-		{
-			bindings.Clear();
-			curveVersion++;
-		}
-
-		public void EnsureQuaternionContinuity() { }
 
 		internal List<AnimationEvent> EventList { get { return eventList; } }
 	}

@@ -11,18 +11,5 @@ namespace UnityEngine
 		public int intParameter;
 		public Object objectReferenceParameter;
 		public SendMessageOptions messageOptions = SendMessageOptions.DontRequireReceiver;
-
-		public AnimationEvent() { }
-
-		// The state that fired it (set while it fires).
-		public AnimationState animationState { get; internal set; }
-
-		public bool isFiredByLegacy { get { return animationState != null; } }
-		public bool isFiredByAnimator { get { return false; } }
-
-		internal AnimationEvent Copy()
-		{
-			return (AnimationEvent)MemberwiseClone();
-		}
 	}
 }

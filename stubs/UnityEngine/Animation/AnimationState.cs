@@ -33,7 +33,6 @@ namespace UnityEngine
 		public float weight;
 		public int layer;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode = AnimationBlendMode.Blend;
 
 		internal Animation owner;
 		internal AnimationClip stateClip;
@@ -69,27 +68,6 @@ namespace UnityEngine
 			get { float l = length; return l > 0f ? time / l : 0f; }
 			set { time = value * length; }
 		}
-
-		public float normalizedSpeed
-		{
-			get { float l = length; return l > 0f ? speed / l : 0f; }
-			set { speed = value * length; }
-		}
-
-		// Enabling a state makes it play; disabling it stops its time (without rewinding).
-		public bool enabled
-		{
-			get { return playing; }
-			set
-			{
-				if (value) owner.StartState(this);
-				else playing = false;
-			}
-		}
-
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		// The wrap mode in force: the state's, else the Animation's, else the clip's, else Once.
 		internal WrapMode EffectiveWrap

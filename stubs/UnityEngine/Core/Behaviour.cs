@@ -13,9 +13,5 @@ namespace UnityEngine {
 				Runtime.Refresh(this);
 			}
 		}
-
-		public bool isActiveAndEnabled {
-			get { return owner != null && owner.activeInHierarchyFlag && enabledFlag; }
-		}
 	}
 }

@@ -1,7 +1,6 @@
 // Engine stand-in: Component — the part of a GameObject; forwards lookups and messages to its object,
 // carries the 4.x shortcut properties and the EngineEnable/EngineDisable hooks for built-in components.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Component : Object {
@@ -26,8 +25,6 @@ namespace UnityEngine {
 			set { owner.tag = value; }
 		}
 
-		public bool CompareTag(string tag) { return owner.CompareTag(tag); }
-
 		// Old (4.x) shortcut properties.
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -38,23 +35,9 @@ namespace UnityEngine {
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { owner.GetComponents(results); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { return owner.GetComponentInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(List<T> results) { owner.GetComponentsInChildren(results); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { owner.GetComponentsInChildren(includeInactive, results); }
-		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
-		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-		public T GetComponentInParent<T>(bool includeInactive) { return owner.GetComponentInParent<T>(includeInactive); }
-		public Component GetComponentInParent(Type type) { return owner.GetComponentInParent(type); }
-		public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return owner.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
@@ -65,10 +48,5 @@ namespace UnityEngine {
 		public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
-
-		public void SendMessageUpwards(string methodName) { owner.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { owner.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { owner.SendMessageUpwards(methodName, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { owner.SendMessageUpwards(methodName, value, options); }
 	}
 }

@@ -1,8 +1,7 @@
 // Engine stand-in: coroutines and yield instructions. A coroutine runs at once up to its first yield, then
 // resumes by what it yielded: null or any other object — next frame (after Update); WaitForSeconds — scaled
-// time; WaitForSecondsRealtime / CustomYieldInstruction — while keepWaiting; WaitForFixedUpdate — after the
+// time; CustomYieldInstruction — while keepWaiting; AsyncOperation — when done; WaitForFixedUpdate — after the
 // next physics step; WaitForEndOfFrame — after OnGUI; a Coroutine — when it ends; an IEnumerator — run nested.
-// A coroutine ends with its behaviour's destruction or its GameObject's deactivation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,24 +23,6 @@ namespace UnityEngine {
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction {
-		float waitUntil;
-		public WaitForSecondsRealtime(float time) { waitUntil = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < waitUntil; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction {
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction {
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
 	}
 
 	public sealed class Coroutine : YieldInstruction {
@@ -145,21 +126,10 @@ namespace UnityEngine {
 			if (c.owner != null && c.owner.coroutines != null) c.owner.coroutines.Remove(c);
 		}
 
-		internal static void Stop(Coroutine c) {
-			if (c == null || c.done) return;
-			Remove(c);
-		}
-
 		internal static void StopByName(MonoBehaviour owner, string methodName) {
 			if (owner.coroutines == null) return;
 			foreach (Coroutine c in owner.coroutines.ToArray())
 				if (c.methodName == methodName) Remove(c);
-		}
-
-		internal static void StopByRoutine(MonoBehaviour owner, IEnumerator routine) {
-			if (owner.coroutines == null) return;
-			foreach (Coroutine c in owner.coroutines.ToArray())
-				if (c.routine == routine) Remove(c);
 		}
 
 		internal static void StopAll(MonoBehaviour owner) {

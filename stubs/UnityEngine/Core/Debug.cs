@@ -7,8 +7,6 @@ using UnityEngine.Hosting;
 
 namespace UnityEngine {
 	public static class Debug {
-		public static bool isDebugBuild { get { return true; } }
-		public static bool developerConsoleVisible { get; set; }
 
 		internal static void Write(string prefix, string message, LogType type, string stackTrace) {
 			string line = string.Format(CultureInfo.InvariantCulture, "[{0,7:F2}] {1}{2}", Time.unscaledTimeD, prefix, message);
@@ -21,39 +19,19 @@ namespace UnityEngine {
 
 		public static void Log(object message) { Write("", Text(message), LogType.Log, null); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogFormat(Object context, string format, params object[] args) { Log(string.Format(format, args)); }
 
 		public static void LogWarning(object message) { Write("WARNING: ", Text(message), LogType.Warning, null); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogWarningFormat(Object context, string format, params object[] args) { LogWarning(string.Format(format, args)); }
 
 		public static void LogError(object message) { Write("ERROR: ", Text(message), LogType.Error, null); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-		public static void LogErrorFormat(Object context, string format, params object[] args) { LogError(string.Format(format, args)); }
 
 		public static void LogException(Exception exception) {
 			if (exception == null) { LogError("Null exception"); return; }
 			Write("ERROR: ", exception.ToString(), LogType.Exception, exception.StackTrace);
 		}
-
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-		public static void Assert(bool condition) { if (!condition) Write("ERROR: ", "Assertion failed", LogType.Assert, null); }
-		public static void Assert(bool condition, object message) { if (!condition) Write("ERROR: ", "Assertion failed: " + Text(message), LogType.Assert, null); }
-		public static void Assert(bool condition, object message, Object context) { Assert(condition, message); }
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
 		public static void Break() { }
-		public static void ClearDeveloperConsole() { }
 	}
 }

@@ -62,11 +62,6 @@ namespace UnityEngine.Hosting {
 			for (int i = 0; i < frames && !Runtime.quitRequested; i++) Runtime.Frame();
 		}
 
-		public static bool QuitRequested { get { return Runtime.quitRequested; } }
-
-		// Game time in seconds since the run started (unscaled), as stamped on log lines. For host/tests.
-		public static double GameTime { get { return Time.unscaledTimeD; } }
-
 		public static event Action<string> LogWritten;
 
 		internal static void RaiseLog(string line) {
@@ -76,9 +71,8 @@ namespace UnityEngine.Hosting {
 
 		public static int Seed { set { Random.InitState(value); } }
 
-		// For tests: destroys everything (scene, DontDestroyOnLoad, assets) and resets the clock, input, the
-		// scene registry and static engine state. Other engine parts reset their own statics through an
-		// `internal static void InternalReset()` method, called here on every engine type that has one.
+		// For tests: destroys everything and resets the static engine state; other engine parts reset theirs
+		// through an `internal static void InternalReset()` method, called here on every type that has one.
 		public static void Reset() {
 			Runtime.Reset();
 			SceneManager.Reset();

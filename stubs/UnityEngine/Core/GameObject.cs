@@ -2,7 +2,6 @@
 // interface or class name), messages, and the static Find searches over live scene objects.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -13,10 +12,8 @@ namespace UnityEngine {
 		internal bool isAsset;              // a prefab asset: no lifecycle, not found by Find*
 		internal bool hold;                 // lifecycle waits (scene builder running, or being cloned)
 		internal bool dontDestroyOnLoad;
-		internal int sceneHandle;
 		internal string tagValue = "Untagged";
 		internal int layerValue;
-		internal int creationOrder;
 
 		public GameObject() : this("GameObject") { }
 
@@ -36,16 +33,12 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return transformComponent; } }
-		public GameObject gameObject { get { return this; } }
-		public Scene scene { get { return SceneManager.SceneByHandle(sceneHandle); } }
 		public bool isStatic { get; set; }
 
 		public string tag {
 			get { return tagValue; }
 			set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; }
 		}
-
-		public bool CompareTag(string tag) { return tagValue == tag; }
 
 		public int layer {
 			get { return layerValue; }
@@ -57,12 +50,6 @@ namespace UnityEngine {
 
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy { get { return activeInHierarchyFlag; } }
-
-		// Old (4.x) name: reads activeInHierarchy, writes SetActive.
-		public bool active {
-			get { return activeInHierarchyFlag; }
-			set { SetActive(value); }
-		}
 
 		public void SetActive(bool value) {
 			if (destroyed || activeSelfFlag == value) return;
@@ -102,23 +89,11 @@ namespace UnityEngine {
 				Debug.LogWarning("Can't add component '" + componentType.Name + "' to " + name + " because such a component is already added");
 				return null;
 			}
-			if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null) {
-				Debug.LogWarning("Can't add component '" + componentType.Name + "' to " + name + " because it disallows multiple components of its type");
-				return null;
-			}
 			foreach (RequireComponent req in (RequireComponent[])componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
+				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			Component c = Runtime.AddComponentRaw(this, componentType);
 			Runtime.Refresh(c);
 			return c;
-		}
-
-		// Old string form (type name).
-		public Component AddComponent(string className) {
-			Type t = Runtime.FindComponentType(className);
-			if (t == null) { Debug.LogError("AddComponent: unknown class '" + className + "'"); return null; }
-			return AddComponent(t);
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -150,18 +125,9 @@ namespace UnityEngine {
 				if (c is T) results.Add((T)(object)c);
 		}
 
-		public Component[] GetComponents(Type type) {
-			List<Component> result = new List<Component>();
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c)) result.Add(c);
-			return result.ToArray();
-		}
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
 		public Component GetComponentInChildren(Type type, bool includeInactive) {
 			if (!includeInactive && !activeInHierarchyFlag) return null;
@@ -182,21 +148,11 @@ namespace UnityEngine {
 			return result.ToArray();
 		}
 
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) {
 			results.Clear();
 			List<Component> all = new List<Component>();
 			CollectInChildren(typeof(T), includeInactive, all);
 			foreach (Component c in all) results.Add((T)(object)c);
-		}
-
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
-			List<Component> all = new List<Component>();
-			CollectInChildren(type, includeInactive, all);
-			return all.ToArray();
 		}
 
 		internal void CollectInChildren(Type type, bool includeInactive, List<Component> into) {
@@ -205,33 +161,6 @@ namespace UnityEngine {
 				if (type.IsInstanceOfType(c)) into.Add(c);
 			foreach (Transform child in transformComponent.children)
 				child.gameObject.CollectInChildren(type, includeInactive, into);
-		}
-
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-
-		public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
-
-		public Component GetComponentInParent(Type type) { return GetComponentInParent(type, false); }
-
-		public Component GetComponentInParent(Type type, bool includeInactive) {
-			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!includeInactive && !t.gameObject.activeInHierarchyFlag) continue;
-				Component c = t.gameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool includeInactive) {
-			List<T> result = new List<T>();
-			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!includeInactive && !t.gameObject.activeInHierarchyFlag) continue;
-				foreach (Component c in t.gameObject.components)
-					if (c is T) result.Add((T)(object)c);
-			}
-			return result.ToArray();
 		}
 
 		// ---- messages ----
@@ -245,11 +174,6 @@ namespace UnityEngine {
 		public void BroadcastMessage(string methodName, object parameter) { Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, false, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Broadcast(this, methodName, parameter, true, options); }
-
-		public void SendMessageUpwards(string methodName) { Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Upwards(this, methodName, null, false, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Upwards(this, methodName, value, true, options); }
 
 		// ---- static searches (live scene objects that are active in hierarchy) ----
 
@@ -269,14 +193,6 @@ namespace UnityEngine {
 			}
 			foreach (GameObject go in Runtime.LiveGameObjects())
 				if (go.activeInHierarchyFlag && go.objectName == name) return go;
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag) {
-			foreach (GameObject go in Runtime.LiveGameObjects())
-				if (go.activeInHierarchyFlag && go.tagValue == tag) return go;
 			return null;
 		}
 

@@ -12,7 +12,6 @@ namespace UnityEngine {
 	public static class Input {
 		sealed class InputEvent {
 			internal double time;
-			internal long order;
 			internal string kind;     // "key", "mouse", "click"
 			internal string name;
 			internal bool down;
@@ -20,7 +19,6 @@ namespace UnityEngine {
 		}
 
 		static readonly List<InputEvent> events = new List<InputEvent>();
-		static long eventOrder;
 		static readonly HashSet<string> held = new HashSet<string>();
 		static readonly Dictionary<string, int> downFrame = new Dictionary<string, int>();
 		static readonly Dictionary<string, int> upFrame = new Dictionary<string, int>();
@@ -31,8 +29,7 @@ namespace UnityEngine {
 		static List<string> tapUps = new List<string>();
 		static readonly List<string> guiClicks = new List<string>();
 		static int fixedStep;
-		static int anyDownFrame = -1, anyDownStep = -1;
-		static Vector3 mouse, previousMouse;
+		static Vector3 mouse;
 
 		// ---- the script API (Engine uses these) ----
 
@@ -89,7 +86,6 @@ namespace UnityEngine {
 		static void Queue(double time, string kind, string name, bool down, float x, float y) {
 			InputEvent e = new InputEvent();
 			e.time = time;
-			e.order = ++eventOrder;
 			e.kind = kind;
 			e.name = name;
 			e.down = down;
@@ -105,7 +101,6 @@ namespace UnityEngine {
 		// ---- frame hooks (Runtime) ----
 
 		internal static void BeginFrame() {
-			previousMouse = mouse;
 			List<string> ups = tapUps;
 			tapUps = new List<string>();
 			foreach (string key in ups) SetKey(key, false);
@@ -125,7 +120,6 @@ namespace UnityEngine {
 			if (down) {
 				if (!held.Add(key)) return;
 				downFrame[key] = Time.frameCount;
-				anyDownFrame = Time.frameCount;
 				pendingStepDown.Add(key);
 			} else {
 				if (!held.Remove(key)) return;
@@ -147,7 +141,7 @@ namespace UnityEngine {
 
 		internal static void BeginFixedStep() {
 			fixedStep++;
-			foreach (string key in pendingStepDown) { downStep[key] = fixedStep; anyDownStep = fixedStep; }
+			foreach (string key in pendingStepDown) downStep[key] = fixedStep;
 			foreach (string key in pendingStepUp) upStep[key] = fixedStep;
 			pendingStepDown.Clear();
 			pendingStepUp.Clear();
@@ -173,8 +167,7 @@ namespace UnityEngine {
 			tapUps.Clear();
 			guiClicks.Clear();
 			fixedStep = 0;
-			anyDownFrame = anyDownStep = -1;
-			mouse = previousMouse = Vector3.zero;
+			mouse = Vector3.zero;
 		}
 
 		// ---- the public API ----
@@ -190,71 +183,10 @@ namespace UnityEngine {
 		public static bool GetKeyUp(string name) { return Pressed(upFrame, upStep, Normalize(name)); }
 		public static bool GetKey(KeyCode key) { return held.Contains(KeyNames.Of(key)); }
 		public static bool GetKeyDown(KeyCode key) { return Pressed(downFrame, downStep, KeyNames.Of(key)); }
-		public static bool GetKeyUp(KeyCode key) { return Pressed(upFrame, upStep, KeyNames.Of(key)); }
 
 		public static bool GetMouseButton(int button) { return held.Contains("mouse " + button); }
-		public static bool GetMouseButtonDown(int button) { return Pressed(downFrame, downStep, "mouse " + button); }
-		public static bool GetMouseButtonUp(int button) { return Pressed(upFrame, upStep, "mouse " + button); }
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
-		public static bool mousePresent { get { return true; } }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return Time.inFixedStep ? anyDownStep == fixedStep : anyDownFrame == Time.frameCount; } }
-		public static string inputString { get { return ""; } }
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled { get; set; }
-		public static bool simulateMouseWithTouches { get; set; }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
-		public static string[] GetJoystickNames() { return new string[0]; }
-
-		static float KeyAxis(string positive, string altPositive, string negative, string altNegative) {
-			float v = 0f;
-			if (held.Contains(positive) || held.Contains(altPositive)) v += 1f;
-			if (held.Contains(negative) || held.Contains(altNegative)) v -= 1f;
-			return v;
-		}
-
-		// The default axes that obviously map to keys or the mouse; any other axis reads 0.
-		public static float GetAxisRaw(string axisName) {
-			switch (axisName) {
-				case "Horizontal": return KeyAxis("d", "right", "a", "left");
-				case "Vertical": return KeyAxis("w", "up", "s", "down");
-				case "Mouse X": return (mouse.x - previousMouse.x) * 0.1f;
-				case "Mouse Y": return (mouse.y - previousMouse.y) * 0.1f;
-				default: return 0f;
-			}
-		}
-
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-
-		static string[] ButtonKeys(string buttonName) {
-			switch (buttonName) {
-				case "Fire1": return new[] { "left ctrl", "mouse 0" };
-				case "Fire2": return new[] { "left alt", "mouse 1" };
-				case "Fire3": return new[] { "left shift", "mouse 2" };
-				case "Jump": return new[] { "space" };
-				case "Submit": return new[] { "return", "enter" };
-				case "Cancel": return new[] { "escape" };
-				default: return new string[0];
-			}
-		}
-
-		public static bool GetButton(string buttonName) {
-			foreach (string k in ButtonKeys(buttonName)) if (held.Contains(k)) return true;
-			return false;
-		}
-
-		public static bool GetButtonDown(string buttonName) {
-			foreach (string k in ButtonKeys(buttonName)) if (Pressed(downFrame, downStep, k)) return true;
-			return false;
-		}
-
-		public static bool GetButtonUp(string buttonName) {
-			foreach (string k in ButtonKeys(buttonName)) if (Pressed(upFrame, upStep, k)) return true;
-			return false;
-		}
-
-		public static void ResetInputAxes() { }
 	}
 }

@@ -1,5 +1,5 @@
-// Engine stand-in: MonoBehaviour.Invoke / InvokeRepeating timers (scaled time), run after the coroutines
-// each frame; cancelled when the behaviour is destroyed.
+// Engine stand-in: MonoBehaviour.Invoke timers (scaled time), run after the coroutines each frame;
+// cancelled when the behaviour is destroyed.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -8,13 +8,12 @@ namespace UnityEngine {
 			internal MonoBehaviour owner;
 			internal string method;
 			internal double due;
-			internal float repeat;
 			internal bool cancelled;
 		}
 
 		static readonly List<Timer> timers = new List<Timer>();
 
-		internal static void Add(MonoBehaviour owner, string method, float delay, float repeat) {
+		internal static void Add(MonoBehaviour owner, string method, float delay) {
 			if (string.IsNullOrEmpty(method)) {
 				Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + ". couldn't be called (no method name).");
 				return;
@@ -23,19 +22,12 @@ namespace UnityEngine {
 			t.owner = owner;
 			t.method = method;
 			t.due = Time.timeD + delay;
-			t.repeat = repeat;
 			timers.Add(t);
 		}
 
 		internal static void Cancel(MonoBehaviour owner, string method) {
 			foreach (Timer t in timers)
 				if (ReferenceEquals(t.owner, owner) && (method == null || t.method == method)) t.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method) {
-			foreach (Timer t in timers)
-				if (!t.cancelled && ReferenceEquals(t.owner, owner) && (method == null || t.method == method)) return true;
-			return false;
 		}
 
 		internal static void Run() {
@@ -45,8 +37,7 @@ namespace UnityEngine {
 				if (t.cancelled) continue;
 				if (t.owner.destroyed) { t.cancelled = true; continue; }
 				if (t.due > Time.timeD + 1e-9) continue;
-				if (t.repeat > 0f) t.due += t.repeat;
-				else t.cancelled = true;
+				t.cancelled = true;
 				if (!Messages.CallByName(t.owner, t.method))
 					Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
 			}

@@ -1,5 +1,5 @@
 // Engine stand-in: calling scripts by name through reflection — the lifecycle methods (cached per type in
-// ScriptInfo) and SendMessage / BroadcastMessage / SendMessageUpwards (cached per type and name).
+// ScriptInfo) and SendMessage / BroadcastMessage / Invoke (cached per type and name).
 // Methods are found at any access level, inherited ones too; exceptions are logged and the caller goes on.
 using System;
 using System.Collections;
@@ -163,13 +163,6 @@ namespace UnityEngine {
 				if (c.destroyed || !c.owner.activeInHierarchyFlag) continue;
 				if (CallOn((MonoBehaviour)c, name, arg, hasArg)) received = true;
 			}
-			if (!received) NoReceiver(name, options);
-		}
-
-		internal static void Upwards(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options) {
-			bool received = false;
-			for (Transform t = go.transform; t != null; t = t.parentTransform)
-				if (SendToObject(t.gameObject, name, arg, hasArg)) received = true;
 			if (!received) NoReceiver(name, options);
 		}
 

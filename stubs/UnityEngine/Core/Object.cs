@@ -1,7 +1,6 @@
 // Engine stand-in: UnityEngine.Object — names, instance ids, the "fake null" of destroyed objects,
 // Destroy / DestroyImmediate / DontDestroyOnLoad, Instantiate and the FindObject(s)OfType searches.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Object {
@@ -31,8 +30,6 @@ namespace UnityEngine {
 			get { return flags; }
 			set { flags = value; }
 		}
-
-		public int GetInstanceID() { return instanceId; }
 
 		public override int GetHashCode() { return instanceId; }
 
@@ -69,10 +66,6 @@ namespace UnityEngine {
 			Runtime.QueueDestroy(obj, t);
 		}
 
-		// Old name of Destroy.
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) {
@@ -98,36 +91,12 @@ namespace UnityEngine {
 			return Cloner.Instantiate(original, null, false, true, position, rotation);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
-			return Cloner.Instantiate(original, parent, true, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Transform parent) {
-			return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) {
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object {
 			return (T)Instantiate((Object)original);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
 			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
-			return (T)Instantiate((Object)original, position, rotation, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object {
-			return (T)Instantiate((Object)original, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object {
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
 		}
 
 		// ---- Find ----

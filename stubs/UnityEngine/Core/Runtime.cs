@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
@@ -18,8 +17,6 @@ namespace UnityEngine {
 		readonly Dictionary<T, int> index = new Dictionary<T, int>(ReferenceEqualityComparer.Instance);
 
 		internal int LiveCount { get { return index.Count; } }
-
-		internal bool Contains(T item) { return index.ContainsKey(item); }
 
 		internal void Add(T item) {
 			if (index.ContainsKey(item)) return;
@@ -103,7 +100,6 @@ namespace UnityEngine {
 
 		// Scopes: a scene builder running, Engine.Assets(), Instantiate copying.
 		internal static bool building;
-		internal static int loadingSceneHandle;
 		static List<Component> buildList;
 		internal static int assetDepth;
 		static List<Object> assetCreated;
@@ -114,10 +110,8 @@ namespace UnityEngine {
 		// ---- registration ----
 
 		internal static void RegisterGameObject(GameObject go) {
-			go.creationOrder = ++creationCounter;
 			go.isAsset = assetDepth > 0;
 			go.hold = !go.isAsset && (building || cloning > 0);
-			go.sceneHandle = building ? loadingSceneHandle : SceneManager.activeHandle;
 			if (go.isAsset) assets.Add(go);
 			else gameObjects.Add(go);
 		}
@@ -175,22 +169,6 @@ namespace UnityEngine {
 			old.destroyed = true;
 			Refresh(t);
 			return t;
-		}
-
-		static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
-
-		internal static Type FindComponentType(string name) {
-			Type found;
-			if (typesByName.TryGetValue(name, out found)) return found;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
-				Type[] types;
-				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
-				foreach (Type t in types)
-					if (t != null && (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t)) { found = t; break; }
-				if (found != null) break;
-			}
-			typesByName[name] = found;
-			return found;
 		}
 
 		// ---- lifecycle ----
@@ -264,9 +242,8 @@ namespace UnityEngine {
 			foreach (Component c in created) Refresh(c);
 		}
 
-		internal static void BeginBuild(int sceneHandle) {
+		internal static void BeginBuild() {
 			building = true;
-			loadingSceneHandle = sceneHandle;
 			buildList = new List<Component>();
 		}
 
@@ -421,11 +398,6 @@ namespace UnityEngine {
 				GameObject go = gameObjects.items[i];
 				if (go != null && !go.destroyed) yield return go;
 			}
-		}
-
-		internal static IEnumerable<GameObject> AllGameObjectsAndAssets() {
-			foreach (GameObject go in gameObjects.ToArray()) if (!go.destroyed) yield return go;
-			foreach (GameObject go in assets.ToArray()) if (!go.destroyed) yield return go;
 		}
 
 		// Live scene objects of a type (active in hierarchy), in creation order; an array of that type.

@@ -9,25 +9,8 @@ namespace UnityEngine.SceneManagement {
 
 	public struct Scene {
 		internal int handleValue;
-
-		public int handle { get { return handleValue; } }
 		public string name { get { SceneManager.Entry e = SceneManager.EntryOf(handleValue); return e == null ? "" : e.name; } }
 		public int buildIndex { get { SceneManager.Entry e = SceneManager.EntryOf(handleValue); return e == null ? -1 : e.buildIndex; } }
-		public string path { get { return "Assets/Scenes/" + name + ".unity"; } }
-		public bool isLoaded { get { return SceneManager.IsLoaded(handleValue); } }
-		public bool IsValid() { return SceneManager.EntryOf(handleValue) != null; }
-
-		public GameObject[] GetRootGameObjects() {
-			List<GameObject> roots = new List<GameObject>();
-			foreach (GameObject go in Runtime.LiveGameObjects())
-				if (go.sceneHandle == handleValue && go.transformComponent.parentTransform == null) roots.Add(go);
-			return roots.ToArray();
-		}
-
-		public int rootCount { get { return GetRootGameObjects().Length; } }
-
-		public static bool operator ==(Scene a, Scene b) { return a.handleValue == b.handleValue; }
-		public static bool operator !=(Scene a, Scene b) { return a.handleValue != b.handleValue; }
 		public override bool Equals(object other) { return other is Scene && ((Scene)other).handleValue == handleValue; }
 		public override int GetHashCode() { return handleValue; }
 	}
@@ -42,7 +25,6 @@ namespace UnityEngine.SceneManagement {
 		sealed class PendingLoad {
 			internal Entry entry;
 			internal LoadSceneMode mode;
-			internal AsyncOperation operation;
 		}
 
 		static readonly Dictionary<string, Entry> byName = new Dictionary<string, Entry>();
@@ -68,46 +50,18 @@ namespace UnityEngine.SceneManagement {
 			return loaded.TryGetValue(handle, out e) ? e : null;
 		}
 
-		internal static bool IsLoaded(int handle) { return loaded.ContainsKey(handle); }
-
 		internal static Scene SceneByHandle(int handle) {
 			Scene s = new Scene();
 			s.handleValue = handle;
 			return s;
 		}
 
-		public static int sceneCount { get { return Math.Max(1, loaded.Count); } }
-		public static int sceneCountInBuildSettings { get { return byIndex.Count; } }
-
 		public static Scene GetActiveScene() { return SceneByHandle(activeHandle); }
-
-		public static bool SetActiveScene(Scene scene) {
-			if (!loaded.ContainsKey(scene.handleValue)) return false;
-			activeHandle = scene.handleValue;
-			return true;
-		}
-
-		public static Scene GetSceneByName(string name) {
-			foreach (KeyValuePair<int, Entry> kv in loaded)
-				if (kv.Value.name == name) return SceneByHandle(kv.Key);
-			return SceneByHandle(-1);
-		}
-
-		public static Scene GetSceneByBuildIndex(int buildIndex) {
-			foreach (KeyValuePair<int, Entry> kv in loaded)
-				if (kv.Value.buildIndex == buildIndex) return SceneByHandle(kv.Key);
-			return SceneByHandle(-1);
-		}
 
 		public static void LoadScene(string sceneName) { Queue(Find(sceneName, -1), LoadSceneMode.Single); }
 		public static void LoadScene(int sceneBuildIndex) { Queue(Find(null, sceneBuildIndex), LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Find(sceneName, -1), mode); }
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(Find(null, sceneBuildIndex), mode); }
-
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return Queue(Find(sceneName, -1), LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(Find(null, sceneBuildIndex), LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(Find(sceneName, -1), mode); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(Find(null, sceneBuildIndex), mode); }
 
 		static Entry Find(string name, int index) {
 			Entry e = null;
@@ -118,14 +72,12 @@ namespace UnityEngine.SceneManagement {
 			return e;
 		}
 
-		static AsyncOperation Queue(Entry e, LoadSceneMode mode) {
-			if (e == null) return null;
+		static void Queue(Entry e, LoadSceneMode mode) {
+			if (e == null) return;
 			PendingLoad p = new PendingLoad();
 			p.entry = e;
 			p.mode = mode;
-			p.operation = new AsyncOperation();
 			pending.Add(p);
-			return p.operation;
 		}
 
 		// End of frame: the loads asked for, in order.
@@ -134,7 +86,6 @@ namespace UnityEngine.SceneManagement {
 				PendingLoad p = pending[0];
 				pending.RemoveAt(0);
 				LoadNow(p.entry, p.mode);
-				p.operation.Complete();
 			}
 		}
 
@@ -155,7 +106,7 @@ namespace UnityEngine.SceneManagement {
 			int handle = ++nextHandle;
 			loaded[handle] = e;
 			if (mode == LoadSceneMode.Single) activeHandle = handle;
-			Runtime.BeginBuild(handle);
+			Runtime.BeginBuild();
 			try {
 				if (e.build != null) e.build();
 			} catch (Exception ex) {

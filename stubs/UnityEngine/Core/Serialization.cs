@@ -52,7 +52,7 @@ namespace UnityEngine {
 		static bool IsEngineValueClass(Type t) {
 			if (t.IsDefined(typeof(SerializableAttribute), false)) return true;
 			for (Type b = t; b != null; b = b.BaseType)
-				if (b.Name == "AnimationCurve" || b.Name == "Gradient" || b.Name == "GUIStyle" || b.Name == "RectOffset" || b.Name == "UnityEventBase") return true;
+				if (b.Name == "AnimationCurve" || b.Name == "GUIStyle" || b.Name == "UnityEventBase") return true;
 			return false;
 		}
 

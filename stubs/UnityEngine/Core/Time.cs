@@ -13,20 +13,14 @@ namespace UnityEngine {
 		internal static int frames;
 		static float scale = 1f;
 		static float fixedStep = 0.02f;
-		static float maxDelta = 1f / 3f;
 
 		public static float time { get { return (float)(inFixedStep ? fixedTimeD : timeD); } }
 		public static float deltaTime { get { return inFixedStep ? fixedStep : frameDeltaTime; } }
-		public static float fixedTime { get { return (float)fixedTimeD; } }
 		public static float unscaledTime { get { return (float)unscaledTimeD; } }
 		public static float unscaledDeltaTime { get { return frameUnscaledDeltaTime; } }
-		public static float fixedUnscaledDeltaTime { get { return scale > 0f ? fixedStep / scale : fixedStep; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
 		public static float timeSinceLevelLoad { get { return (float)((inFixedStep ? fixedTimeD : timeD) - levelLoadTimeD); } }
 		public static int frameCount { get { return frames; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static bool inFixedTimeStep { get { return inFixedStep; } }
-		public static int captureFramerate { get; set; }
 
 		public static float fixedDeltaTime {
 			get { return fixedStep; }
@@ -41,11 +35,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static float maximumDeltaTime {
-			get { return maxDelta; }
-			set { maxDelta = Math.Max(value, fixedStep); }
-		}
-
 		internal static void Reset() {
 			timeD = fixedTimeD = unscaledTimeD = levelLoadTimeD = 0;
 			frameDeltaTime = frameUnscaledDeltaTime = (float)FrameSeconds;
@@ -53,8 +42,6 @@ namespace UnityEngine {
 			frames = 0;
 			scale = 1f;
 			fixedStep = 0.02f;
-			maxDelta = 1f / 3f;
-			captureFramerate = 0;
 		}
 
 		// Starts a frame: advances the unscaled and the scaled clock.
@@ -62,7 +49,7 @@ namespace UnityEngine {
 			frames++;
 			frameUnscaledDeltaTime = (float)FrameSeconds;
 			unscaledTimeD += FrameSeconds;
-			double dt = Math.Min(FrameSeconds, maxDelta) * scale;
+			double dt = FrameSeconds * scale;
 			frameDeltaTime = (float)dt;
 			timeD += dt;
 		}

@@ -17,23 +17,21 @@ namespace UnityEngine {
 
 		protected Transform() { }
 
-		public bool hasChanged { get; set; } = true;
-
 		// ---- local values ----
 
 		public Vector3 localPosition {
 			get { return localPositionValue; }
-			set { localPositionValue = value; hasChanged = true; }
+			set { localPositionValue = value; }
 		}
 
 		public Quaternion localRotation {
 			get { return localRotationValue; }
-			set { localRotationValue = value; hasChanged = true; }
+			set { localRotationValue = value; }
 		}
 
 		public Vector3 localScale {
 			get { return localScaleValue; }
-			set { localScaleValue = value; hasChanged = true; }
+			set { localScaleValue = value; }
 		}
 
 		public Vector3 localEulerAngles {
@@ -67,19 +65,9 @@ namespace UnityEngine {
 			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
 		}
 
-		public Vector3 up {
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		}
-
 		public Vector3 forward {
 			get { return rotation * Vector3.forward; }
 			set { rotation = Quaternion.LookRotation(value); }
-		}
-
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation) {
-			this.position = position;
-			this.rotation = rotation;
 		}
 
 		public Matrix4x4 localToWorldMatrix {
@@ -88,8 +76,6 @@ namespace UnityEngine {
 				return parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
 			}
 		}
-
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		// ---- conversions ----
 
@@ -102,29 +88,12 @@ namespace UnityEngine {
 			return parentTransform == null ? p : parentTransform.TransformPoint(p);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 position) {
 			Vector3 p = parentTransform == null ? position : parentTransform.InverseTransformPoint(position);
 			return Divide(Quaternion.Inverse(localRotationValue) * (p - localPositionValue), localScaleValue);
 		}
 
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-
-		public Vector3 TransformVector(Vector3 vector) {
-			Vector3 v = localRotationValue * Vector3.Scale(localScaleValue, vector);
-			return parentTransform == null ? v : parentTransform.TransformVector(v);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector) {
-			Vector3 v = parentTransform == null ? vector : parentTransform.InverseTransformVector(vector);
-			return Divide(Quaternion.Inverse(localRotationValue) * v, localScaleValue);
-		}
 
 		// ---- moving ----
 
@@ -135,46 +104,12 @@ namespace UnityEngine {
 			else position += TransformDirection(translation);
 		}
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-		public void Translate(Vector3 translation, Transform relativeTo) {
-			if (relativeTo != null) position += relativeTo.TransformDirection(translation);
-			else position += translation;
-		}
-
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
 		public void Rotate(Vector3 eulers, Space relativeTo) {
 			Quaternion turn = Quaternion.Euler(eulers);
 			if (relativeTo == Space.Self) localRotation = localRotationValue * turn;
 			else rotation = turn * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo) {
-			Quaternion turn = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) localRotation = localRotationValue * turn;
-			else rotation = turn * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
-			Quaternion turn = Quaternion.AngleAxis(angle, axis);
-			position = point + turn * (position - point);
-			rotation = turn * rotation;
-		}
-
-		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
-			Vector3 direction = worldPosition - position;
-			if (direction.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(direction, worldUp);
 		}
 
 		// ---- hierarchy ----
@@ -203,7 +138,6 @@ namespace UnityEngine {
 				rotation = worldRotation;
 				localScale = parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
 			}
-			hasChanged = true;
 			owner.UpdateActiveInHierarchy();
 		}
 
@@ -222,11 +156,6 @@ namespace UnityEngine {
 		}
 
 		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) {
-			if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
-			return children[index];
-		}
 
 		public Transform Find(string n) {
 			if (n == null) return null;
@@ -252,33 +181,15 @@ namespace UnityEngine {
 			return false;
 		}
 
-		public void DetachChildren() {
-			foreach (Transform child in children.ToArray()) child.SetParent(null, true);
-		}
-
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : Runtime.IndexOfRef(parentTransform.children, this); }
-
 		public void SetSiblingIndex(int index) {
 			if (parentTransform == null) return;
 			List<Transform> list = parentTransform.children;
 			Runtime.RemoveRef(list, this);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		// Direct children; a snapshot, so children may be reparented or destroyed while enumerating.
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-	}
-
-	public class UnityException : Exception {
-		public UnityException() { }
-		public UnityException(string message) : base(message) { }
-	}
-
-	public class MissingReferenceException : Exception {
-		public MissingReferenceException() { }
-		public MissingReferenceException(string message) : base(message) { }
 	}
 }

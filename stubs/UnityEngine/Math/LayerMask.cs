@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
 		public static implicit operator LayerMask(int intVal)
@@ -35,19 +33,5 @@ namespace UnityEngine
 				if (layerNames[i] == layerName) return i;
 			return -1;
 		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			if (layerNames == null) throw new ArgumentNullException("layerNames");
-			int mask = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer != -1) mask |= 1 << layer;
-			}
-			return mask;
-		}
-
-		public override string ToString() { return m_Mask.ToString(); }
 	}
 }

@@ -1,25 +1,16 @@
 // Engine stand-in: Matrix4x4, a 4x4 float matrix (fields mRC = row R, column C; columns hold the basis
 // vectors and the translation, as Unity's). Projections follow Unity's OpenGL-style convention.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
 	[Serializable]
-	public struct Matrix4x4 : IEquatable<Matrix4x4>
+	public struct Matrix4x4
 	{
 		public float m00, m10, m20, m30;
 		public float m01, m11, m21, m31;
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
-
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
-			m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
-			m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
-			m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
-		}
 
 		public float this[int row, int column]
 		{
@@ -78,8 +69,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
 		public static Matrix4x4 identity
 		{
 			get
@@ -90,51 +79,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isIdentity { get { return this == identity; } }
-
-		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-
-		public void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w;
-		}
-
-		public void SetRow(int index, Vector4 row)
-		{
-			this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w;
-		}
-
-		public Vector3 MultiplyPoint(Vector3 point)
-		{
-			Vector3 res;
-			res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-			res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-			res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-			float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-			w = 1f / w;
-			res.x *= w; res.y *= w; res.z *= w;
-			return res;
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 point)
-		{
-			Vector3 res;
-			res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-			res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-			res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-			return res;
-		}
-
-		public Vector3 MultiplyVector(Vector3 vector)
-		{
-			Vector3 res;
-			res.x = m00 * vector.x + m01 * vector.y + m02 * vector.z;
-			res.y = m10 * vector.x + m11 * vector.y + m12 * vector.z;
-			res.z = m20 * vector.x + m21 * vector.y + m22 * vector.z;
-			return res;
-		}
-
 		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
 		{
 			Matrix4x4 res = new Matrix4x4();
@@ -142,38 +86,6 @@ namespace UnityEngine
 				for (int c = 0; c < 4; c++)
 					res[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
 			return res;
-		}
-
-		public static Vector4 operator *(Matrix4x4 lhs, Vector4 v)
-		{
-			Vector4 res;
-			res.x = lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w;
-			res.y = lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w;
-			res.z = lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w;
-			res.w = lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w;
-			return res;
-		}
-
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			for (int i = 0; i < 16; i++) if (lhs[i] != rhs[i]) return false;
-			return true;
-		}
-
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }
-
-		public static Matrix4x4 Translate(Vector3 vector)
-		{
-			Matrix4x4 m = identity;
-			m.m03 = vector.x; m.m13 = vector.y; m.m23 = vector.z;
-			return m;
-		}
-
-		public static Matrix4x4 Scale(Vector3 vector)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = vector.x; m.m11 = vector.y; m.m22 = vector.z; m.m33 = 1f;
-			return m;
 		}
 
 		public static Matrix4x4 Rotate(Quaternion q)
@@ -199,138 +111,6 @@ namespace UnityEngine
 			m.m02 *= s.z; m.m12 *= s.z; m.m22 *= s.z;
 			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
 			return m;
-		}
-
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-		public Vector3 lossyScale
-		{
-			get { return new Vector3(new Vector3(m00, m10, m20).magnitude, new Vector3(m01, m11, m21).magnitude, new Vector3(m02, m12, m22).magnitude); }
-		}
-
-		public Quaternion rotation
-		{
-			get
-			{
-				Vector3 f = new Vector3(m02, m12, m22);
-				Vector3 u = new Vector3(m01, m11, m21);
-				if (f.sqrMagnitude < Vector3.kEpsilonNormalSqrt) return Quaternion.identity;
-				return Quaternion.LookRotation(f, u);
-			}
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 res = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						res[r, c] = this[c, r];
-				return res;
-			}
-		}
-
-		public static Matrix4x4 Transpose(Matrix4x4 m) { return m.transpose; }
-
-		public float determinant
-		{
-			get
-			{
-				float s0 = m00 * m11 - m10 * m01, s1 = m00 * m12 - m10 * m02, s2 = m00 * m13 - m10 * m03;
-				float s3 = m01 * m12 - m11 * m02, s4 = m01 * m13 - m11 * m03, s5 = m02 * m13 - m12 * m03;
-				float c5 = m22 * m33 - m32 * m23, c4 = m21 * m33 - m31 * m23, c3 = m21 * m32 - m31 * m22;
-				float c2 = m20 * m33 - m30 * m23, c1 = m20 * m32 - m30 * m22, c0 = m20 * m31 - m30 * m21;
-				return s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
-			}
-		}
-
-		public static float Determinant(Matrix4x4 m) { return m.determinant; }
-
-		// General inverse by cofactors; the zero matrix when singular (as Unity).
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				float s0 = m00 * m11 - m10 * m01, s1 = m00 * m12 - m10 * m02, s2 = m00 * m13 - m10 * m03;
-				float s3 = m01 * m12 - m11 * m02, s4 = m01 * m13 - m11 * m03, s5 = m02 * m13 - m12 * m03;
-				float c5 = m22 * m33 - m32 * m23, c4 = m21 * m33 - m31 * m23, c3 = m21 * m32 - m31 * m22;
-				float c2 = m20 * m33 - m30 * m23, c1 = m20 * m32 - m30 * m22, c0 = m20 * m31 - m30 * m21;
-				float det = s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
-				if (Math.Abs(det) < 1e-30f) return zero;
-				float inv = 1f / det;
-				Matrix4x4 r = new Matrix4x4();
-				r.m00 = (m11 * c5 - m12 * c4 + m13 * c3) * inv;
-				r.m01 = (-m01 * c5 + m02 * c4 - m03 * c3) * inv;
-				r.m02 = (m31 * s5 - m32 * s4 + m33 * s3) * inv;
-				r.m03 = (-m21 * s5 + m22 * s4 - m23 * s3) * inv;
-				r.m10 = (-m10 * c5 + m12 * c2 - m13 * c1) * inv;
-				r.m11 = (m00 * c5 - m02 * c2 + m03 * c1) * inv;
-				r.m12 = (-m30 * s5 + m32 * s2 - m33 * s1) * inv;
-				r.m13 = (m20 * s5 - m22 * s2 + m23 * s1) * inv;
-				r.m20 = (m10 * c4 - m11 * c2 + m13 * c0) * inv;
-				r.m21 = (-m00 * c4 + m01 * c2 - m03 * c0) * inv;
-				r.m22 = (m30 * s4 - m31 * s2 + m33 * s0) * inv;
-				r.m23 = (-m20 * s4 + m21 * s2 - m23 * s0) * inv;
-				r.m30 = (-m10 * c3 + m11 * c1 - m12 * c0) * inv;
-				r.m31 = (m00 * c3 - m01 * c1 + m02 * c0) * inv;
-				r.m32 = (-m30 * s3 + m31 * s1 - m32 * s0) * inv;
-				r.m33 = (m20 * s3 - m21 * s1 + m22 * s0) * inv;
-				return r;
-			}
-		}
-
-		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-
-		// Perspective projection (fov in degrees, vertical), camera looking down -z, clip z in -1..1.
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-		{
-			float cotangent = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
-			float deltaZ = zNear - zFar;
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = cotangent / aspect;
-			m.m11 = cotangent;
-			m.m22 = (zFar + zNear) / deltaZ;
-			m.m23 = 2f * zNear * zFar / deltaZ;
-			m.m32 = -1f;
-			return m;
-		}
-
-		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-		{
-			Matrix4x4 m = identity;
-			m.m00 = 2f / (right - left);
-			m.m11 = 2f / (top - bottom);
-			m.m22 = -2f / (zFar - zNear);
-			m.m03 = -(right + left) / (right - left);
-			m.m13 = -(top + bottom) / (top - bottom);
-			m.m23 = -(zFar + zNear) / (zFar - zNear);
-			return m;
-		}
-
-		// Object-to-world matrix of an object at "from" whose forward looks at "to" (as Unity's LookAt).
-		public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up)
-		{
-			return TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
-		}
-
-		public override bool Equals(object other) { return other is Matrix4x4 && Equals((Matrix4x4)other); }
-		public bool Equals(Matrix4x4 other) { return this == other; }
-
-		public override int GetHashCode()
-		{
-			int h = 0;
-			for (int i = 0; i < 16; i++) h = h * 31 + this[i].GetHashCode();
-			return h;
-		}
-
-		public override string ToString()
-		{
-			CultureInfo c = CultureInfo.InvariantCulture;
-			string s = "";
-			for (int r = 0; r < 4; r++)
-				s += string.Format(c, "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n", this[r, 0], this[r, 1], this[r, 2], this[r, 3]);
-			return s;
 		}
 	}
 }

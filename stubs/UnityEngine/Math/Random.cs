@@ -13,7 +13,6 @@ namespace UnityEngine
 		}
 
 		static State current = Seeded(0);
-		static int currentSeed;
 
 		static State Seeded(int seed)
 		{
@@ -27,20 +26,7 @@ namespace UnityEngine
 
 		public static void InitState(int seed)
 		{
-			currentSeed = seed;
 			current = Seeded(seed);
-		}
-
-		public static int seed
-		{
-			get { return currentSeed; }
-			set { InitState(value); }
-		}
-
-		public static State state
-		{
-			get { return current; }
-			set { current = value; }
 		}
 
 		static uint NextUInt()
@@ -88,42 +74,6 @@ namespace UnityEngine
 				float r = Mathf.Sqrt(value);
 				return new Vector2(r * Mathf.Cos(angle), r * Mathf.Sin(angle));
 			}
-		}
-
-		// Uniformly distributed rotation (Shoemake's method).
-		public static Quaternion rotationUniform
-		{
-			get
-			{
-				float u1 = value, u2 = Range(0f, Mathf.PI * 2f), u3 = Range(0f, Mathf.PI * 2f);
-				float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
-				return Quaternion.Normalize(new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3)));
-			}
-		}
-
-		public static Quaternion rotation { get { return rotationUniform; } }
-
-		public static Color ColorHSV() { return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f); }
-		public static Color ColorHSV(float hueMin, float hueMax) { return ColorHSV(hueMin, hueMax, 0f, 1f, 0f, 1f, 1f, 1f); }
-
-		public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax)
-		{
-			return ColorHSV(hueMin, hueMax, saturationMin, saturationMax, 0f, 1f, 1f, 1f);
-		}
-
-		public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax)
-		{
-			return ColorHSV(hueMin, hueMax, saturationMin, saturationMax, valueMin, valueMax, 1f, 1f);
-		}
-
-		public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
-		{
-			float h = Mathf.Lerp(hueMin, hueMax, value);
-			float s = Mathf.Lerp(saturationMin, saturationMax, value);
-			float v = Mathf.Lerp(valueMin, valueMax, value);
-			Color c = Color.HSVToRGB(h, s, v, true);
-			c.a = Mathf.Lerp(alphaMin, alphaMax, value);
-			return c;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Engine stand-in: Ray, an origin and a unit direction.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -20,10 +19,5 @@ namespace UnityEngine
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
 
 		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
-		}
 	}
 }

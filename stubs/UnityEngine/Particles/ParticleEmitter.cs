@@ -7,34 +7,16 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public float minSize = 0.1f;
-		public float maxSize = 0.1f;
 		public float minEnergy = 3f;
 		public float maxEnergy = 3f;
 		public float minEmission = 50f;
 		public float maxEmission = 50f;
-		public Vector3 worldVelocity;
-		public Vector3 localVelocity;
-		public bool useWorldSpace = true;
-		public bool enabled = true;
 
 		[NonSerialized] int count;
-
-		public int particleCount { get { return count; } }
 
 		public void ClearParticles()
 		{
 			count = 0;
-		}
-
-		public void Emit()
-		{
-			Emit((int)((minEmission + maxEmission) * 0.5f));
-		}
-
-		public void Emit(int number)
-		{
-			count += Math.Max(0, number);
 		}
 
 		// Advances by t seconds: particles live for the mean energy, and while emitting the live

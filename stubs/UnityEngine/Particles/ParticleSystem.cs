@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+	public enum ParticleSystemSimulationSpace { Local = 0, World = 1 }
 
 	public class ParticleSystem : Component
 	{
@@ -14,20 +14,12 @@ namespace UnityEngine
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
 			public float remainingLifetime { get; set; }
-			public float startLifetime { get; set; }
-			public float startSize { get; set; }
 			public Color32 startColor { get; set; }
-			public float rotation { get; set; }
-			public float angularVelocity { get; set; }
 			public uint randomSeed { get; set; }
 
 			// Old names.
 			public float lifetime { get { return remainingLifetime; } set { remainingLifetime = value; } }
-			public float size { get { return startSize; } set { startSize = value; } }
 			public Color32 color { get { return startColor; } set { startColor = value; } }
-
-			public float GetCurrentSize(ParticleSystem system) { return startSize; }
-			public Color32 GetCurrentColor(ParticleSystem system) { return startColor; }
 		}
 
 		// Settings (copied by Instantiate). Defaults are the editor's for a new system.
@@ -37,7 +29,6 @@ namespace UnityEngine
 		public float startLifetime = 5f;
 		public float startSpeed = 5f;
 		public float startSize = 1f;
-		public float startRotation;
 		public Color startColor = new Color(1f, 1f, 1f, 1f);
 		public float gravityModifier;
 		public float emissionRate = 10f;
@@ -58,11 +49,6 @@ namespace UnityEngine
 		static readonly List<ParticleSystem> liveSystems = new List<ParticleSystem>();
 
 		public int particleCount { get { return particles.Count; } }
-		public bool isPlaying { get { return playing && !paused; } }
-		public bool isPaused { get { return paused; } }
-		public bool isStopped { get { return !playing && !paused && particles.Count == 0; } }
-		public bool isEmitting { get { return playing && !paused && enableEmission; } }
-		public float time { get { return systemTime; } set { systemTime = value; } }
 
 		internal override void EngineEnable()
 		{
@@ -124,7 +110,6 @@ namespace UnityEngine
 				if (p.remainingLifetime <= 0f) continue;
 				p.velocity += gravity;
 				p.position += p.velocity * dt;
-				p.rotation += p.angularVelocity * dt;
 				particles[alive++] = p;
 			}
 			particles.RemoveRange(alive, particles.Count - alive);
@@ -152,7 +137,7 @@ namespace UnityEngine
 			for (int i = 0; i < count; i++)
 			{
 				Vector3 direction = RandomDirection();
-				AddParticle(origin, direction * startSpeed, startSize, startLifetime, color);
+				AddParticle(origin, direction * startSpeed, startLifetime, color);
 			}
 		}
 
@@ -165,18 +150,15 @@ namespace UnityEngine
 			return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
 		}
 
-		void AddParticle(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color)
+		void AddParticle(Vector3 position, Vector3 velocity, float lifetime, Color32 color)
 		{
 			if (particles.Count >= maxParticles) return;
 			if (lifetime <= 0f) return;
 			Particle p = new Particle();
 			p.position = position;
 			p.velocity = velocity;
-			p.startSize = size;
-			p.startLifetime = lifetime;
 			p.remainingLifetime = lifetime;
 			p.startColor = color;
-			p.rotation = startRotation;
 			p.randomSeed = (uint)Rng.Next();
 			particles.Add(p);
 		}
@@ -188,13 +170,7 @@ namespace UnityEngine
 
 		public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color)
 		{
-			AddParticle(position, velocity, size, lifetime, color);
-		}
-
-		public void Emit(Particle particle)
-		{
-			if (particles.Count >= maxParticles || particle.remainingLifetime <= 0f) return;
-			particles.Add(particle);
+			AddParticle(position, velocity, lifetime, color);
 		}
 
 		public int GetParticles(Particle[] output)
@@ -250,28 +226,6 @@ namespace UnityEngine
 			Reseed();
 		}
 
-		public void Stop() { Stop(true); }
-
-		public void Stop(bool withChildren)
-		{
-			foreach (ParticleSystem s in Targets(withChildren))
-			{
-				s.playing = false;
-				s.paused = false;
-				s.systemTime = 0f;
-			}
-		}
-
-		public void Pause() { Pause(true); }
-
-		public void Pause(bool withChildren)
-		{
-			foreach (ParticleSystem s in Targets(withChildren))
-			{
-				s.paused = true;
-			}
-		}
-
 		public void Clear() { Clear(true); }
 
 		public void Clear(bool withChildren)
@@ -281,21 +235,6 @@ namespace UnityEngine
 				s.particles.Clear();
 			}
 		}
-
-		public bool IsAlive() { return IsAlive(true); }
-
-		public bool IsAlive(bool withChildren)
-		{
-			foreach (ParticleSystem s in Targets(withChildren))
-			{
-				if (s.playing || s.particles.Count > 0) return true;
-			}
-			return false;
-		}
-
-		public void Simulate(float t) { Simulate(t, true, true); }
-
-		public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
 
 		// Fast-forwards by t seconds (from the start when restart), then leaves the system paused.
 		public void Simulate(float t, bool withChildren, bool restart)

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 		public PhysicMaterial sharedMaterial;
-		bool m_Enabled = true;
 
 		// Runtime: live (active scene object), a stable id for pair bookkeeping, this step's world box.
 		[NonSerialized] internal bool registered;
@@ -23,8 +22,6 @@ namespace UnityEngine
 
 		static int nextId;
 
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-
 		// Unity hands out a per-collider copy; here the material is shared, and a default one is made
 		// when none is set so that reading it never gives null.
 		public PhysicMaterial material
@@ -35,54 +32,6 @@ namespace UnityEngine
 				return sharedMaterial;
 			}
 			set { sharedMaterial = value; }
-		}
-
-		// The Rigidbody on this object or the nearest parent that has one.
-		public Rigidbody attachedRigidbody
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-				{
-					Rigidbody body = t.GetComponent<Rigidbody>();
-					if (body != null) return body;
-				}
-				return null;
-			}
-		}
-
-		// World axis-aligned bounding box.
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 min, max;
-				GetWorldBox(out min, out max);
-				Bounds b = new Bounds();
-				b.SetMinMax(min, max);
-				return b;
-			}
-		}
-
-		public Vector3 ClosestPoint(Vector3 position)
-		{
-			Vector3 min, max;
-			GetWorldBox(out min, out max);
-			return Vector3.Min(Vector3.Max(position, min), max);
-		}
-
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return ClosestPoint(position); }
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			hitInfo = new RaycastHit();
-			Vector3 min, max;
-			GetWorldBox(out min, out max);
-			float distance;
-			Vector3 normal;
-			if (!Physics.RayBox(ray.origin, ray.direction, min, max, out distance, out normal) || distance > maxDistance) return false;
-			hitInfo = Physics.MakeHit(this, ray.origin + ray.direction * distance, normal, distance);
-			return true;
 		}
 
 		// The shape's box in its own (local) space.
@@ -185,7 +134,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool Active { get { return registered && m_Enabled; } }
+		internal bool Active { get { return registered; } }
 
 		internal override void EngineEnable()
 		{

@@ -1,4 +1,4 @@
-// Engine stand-in: PhysicMaterial (friction and bounce used by the contact step) and how two combine.
+// Engine stand-in: PhysicMaterial (friction used by the contact step) and how two combine.
 namespace UnityEngine
 {
 	public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
@@ -7,9 +7,7 @@ namespace UnityEngine
 	{
 		public float dynamicFriction = 0.6f;
 		public float staticFriction = 0.6f;
-		public float bounciness;
 		public PhysicMaterialCombine frictionCombine = PhysicMaterialCombine.Average;
-		public PhysicMaterialCombine bounceCombine = PhysicMaterialCombine.Average;
 
 		public PhysicMaterial() { name = "New PhysicMaterial"; }
 

@@ -9,11 +9,9 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static float defaultContactOffset = 0.01f;
-		public static float bounceThreshold = 2f;
 		public static bool queriesHitTriggers = true;
 
 		// Live components (scene objects, active), kept by their EngineEnable/EngineDisable hooks.
@@ -43,12 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31) return false;
-			return (ignoredLayers[layer1] & (1 << layer2)) != 0;
-		}
-
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
 
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
@@ -57,12 +49,6 @@ namespace UnityEngine
 			long key = PairKey(collider1, collider2);
 			if (ignore) ignoredPairs.Add(key);
 			else ignoredPairs.Remove(key);
-		}
-
-		public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-		{
-			if (collider1 == null || collider2 == null) return false;
-			return ignoredPairs.Contains(PairKey(collider1, collider2));
 		}
 
 		internal static long PairKey(Collider a, Collider b)
@@ -90,68 +76,9 @@ namespace UnityEngine
 			ResetStep();
 		}
 
-		// ---- Raycasts ----
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			return Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			RaycastHit hit;
-			return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return CastAll(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction, false);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			RaycastHit hit;
-			return Linecast(start, end, out hit, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			Vector3 d = end - start;
-			return Raycast(start, d, out hitInfo, d.magnitude, layerMask, queryTriggerInteraction);
-		}
-
-		// ---- Sphere casts: the ray against each box grown by the radius ----
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Cast(origin, direction, radius, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool SphereCast(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			RaycastHit hit;
-			return Cast(ray.origin, ray.direction, radius, out hit, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Cast(ray.origin, ray.direction, radius, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
 		}
 
 		// Colliders the sphere already overlaps at the start are included with distance 0.
@@ -160,46 +87,11 @@ namespace UnityEngine
 			return CastAll(origin, direction, radius, maxDistance, layerMask, queryTriggerInteraction, true);
 		}
 
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return CastAll(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction, true);
-		}
-
-		// ---- Overlap checks ----
-
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return OverlapSphereList(position, radius, layerMask, queryTriggerInteraction, true).Count > 0;
-		}
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return OverlapSphereList(position, radius, layerMask, queryTriggerInteraction, false).ToArray();
-		}
-
 		// The capsule is taken as the box around it.
 		public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			Vector3 r = Vector3.one * radius;
 			return OverlapBoxList(Vector3.Min(start, end) - r, Vector3.Max(start, end) + r, layerMask, queryTriggerInteraction, true).Count > 0;
-		}
-
-		public static Collider[] OverlapCapsule(Vector3 point0, Vector3 point1, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			Vector3 r = Vector3.one * radius;
-			return OverlapBoxList(Vector3.Min(point0, point1) - r, Vector3.Max(point0, point1) + r, layerMask, queryTriggerInteraction, false).ToArray();
-		}
-
-		public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default(Quaternion), int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			Vector3 e = RotatedExtents(halfExtents, orientation);
-			return OverlapBoxList(center - e, center + e, layerMask, queryTriggerInteraction, true).Count > 0;
-		}
-
-		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default(Quaternion), int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			Vector3 e = RotatedExtents(halfExtents, orientation);
-			return OverlapBoxList(center - e, center + e, layerMask, queryTriggerInteraction, false).ToArray();
 		}
 
 		// ---- Shared query code ----
@@ -230,13 +122,12 @@ namespace UnityEngine
 				c.GetWorldBox(out min, out max);
 				Vector3 r = Vector3.one * radius;
 				float distance;
-				Vector3 normal;
-				if (!RayBox(origin, dir, min - r, max + r, out distance, out normal)) continue;
+				if (!RayBox(origin, dir, min - r, max + r, out distance)) continue;
 				if (distance > best) continue;
 				Vector3 at = origin + dir * distance;
 				best = distance;
 				found = true;
-				hitInfo = MakeHit(c, Vector3.Min(Vector3.Max(at, min), max), normal, distance);
+				hitInfo = MakeHit(c, Vector3.Min(Vector3.Max(at, min), max));
 			}
 			return found;
 		}
@@ -255,32 +146,15 @@ namespace UnityEngine
 				Vector3 r = Vector3.one * radius;
 				if (includeStartOverlaps && Inside(origin, min - r, max + r))
 				{
-					hits.Add(MakeHit(c, Vector3.zero, -dir, 0f));
+					hits.Add(MakeHit(c, Vector3.zero));
 					continue;
 				}
 				float distance;
-				Vector3 normal;
-				if (!RayBox(origin, dir, min - r, max + r, out distance, out normal) || distance > maxDistance) continue;
+				if (!RayBox(origin, dir, min - r, max + r, out distance) || distance > maxDistance) continue;
 				Vector3 at = origin + dir * distance;
-				hits.Add(MakeHit(c, Vector3.Min(Vector3.Max(at, min), max), normal, distance));
+				hits.Add(MakeHit(c, Vector3.Min(Vector3.Max(at, min), max)));
 			}
 			return hits.ToArray();
-		}
-
-		static List<Collider> OverlapSphereList(Vector3 position, float radius, int layerMask, QueryTriggerInteraction qti, bool firstOnly)
-		{
-			List<Collider> found = new List<Collider>();
-			foreach (Collider c in colliders)
-			{
-				if (!Queryable(c, layerMask, qti)) continue;
-				Vector3 min, max;
-				c.GetWorldBox(out min, out max);
-				Vector3 closest = Vector3.Min(Vector3.Max(position, min), max);
-				if ((closest - position).sqrMagnitude > radius * radius) continue;
-				found.Add(c);
-				if (firstOnly) break;
-			}
-			return found;
 		}
 
 		static List<Collider> OverlapBoxList(Vector3 qmin, Vector3 qmax, int layerMask, QueryTriggerInteraction qti, bool firstOnly)
@@ -298,16 +172,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		static Vector3 RotatedExtents(Vector3 e, Quaternion q)
-		{
-			if (q.x == 0f && q.y == 0f && q.z == 0f && q.w == 0f) return e;
-			Vector3 ax = q * new Vector3(e.x, 0f, 0f), ay = q * new Vector3(0f, e.y, 0f), az = q * new Vector3(0f, 0f, e.z);
-			return new Vector3(
-				Mathf.Abs(ax.x) + Mathf.Abs(ay.x) + Mathf.Abs(az.x),
-				Mathf.Abs(ax.y) + Mathf.Abs(ay.y) + Mathf.Abs(az.y),
-				Mathf.Abs(ax.z) + Mathf.Abs(ay.z) + Mathf.Abs(az.z));
-		}
-
 		static bool Inside(Vector3 p, Vector3 min, Vector3 max)
 		{
 			return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
@@ -315,10 +179,9 @@ namespace UnityEngine
 
 		// Slab test of a ray (unit direction) against a box. A ray that starts inside the box does not
 		// hit it, as in the engine.
-		internal static bool RayBox(Vector3 origin, Vector3 dir, Vector3 min, Vector3 max, out float distance, out Vector3 normal)
+		static bool RayBox(Vector3 origin, Vector3 dir, Vector3 min, Vector3 max, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			if (Inside(origin, min, max)) return false;
 			float tEnter = float.NegativeInfinity, tExit = float.PositiveInfinity;
 			int enterAxis = -1;
@@ -341,18 +204,14 @@ namespace UnityEngine
 			}
 			if (enterAxis < 0 || tEnter < 0f) return false;
 			distance = tEnter;
-			float side = (enterAxis == 0 ? dir.x : enterAxis == 1 ? dir.y : dir.z) > 0f ? -1f : 1f;
-			normal = new Vector3(enterAxis == 0 ? side : 0f, enterAxis == 1 ? side : 0f, enterAxis == 2 ? side : 0f);
 			return true;
 		}
 
-		internal static RaycastHit MakeHit(Collider c, Vector3 point, Vector3 normal, float distance)
+		static RaycastHit MakeHit(Collider c, Vector3 point)
 		{
 			RaycastHit hit = new RaycastHit();
 			hit.m_Collider = c;
 			hit.m_Point = point;
-			hit.m_Normal = normal;
-			hit.m_Distance = distance;
 			return hit;
 		}
 	}

@@ -2,8 +2,8 @@
 // FixedUpdate. It applies MovePosition/MoveRotation, integrates non-kinematic bodies (forces, gravity,
 // drag, constraints), keeps held bodies at their joints, then pushes bodies' solid boxes out of other
 // solid boxes along the axis they came in by (else the least penetration), cancelling the velocity
-// into the contact with friction and bounce, and finally reports OnCollision*/OnTrigger* by
-// SendMessage, telling Enter from Stay and Exit by the pairs that touched in the step before.
+// into the contact with friction, and finally reports OnCollision*/OnTrigger* by SendMessage, telling
+// Enter from Stay and Exit by the pairs that touched in the step before.
 using System;
 using System.Collections.Generic;
 
@@ -26,8 +26,6 @@ namespace UnityEngine
 		class Pair
 		{
 			public Entry a, b;
-			public bool hasVelocity;
-			public Vector3 relativeVelocity;  // b's velocity relative to a, before the contact answered
 		}
 
 		// A pair that touched: kept between steps to tell Enter from Stay and to send Exit.
@@ -37,10 +35,6 @@ namespace UnityEngine
 			public Rigidbody ownA, ownB;
 			public bool trigger;
 			public int step;
-			public Vector3 normal;  // from b towards a
-			public Vector3 point;
-			public float separation;
-			public Vector3 relativeVelocity;
 		}
 
 		struct Message
@@ -85,7 +79,7 @@ namespace UnityEngine
 			bool moved = false;
 			for (int pass = 0; pass < 2; pass++)
 				foreach (Pair p in solidPairs)
-					moved |= Resolve(p, pass == 0);
+					moved |= Resolve(p);
 			if (moved)
 			{
 				ApplyHolds(live);
@@ -123,7 +117,7 @@ namespace UnityEngine
 				if (body == null || !body.registered) continue;
 				Rigidbody leader = j.connectedBody;
 				if (leader != null && !leader.registered) continue;
-				if (leader != null && !j.enableCollision) jointPairs.Add(new KeyValuePair<Rigidbody, Rigidbody>(body, leader));
+				if (leader != null) jointPairs.Add(new KeyValuePair<Rigidbody, Rigidbody>(body, leader));
 				if (!j.Holds || body.isKinematic || body.follower) continue;
 				body.follower = true;
 				body.holdJoint = j;
@@ -137,7 +131,6 @@ namespace UnityEngine
 				b.pendingSpin = Vector3.zero;
 				if (b.isKinematic || b.follower) continue;
 				b.writePose = true;
-				if (b.sleeping) continue;
 
 				Vector3 v = b.velocity + pendingVelocity;
 				if (b.useGravity) v += gravity * dt;
@@ -173,7 +166,6 @@ namespace UnityEngine
 			Vector3 worldAnchor = body.simPosition + (body.transform.TransformPoint(j.anchor) - body.transform.position);
 			j.holdAnchor = Quaternion.Inverse(body.simRotation) * (worldAnchor - body.simPosition);
 			j.holdPoint = Quaternion.Inverse(lr) * (worldAnchor - lp);
-			j.holdRotation = Quaternion.Inverse(lr) * body.simRotation;
 			j.holdLeader = leader;
 			j.holdCaptured = true;
 		}
@@ -201,7 +193,6 @@ namespace UnityEngine
 				lr = leader.simRotation;
 				b.group = leader.group;
 			}
-			if (j.HoldsRotation) b.simRotation = lr * j.holdRotation;
 			b.simPosition = lp + lr * j.holdPoint - b.simRotation * j.holdAnchor;
 			b.SetVelocity(leader != null ? leader.velocity : Vector3.zero);
 			b.writePose = true;
@@ -320,16 +311,11 @@ namespace UnityEngine
 
 		// ---- Contacts ----
 
-		static bool Resolve(Pair p, bool first)
+		static bool Resolve(Pair p)
 		{
 			Entry a = p.a, b = p.b;
 			Rigidbody ba = a.body, bb = b.body;
 			bool da = ba != null && ba.Dynamic, db = bb != null && bb.Dynamic;
-			if (first)
-			{
-				p.hasVelocity = true;
-				p.relativeVelocity = Velocity(bb) - Velocity(ba);
-			}
 			if (!da && !db) return false;
 			Vector3 o = Overlap(a.min, a.max, b.min, b.max);
 			if (o.x <= 0f || o.y <= 0f || o.z <= 0f) return false;
@@ -357,14 +343,13 @@ namespace UnityEngine
 			if (da) Push(ba, n * (depth * ia / sum));
 			if (db) Push(bb, n * (-depth * ib / sum));
 
-			// Velocity: stop the approach (with bounce above the threshold), then friction.
+			// Velocity: stop the approach, then friction.
 			Vector3 va = da ? ba.velocity : Vector3.zero, vb = db ? bb.velocity : Vector3.zero;
 			float vn = Vector3.Dot(va - vb, n);
 			if (vn < 0f)
 			{
 				PhysicMaterial pa = a.collider.sharedMaterial, pb = b.collider.sharedMaterial;
-				float bounce = -vn > bounceThreshold ? PhysicMaterial.Combine(Bounciness(pa), BounceMode(pa), Bounciness(pb), BounceMode(pb)) : 0f;
-				float j = -(1f + bounce) * vn / sum;
+				float j = -vn / sum;
 				va += n * (j * ia);
 				vb -= n * (j * ib);
 
@@ -387,14 +372,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		static Vector3 Velocity(Rigidbody body) { return body != null ? body.velocity : Vector3.zero; }
-
 		static float InverseMass(Rigidbody body) { return body.mass > 0f ? 1f / body.mass : 1f; }
 
-		static float Bounciness(PhysicMaterial m) { return m != null ? m.bounciness : 0f; }
 		static float StaticFriction(PhysicMaterial m) { return m != null ? m.staticFriction : 0.6f; }
 		static float DynamicFriction(PhysicMaterial m) { return m != null ? m.dynamicFriction : 0.6f; }
-		static PhysicMaterialCombine BounceMode(PhysicMaterial m) { return m != null ? m.bounceCombine : PhysicMaterialCombine.Average; }
 		static PhysicMaterialCombine FrictionMode(PhysicMaterial m) { return m != null ? m.frictionCombine : PhysicMaterialCombine.Average; }
 
 		static void Push(Rigidbody body, Vector3 delta)
@@ -419,17 +400,13 @@ namespace UnityEngine
 			{
 				Vector3 o = Overlap(p.a.min, p.a.max, p.b.min, p.b.max);
 				if (o.x <= -offset || o.y <= -offset || o.z <= -offset) continue;
-				int axis = o.x <= o.y && o.x <= o.z ? 0 : o.y <= o.z ? 1 : 2;
-				float sign = Axis(p.a.min + p.a.max, axis) < Axis(p.b.min + p.b.max, axis) ? -1f : 1f;
-				Vector3 point = (Vector3.Max(p.a.min, p.b.min) + Vector3.Min(p.a.max, p.b.max)) * 0.5f;
-				Vector3 rel = p.hasVelocity ? p.relativeVelocity : Velocity(p.b.body) - Velocity(p.a.body);
-				Touched(p, false, AxisVector(axis, sign), point, -Axis(o, axis), rel);
+				Touched(p, false);
 			}
 			foreach (Pair p in triggerPairs)
 			{
 				Vector3 o = Overlap(p.a.min, p.a.max, p.b.min, p.b.max);
 				if (o.x < -1e-4f || o.y < -1e-4f || o.z < -1e-4f) continue;
-				Touched(p, true, Vector3.zero, (Vector3.Max(p.a.min, p.b.min) + Vector3.Min(p.a.max, p.b.max)) * 0.5f, 0f, Vector3.zero);
+				Touched(p, true);
 			}
 
 			List<long> gone = new List<long>();
@@ -446,7 +423,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Touched(Pair p, bool trigger, Vector3 normal, Vector3 point, float separation, Vector3 relativeVelocity)
+		static void Touched(Pair p, bool trigger)
 		{
 			long key = PairKey(p.a.collider, p.b.collider);
 			Touch t;
@@ -469,10 +446,6 @@ namespace UnityEngine
 			t.ownB = p.b.own;
 			t.trigger = trigger;
 			t.step = stepIndex;
-			t.normal = normal;
-			t.point = point;
-			t.separation = separation;
-			t.relativeVelocity = relativeVelocity;
 			Send(t, phase);
 		}
 
@@ -484,23 +457,15 @@ namespace UnityEngine
 				Queue(t.b, t.ownB, "OnTrigger" + phase, t.a);
 				return;
 			}
-			Queue(t.a, t.ownA, "OnCollision" + phase, MakeCollision(t.b, t.ownB, t.a, t.relativeVelocity, t.normal, t.point, t.separation));
-			Queue(t.b, t.ownB, "OnCollision" + phase, MakeCollision(t.a, t.ownA, t.b, -t.relativeVelocity, -t.normal, t.point, t.separation));
+			Queue(t.a, t.ownA, "OnCollision" + phase, MakeCollision(t.b, t.ownB));
+			Queue(t.b, t.ownB, "OnCollision" + phase, MakeCollision(t.a, t.ownA));
 		}
 
-		static Collision MakeCollision(Collider other, Rigidbody otherBody, Collider self, Vector3 relativeVelocity, Vector3 normal, Vector3 point, float separation)
+		static Collision MakeCollision(Collider other, Rigidbody otherBody)
 		{
 			Collision c = new Collision();
 			c.m_Collider = other;
 			c.m_Rigidbody = otherBody != null ? otherBody : null;
-			c.m_RelativeVelocity = relativeVelocity;
-			ContactPoint contact = new ContactPoint();
-			contact.m_Point = point;
-			contact.m_Normal = normal;
-			contact.m_ThisCollider = self;
-			contact.m_OtherCollider = other;
-			contact.m_Separation = separation;
-			c.m_Contacts = new ContactPoint[] { contact };
 			return c;
 		}
 

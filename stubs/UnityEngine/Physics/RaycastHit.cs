@@ -1,30 +1,14 @@
 // Engine stand-in: RaycastHit (what the physics queries return) and QueryTriggerInteraction.
 namespace UnityEngine
 {
-	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1 }
 
 	public struct RaycastHit
 	{
 		internal Vector3 m_Point;
-		internal Vector3 m_Normal;
-		internal float m_Distance;
 		internal Collider m_Collider;
 
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public Collider collider { get { return m_Collider; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-		public int triangleIndex { get { return -1; } }
-
-		public Transform transform
-		{
-			get
-			{
-				Rigidbody body = rigidbody;
-				if (body != null) return body.transform;
-				return m_Collider != null ? m_Collider.transform : null;
-			}
-		}
 	}
 }

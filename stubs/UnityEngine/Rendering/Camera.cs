@@ -1,12 +1,11 @@
-// Engine stand-in: Camera. Perspective or orthographic projection from the transform (position and
-// rotation; the camera looks along its forward), used for the point conversions and rays; nothing is
-// rendered. Live cameras are kept in a list through the core's enable hooks.
+// Engine stand-in: Camera. Perspective projection from the transform (position and rotation; the camera
+// looks along its forward), used for the point conversions and rays; nothing is rendered. Live cameras are kept in a list through the core's enable hooks.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
 
 	public class Camera : Behaviour
 	{
@@ -14,21 +13,12 @@ namespace UnityEngine
 
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
-		public float depth;
 		public int cullingMask = -1;
-		public int eventMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		public RenderTexture targetTexture;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public bool useOcclusionCulling = true;
-		public bool allowHDR;
 		float fixedAspect = -1f;
-
-		public static Camera current { get { return null; } }
 
 		// The first live camera tagged "MainCamera"; without one, the first live camera.
 		public static Camera main
@@ -54,16 +44,6 @@ namespace UnityEngine
 				foreach (Camera camera in liveCameras) if (camera != null) result.Add(camera);
 				return result.ToArray();
 			}
-		}
-
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
-		public static int GetAllCameras(Camera[] cameras)
-		{
-			Camera[] all = allCameras;
-			int count = Math.Min(all.Length, cameras.Length);
-			Array.Copy(all, cameras, count);
-			return count;
 		}
 
 		internal override void EngineEnable()
@@ -113,13 +93,8 @@ namespace UnityEngine
 			set { fixedAspect = value; }
 		}
 
-		public void ResetAspect()
-		{
-			fixedAspect = -1f;
-		}
-
-		// Half the view's height and width at distance 1 (perspective) or in units (orthographic).
-		float HalfHeight { get { return orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0); } }
+		// Half the view's height at distance 1.
+		float HalfHeight { get { return (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0); } }
 
 		Vector3 ToCamera(Vector3 world)
 		{
@@ -137,8 +112,6 @@ namespace UnityEngine
 			Vector3 local = ToCamera(position);
 			float halfHeight = HalfHeight;
 			float halfWidth = halfHeight * aspect;
-			if (orthographic)
-				return new Vector3(0.5f + local.x / halfWidth * 0.5f, 0.5f + local.y / halfHeight * 0.5f, local.z);
 			float z = Math.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
 			return new Vector3(0.5f + local.x / (z * halfWidth) * 0.5f, 0.5f + local.y / (z * halfHeight) * 0.5f, local.z);
 		}
@@ -147,7 +120,7 @@ namespace UnityEngine
 		{
 			float halfHeight = HalfHeight;
 			float halfWidth = halfHeight * aspect;
-			float scale = orthographic ? 1f : position.z;
+			float scale = position.z;
 			Vector3 local = new Vector3((position.x - 0.5f) * 2f * halfWidth * scale, (position.y - 0.5f) * 2f * halfHeight * scale, position.z);
 			return ToWorld(local);
 		}
@@ -156,11 +129,6 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			return ViewportToScreenPoint(WorldToViewportPoint(position));
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
 		}
 
 		public Vector3 ViewportToScreenPoint(Vector3 position)
@@ -175,11 +143,11 @@ namespace UnityEngine
 			return new Vector3((position.x - pixels.x) / pixels.width, (position.y - pixels.y) / pixels.height, position.z);
 		}
 
-		// From the near plane through the point: away from the eye (perspective) or straight ahead.
+		// From the near plane through the point, away from the eye.
 		public Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-			Vector3 direction = orthographic ? transform.rotation * Vector3.forward : (origin - transform.position);
+			Vector3 direction = origin - transform.position;
 			return new Ray(origin, direction.normalized);
 		}
 
@@ -194,32 +162,6 @@ namespace UnityEngine
 
 		public void RenderWithShader(Shader shader, string replacementTag)
 		{
-		}
-
-		public void SetReplacementShader(Shader shader, string replacementTag)
-		{
-		}
-
-		public void ResetReplacementShader()
-		{
-		}
-
-		public void CopyFrom(Camera other)
-		{
-			fieldOfView = other.fieldOfView;
-			nearClipPlane = other.nearClipPlane;
-			farClipPlane = other.farClipPlane;
-			orthographic = other.orthographic;
-			orthographicSize = other.orthographicSize;
-			depth = other.depth;
-			cullingMask = other.cullingMask;
-			clearFlags = other.clearFlags;
-			backgroundColor = other.backgroundColor;
-			targetTexture = other.targetTexture;
-			rect = other.rect;
-			fixedAspect = other.fixedAspect;
-			transform.position = other.transform.position;
-			transform.rotation = other.transform.rotation;
 		}
 	}
 }

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RenderTextureFormat
-	{
-		ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7,
-		ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16
-	}
+	public enum RenderTextureFormat { ARGBHalf = 2, Default = 7 }
 
-	public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
+	public enum RenderTextureReadWrite { Default = 0 }
 
 	public class RenderTexture : Texture
 	{
@@ -20,17 +16,8 @@ namespace UnityEngine
 		public RenderTextureReadWrite readWrite;
 		public int depth;
 		public int antiAliasing = 1;
-		bool created;
 
 		public static RenderTexture active { get; set; }
-
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default, RenderTextureReadWrite.Default)
-		{
-		}
-
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth, format, RenderTextureReadWrite.Default)
-		{
-		}
 
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite)
 		{
@@ -44,22 +31,7 @@ namespace UnityEngine
 
 		public bool Create()
 		{
-			created = true;
 			return true;
-		}
-
-		public void Release()
-		{
-			created = false;
-		}
-
-		public bool IsCreated()
-		{
-			return created;
-		}
-
-		public void DiscardContents()
-		{
 		}
 
 		// A released temporary of the same description is handed out again.
@@ -99,54 +71,19 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest)
-		{
-		}
-
 		public static void Blit(Texture source, RenderTexture dest, Material mat)
-		{
-		}
-
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
-		{
-		}
-
-		public static void Blit(Texture source, Material mat)
 		{
 		}
 	}
 
 	public static class QualitySettings
 	{
-		static int level = 3;
-
 		public static int antiAliasing { get; set; }
-		public static int vSyncCount { get; set; }
-		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
-
-		public static int GetQualityLevel()
-		{
-			return level;
-		}
-
-		public static void SetQualityLevel(int index)
-		{
-			level = index;
-		}
-
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
-		{
-			level = index;
-		}
 	}
 
 	public static class StaticBatchingUtility
 	{
 		public static void Combine(GameObject staticBatchRoot)
-		{
-		}
-
-		public static void Combine(GameObject[] gos, GameObject staticBatchRoot)
 		{
 		}
 	}

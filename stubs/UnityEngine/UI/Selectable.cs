@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 		static readonly List<Selectable> liveSelectables = new List<Selectable>();
 
 		public bool interactable = true;
-		public Graphic targetGraphic;
 
 		public static List<Selectable> allSelectables { get { return new List<Selectable>(liveSelectables); } }
 
@@ -31,8 +30,7 @@ namespace UnityEngine.UI
 			liveSelectables.Clear();
 		}
 
-		// Interactable itself and not blocked by a CanvasGroup above it (up to one that ignores its
-		// parents).
+		// Interactable itself and not blocked by a CanvasGroup above it.
 		public virtual bool IsInteractable()
 		{
 			if (!interactable) return false;
@@ -42,14 +40,9 @@ namespace UnityEngine.UI
 				{
 					if (!group.enabled) continue;
 					if (!group.interactable) return false;
-					if (group.ignoreParentGroups) return true;
 				}
 			}
 			return true;
-		}
-
-		public virtual void Select()
-		{
 		}
 	}
 
