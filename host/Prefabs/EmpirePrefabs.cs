@@ -155,6 +155,7 @@ public static class EmpirePrefabs
 		moveIcon.root = Make("Root", moveIcon.transform, typeof(RectTransform)).GetComponent<RectTransform>();
 
 		selector = Make("Selector", null, typeof(Canvas), typeof(Selector)).GetComponent<Selector>();
+		selector.moveCameraToSelection = true;
 		selector.groupAll = Make<CanvasGroup>("All", selector.transform);
 		selector.panel = selector.groupAll.transform;
 		selector.groupLeft = Make<CanvasGroup>("Left", selector.panel);
