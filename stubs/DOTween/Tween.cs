@@ -126,9 +126,6 @@ namespace DG.Tweening
 			return new WaitForTween(this);
 		}
 
-		public bool IsActive() { return active; }
-		public bool IsComplete() { return completed; }
-
 		class WaitForTween : CustomYieldInstruction
 		{
 			readonly Tween tween;

@@ -37,13 +37,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		// The object DOTween.Kill(target) looks for (a shortcut's target is its receiver).
-		public static T SetTarget<T>(this T t, object target) where T : Tween
-		{
-			t.target = target;
-			return t;
-		}
-
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
 			t.onComplete = action;

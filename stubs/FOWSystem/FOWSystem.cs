@@ -47,8 +47,6 @@ public class FOWSystem : MonoSingleton<FOWSystem>
 
 	public float worldSize = 64f;
 	public int textureSize = 128;
-	// Height range of the terrain, for line-of-sight tests (none are made here).
-	public Vector2 heightRange = new Vector2(0f, 10f);
 	// Seconds between refreshes.
 	public float updateFrequency = 0.1f;
 
@@ -67,11 +65,6 @@ public class FOWSystem : MonoSingleton<FOWSystem>
 		revealers.Add(r);
 		revealersChanged = true;
 		return r;
-	}
-
-	public static void DeleteRevealer(Revealer r)
-	{
-		if (revealers.Remove(r)) revealersChanged = true;
 	}
 
 	// The explored state: white where explored, black elsewhere; bottom row = lowest z.

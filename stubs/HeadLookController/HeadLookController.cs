@@ -10,10 +10,6 @@ public class BendingSegment
 {
 	public Transform firstTransform;
 	public Transform lastTransform;
-	public float thresholdAngleDifference = 0f;
-	public float bendingMultiplier = 0.6f;
-	public float maxAngleDifference = 30f;
-	public float maxBendingAngle = 80f;
 	public float responsiveness = 5f;
 }
 

@@ -1,4 +1,4 @@
-// Replacement for the standard assets' BlurOptimized image effect: a camera component holding the blur settings;
+// Replacement for the standard assets' BlurOptimized image effect: a camera component;
 // whether it blurs is its enabled flag. Nothing is drawn.
 using UnityEngine;
 
@@ -6,11 +6,5 @@ namespace UnityStandardAssets.ImageEffects
 {
 	public class BlurOptimized : MonoBehaviour
 	{
-		[Range(0, 2)]
-		public int downsample = 1;
-		[Range(0f, 10f)]
-		public float blurSize = 3f;
-		[Range(1, 4)]
-		public int blurIterations = 2;
 	}
 }

@@ -11,7 +11,6 @@
 //   RightTrigger   o
 //   LeftStickX     a (-1) / d (+1)
 //   LeftStickY     s (-1) / w (+1)
-//   RightStickX    z (-1) / x (+1)
 //   RightStickY    f (-1) / r (+1)
 //   DPad           left / right / down / up (arrow keys)
 using UnityEngine;
@@ -47,7 +46,6 @@ namespace InControl
 		public readonly InputControl RightTrigger = new InputControl("o");
 		public readonly InputControl LeftStickX = new InputControl(new[] { "a" }, new[] { "d" });
 		public readonly InputControl LeftStickY = new InputControl(new[] { "s" }, new[] { "w" });
-		public readonly InputControl RightStickX = new InputControl(new[] { "z" }, new[] { "x" });
 		public readonly InputControl RightStickY = new InputControl(new[] { "f" }, new[] { "r" });
 		public readonly TwoAxisInputControl DPad = new TwoAxisInputControl("left", "right", "down", "up");
 

@@ -36,8 +36,6 @@ namespace Prime31.TransitionKit
 
 		bool inTransition;
 
-		public bool isInTransition { get { return inTransition; } }
-
 		public void transitionWithDelegate(TransitionKitDelegate transitionKitDelegate)
 		{
 			if (inTransition || transitionKitDelegate == null) return;
