@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// The moves a character has done, oldest first.
+/// The moves a character has done.
 /// </summary>
 public class CharacterMoveHistory
 {
-	public List<Move> moves = new List<Move>();
 }

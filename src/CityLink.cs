@@ -8,8 +8,8 @@ public class CityLink {
   public CellList path;
 
   /// <summary>
-  /// Builds the reverse link, back to `from`, the city that owns this link. Distance is measured between the
-  /// transforms, not the cells.
+  /// Builds the reverse link, back to `from`, the city that owns this link. Distance is measured
+  /// between the transforms, not the cells.
   /// </summary>
   public CityLink CopyAndReverse(City from) {
     var copy = new CityLink();

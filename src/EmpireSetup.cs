@@ -83,7 +83,8 @@ public class EmpireSetup : MonoComponent {
 		// terrain and city markers.
 		yield return StartCoroutine(SetupCities());
 
-		// Now that terrain and cities are set up, let the machines do their thang (marker requirements read these states)
+		// Now that terrain and cities are set up, let the machines do their thang
+		// (marker requirements read these states)
 		yield return StartCoroutine(SetupCellPermanentStates());
 
 		// Deliver markers

@@ -10,30 +10,20 @@ public class PrefabDatabase
 {
 	public List<PrefabDatabaseItem> items = new List<PrefabDatabaseItem>();
 
-	const string cloneSuffix = " (Clone)";
-
-	/// <summary>
-	/// Registers prefab under path.
-	/// </summary>
-	public void Add(string path, MonoComponent prefab)
-	{
-		items.Add(new PrefabDatabaseItem { path = path, prefab = prefab });
-		StampPath(path, prefab);
-	}
-
 	/// <summary>
 	/// Writes each item's path into the SaveObject of its prefab, so instances carry it.
 	/// </summary>
 	public void Refresh()
 	{
 		foreach(var item in items) {
-			StampPath(item.path, item.prefab);
+			if(item.prefab == null) continue;
+			var saveObject = item.prefab.GetComponent<SaveObject>();
+			if(saveObject != null) saveObject.path = item.path;
 		}
 	}
 
 	/// <summary>
-	/// The path of a prefab. An instance maps back to its prefab: through Tile.originalPrefab, the
-	/// path its SaveObject carries, or its name without " (Clone)". Null for null or unknown.
+	/// The path of a prefab. Null for null or unknown.
 	/// </summary>
 	public string GetPathFromPrefab(MonoComponent prefab)
 	{
@@ -41,20 +31,6 @@ public class PrefabDatabase
 
 		foreach(var item in items) {
 			if(item.prefab != null && item.prefab.gameObject == prefab.gameObject) return item.path;
-		}
-
-		var tile = prefab as Tile;
-		if(tile != null && tile.originalPrefab != null && tile.originalPrefab != tile) {
-			return GetPathFromPrefab(tile.originalPrefab);
-		}
-
-		var saveObject = prefab.GetComponent<SaveObject>();
-		if(saveObject != null && !string.IsNullOrEmpty(saveObject.path)) return saveObject.path;
-
-		string prefabName = prefab.name;
-		if(prefabName.EndsWith(cloneSuffix)) prefabName = prefabName.Substring(0, prefabName.Length - cloneSuffix.Length);
-		foreach(var item in items) {
-			if(item.prefab != null && item.prefab.name == prefabName && item.prefab.GetComponent(prefab.GetType()) != null) return item.path;
 		}
 
 		Debug.LogWarning("PrefabDatabase has no path for: " + prefab.name, prefab);
@@ -76,12 +52,5 @@ public class PrefabDatabase
 
 		Debug.LogWarning("PrefabDatabase has no prefab for path: " + path);
 		return null;
-	}
-
-	static void StampPath(string path, MonoComponent prefab)
-	{
-		if(prefab == null) return;
-		var saveObject = prefab.GetComponent<SaveObject>();
-		if(saveObject != null) saveObject.path = path;
 	}
 }

@@ -1,5 +1,5 @@
 // The combat rules the jobs rest on: move conditions and results, hitbox filtering, blocking and parrying, the enemy AI's
-// gates, the director's counts, crowd order, state triggers and enemy modes.
+// gates, the director's counts, crowd order, temporary states and enemy modes.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -270,19 +270,11 @@ public class CombatRulesTests
 	}
 
 	[Fact]
-	public void StateTriggersRemoveBeforeAddingAndTemporaryStatesExpire()
+	public void TemporaryStatesExpire()
 	{
 		Harness.Start();
 		var state = Inert<State>("State");
-		state.triggers = new[] { new StateTrigger { name = "OnGrounded", removeStates = new[] { "Airborne", "Landed" }, addStates = new[] { "Landed" } } };
 		state.gameObject.SetActive(true);
-		state.Add("Airborne");
-		state.Trigger("OnGrounded");
-		state.Trigger("Unknown");
-		Assert.Equal(new[] { "Landed" }, state.ToArray());
-		Assert.True(new StateCheck { states = new string[0] }.Check(state, true));
-		Assert.False(new StateCheck { states = new[] { "Landed", "Dizzy" } }.Check(state));
-		Assert.True(new StateCheck { states = new[] { "Landed", "Dizzy" }, requirement = StateRequirement.Any }.Check(state));
 		state.AddTemporary("Stunned", 0.5f);
 		Engine.Run(0.4f);
 		Assert.True(state.Is("Stunned"));

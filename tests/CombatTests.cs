@@ -1,4 +1,4 @@
-// Combat and its debug tools through the "Hub" scene (PLAN §6 jobs 7 and 8).
+// Combat and its debug tools through the "Hub" scene.
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.Hosting;

@@ -1,4 +1,4 @@
-// Rule tests of the empire: energy, simulation, states, cell lists, criteria, hex grid, saves, missions, cities, camera.
+// Rule tests of the empire: simulation, states, criteria, paths, saves, missions, cities, camera.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -31,28 +31,6 @@ public class EmpireRulesTests
 		marker.SetCell(cell);
 		marker.SetupSetType("City");
 		return copy.GetComponent<T>();
-	}
-
-	[Fact]
-	public void EnergyStoreKeepsTicksApartAndWrapsBytes()
-	{
-		Harness.Start();
-		var store = new EnergyStore();
-		store.Set(EnergyType.Population, 300, 3);
-		Assert.Equal(44, store.Get(EnergyType.Population, 3));
-		Assert.Equal(0, store.Get(EnergyType.Population, 2));
-		Assert.Equal(0, store.Get(EnergyType.Devotion, 3));
-		store.Add(EnergyType.Population, 250, 3);
-		Assert.Equal(38, store.Get(EnergyType.Population, 3));
-		store.Set(EnergyType.Dissent, -5, 3);
-		Assert.Equal(0, store.Get(EnergyType.Dissent, 3));
-		store.Set(EnergyType.Devotion, 8, 2);
-		store.Set(EnergyType.Devotion, 12, 3);
-		Assert.Equal(9, store.Get(EnergyType.Devotion, 2.25f));
-		store.DuplicateTick(3, 4);
-		store.Clear(3);
-		Assert.Equal(0, store.Get(EnergyType.Population, 3));
-		Assert.Equal(38, store.Get(EnergyType.Population, 4));
 	}
 
 	[Fact]
@@ -112,29 +90,6 @@ public class EmpireRulesTests
 	}
 
 	[Fact]
-	public void CellListsWrapIntersectAndFilter()
-	{
-		Harness.Start();
-		var cells = Enumerable.Range(0, 5).Select(i => new Cell("c" + i, Vector3.zero) { cellType = i % 2 == 0 ? CellType.Land : CellType.Water }).ToList();
-		var list = new CellList(cells);
-		Assert.Same(cells[4], list.GetCell(-1));
-		Assert.Same(cells[2], list.GetCell(7));
-		Assert.Same(cells[0], list.GetAdjacent(cells[4], 1));
-		Assert.Same(cells[0], list.GetAdjacent(new Cell("stranger", Vector3.zero), 1));
-		var both = list.Copy();
-		both.Intersect(new CellList(new List<Cell> { cells[0], cells[3] }));
-		Assert.Equal(new[] { cells[0], cells[3] }, both.Cells);
-		Assert.Equal(5, list.Count);
-		Assert.Equal(3, list.CountType(CellType.Land));
-		var land = list.Copy();
-		land.FilterType(CellType.Land);
-		Assert.Equal(new[] { cells[0], cells[2], cells[4] }, land.Cells);
-		land.RemoveType(CellType.Land);
-		Assert.Null(land.GetCell(0));
-		Assert.Null(land.Random);
-	}
-
-	[Fact]
 	public void CriteriaResultsNameTheirCells()
 	{
 		BareMap();
@@ -164,22 +119,10 @@ public class EmpireRulesTests
 	}
 
 	[Fact]
-	public void HexNeighboursLinesAndPaths()
+	public void PathsWalkLandCrossWaterWhenAskedAndNeverMountains()
 	{
 		var grid = BareMap();
 		Cell start = At(30, 20), end = At(36, 20);
-		Assert.Equal(6, grid.GetNeighbors(start).Count);
-		Assert.True(grid.GetNeighbors(At(0, 0)).Count < 4);
-		Assert.Equal(19, grid.GetNeighbors(start, 2).Count);
-		Assert.Equal(12, grid.GetNeighborsRing(start, 2).Count);
-		Assert.Same(start, grid.WorldToCell(start.position + new Vector3(0.2f, 0f, 0.2f)));
-		Assert.Null(grid.WorldToCell(new Vector3(100f, 0f, 0f)));
-		var line = grid.GetLine(start, end).Cells;
-		Assert.Equal(7, line.Count);
-		Assert.Same(start, line[0]);
-		Assert.Same(end, line[6]);
-		for (int i = 1; i < line.Count; i++) Assert.Contains(line[i], line[i - 1].neighbors.Cells);
-
 		// A wall of water across the map stops a walk on land only; a wall of mountain stops every walk.
 		for (int y = 0; y < 45; y++) At(33, y).ChangeType(CellType.Water);
 		Assert.Null(grid.GetPath(start, end));

@@ -1,4 +1,4 @@
-// Title, attract screens and particle effects (PLAN §6 jobs 1, 9, 10).
+// Title, attract screens and particle effects.
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;

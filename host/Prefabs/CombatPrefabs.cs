@@ -245,6 +245,7 @@ public static partial class CombatPrefabs
 		var slash2 = Attack("Slash 2", 0.5f, 12f, 0.12f, 0.22f, 1.5f, enemyHit, death, "0.1 PlaySound Swing");
 		Link(slash2, finisher, 0.2f, 0.5f);
 		var slash1 = Attack("Slash 1", 0.45f, 10f, 0.12f, 0.22f, 1.5f, enemyHit, death, "0.1 PlaySound Swing");
+		slash1.requiredStates = S(G);
 		Link(slash1, slash2, 0.15f, 0.45f);
 		Link(slash1, backstep, 0.25f, 0.45f);
 		Link(finisher, backstep, 0.35f, 0.7f);

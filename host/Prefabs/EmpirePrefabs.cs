@@ -199,15 +199,16 @@ public static class EmpirePrefabs
 	{
 		Ensure();
 		var db = database = Make<Database>("Database");
+		var items = db.prefabs.items;
 		foreach (var tile in tiles) {
 			db.tiles.all.Add(tile);
-			db.prefabs.Add("Tiles/" + tile.name, tile);
+			items.Add(new PrefabDatabaseItem { path = "Tiles/" + tile.name, prefab = tile });
 		}
-		foreach (var city in cities) db.prefabs.Add("Cities/" + city.name, city);
-		foreach (var marker in markers) db.prefabs.Add("Markers/" + marker.name, marker);
+		foreach (var city in cities) items.Add(new PrefabDatabaseItem { path = "Cities/" + city.name, prefab = city });
+		foreach (var marker in markers) items.Add(new PrefabDatabaseItem { path = "Markers/" + marker.name, prefab = marker });
 		foreach (var mission in missions) {
 			db.missions.all.Add(mission);
-			db.prefabs.Add("Missions/" + mission.name, mission);
+			items.Add(new PrefabDatabaseItem { path = "Missions/" + mission.name, prefab = mission });
 		}
 		db.scenes.items.Add(new SceneDatabaseItem { name = "Fight Raid", buildIndex = 10 });
 		db.scenes.items.Add(new SceneDatabaseItem { name = "Fight Ambush", buildIndex = 11 });

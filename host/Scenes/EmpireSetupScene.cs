@@ -49,6 +49,7 @@ public static class EmpireSetupScene
 		text.GetComponent<TypogenicText>().Text = "Generating";
 		var overlay = EmpirePrefabs.Make("Cell Type Overlay", null, typeof(ParticleSystem), typeof(RenderGridType)).GetComponent<RenderGridType>();
 		overlay.GetComponent<ParticleSystem>().maxParticles = 6000;
+		overlay.GetComponent<ParticleSystem>().enableEmission = false; // only the particles the overlay emits per cell
 		overlay.colors = new[] { Color.clear, Color.green, Color.blue, Color.gray, new Color(0f, 0.4f, 0f) };
 		overlay.yOffset = 0.2f;
 		overlay.particleSize = 0.5f;

@@ -8,6 +8,7 @@ public static class EmpireTurnScene
 		EmpirePrefabs.BuildEmpire(false);
 		var overlay = EmpirePrefabs.Make("Energy Overlay", null, typeof(ParticleSystem), typeof(RenderGridEnergy)).GetComponent<RenderGridEnergy>();
 		overlay.GetComponent<ParticleSystem>().maxParticles = 20000;
+		overlay.GetComponent<ParticleSystem>().enableEmission = false; // only the particles the overlay emits per cell
 		overlay.yOffset = 0.3f;
 		overlay.particleSize = 0.1f;
 		overlay.items = new[] {

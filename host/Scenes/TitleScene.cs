@@ -17,10 +17,7 @@ public static class TitleScene
 
 		// Background: a character looking at the camera, a cloth in the wind, particles stirred by advection.
 		var character = Make("Background Character", null, typeof(HeadLookController), typeof(BackgroundCharacter));
-		var spine = Make("Spine", character.transform);
-		var look = character.GetComponent<HeadLookController>();
-		look.rootNode = character.transform;
-		look.segments = new[] { new BendingSegment { firstTransform = spine.transform, lastTransform = Make("Head", spine.transform).transform } };
+		character.GetComponent<HeadLookController>().segments = new[] { new BendingSegment() };
 		var cloth = Make("Cloth", null, typeof(Rigidbody), typeof(BackgroundWind));
 		cloth.transform.position = new Vector3(3f, 4f, 2f);
 		cloth.GetComponent<Rigidbody>().useGravity = false;

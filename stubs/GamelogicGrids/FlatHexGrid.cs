@@ -35,9 +35,6 @@ namespace Gamelogic.Grids
 			return new FlatHexGrid<TCell>(width, height);
 		}
 
-		public int Width { get { return width; } }
-		public int Height { get { return height; } }
-
 		public bool Contains(FlatHexPoint point)
 		{
 			return point.X >= 0 && point.X < width && point.Y >= 0 && point.Y < height;

@@ -63,7 +63,5 @@ namespace Gamelogic.Grids
 		public override int GetHashCode() { return unchecked(x * 397 ^ y); }
 		public static bool operator ==(FlatHexPoint a, FlatHexPoint b) { return a.Equals(b); }
 		public static bool operator !=(FlatHexPoint a, FlatHexPoint b) { return !a.Equals(b); }
-
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 }

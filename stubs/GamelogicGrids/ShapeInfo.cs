@@ -41,11 +41,6 @@ namespace Gamelogic.Grids
 			this.info = info;
 		}
 
-		public bool Contains(FlatHexPoint point)
-		{
-			return info.contains(point);
-		}
-
 		// The same shape moved by offset (in column/row steps).
 		public FlatHexShapeInfo<TCell> Translate(FlatHexPoint offset)
 		{

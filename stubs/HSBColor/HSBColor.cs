@@ -74,9 +74,4 @@ public struct HSBColor
 	{
 		return ToColor(this);
 	}
-
-	public override string ToString()
-	{
-		return "H:" + h + " S:" + s + " B:" + b + " A:" + a;
-	}
 }

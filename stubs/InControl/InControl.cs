@@ -95,18 +95,7 @@ namespace InControl
 		// Went from released to held this frame (this fixed step inside FixedUpdate).
 		public bool WasPressed
 		{
-			get { return Went(true); }
-		}
-
-		// Went from held to released this frame (this fixed step inside FixedUpdate).
-		public bool WasReleased
-		{
-			get { return Went(false); }
-		}
-
-		public static implicit operator bool(InputControl control)
-		{
-			return control.IsPressed;
+			get { return WentDown(); }
 		}
 
 		public static implicit operator float(InputControl control)
@@ -114,9 +103,8 @@ namespace InControl
 			return control.Value;
 		}
 
-		// A key going down only counts when no other key of the control was already held,
-		// and a key going up only when none stays held.
-		bool Went(bool down)
+		// A key going down only counts when no other key of the control was already held.
+		bool WentDown()
 		{
 			bool changed = false;
 			bool otherHeld = false;
@@ -124,8 +112,7 @@ namespace InControl
 			{
 				foreach (var key in keys)
 				{
-					bool edge = down ? Input.GetKeyDown(key) : Input.GetKeyUp(key);
-					if (edge) changed = true;
+					if (Input.GetKeyDown(key)) changed = true;
 					else if (Input.GetKey(key)) otherHeld = true;
 				}
 			}
@@ -142,15 +129,13 @@ namespace InControl
 		}
 	}
 
-	// Four direction keys as X (left -1 / right +1) and Y (down -1 / up +1).
+	// Four direction keys.
 	public class TwoAxisInputControl
 	{
 		public readonly InputControl Left;
 		public readonly InputControl Right;
 		public readonly InputControl Down;
 		public readonly InputControl Up;
-		public readonly InputControl X;
-		public readonly InputControl Y;
 
 		public TwoAxisInputControl(string left, string right, string down, string up)
 		{
@@ -158,23 +143,6 @@ namespace InControl
 			Right = new InputControl(right);
 			Down = new InputControl(down);
 			Up = new InputControl(up);
-			X = new InputControl(new[] { left }, new[] { right });
-			Y = new InputControl(new[] { down }, new[] { up });
-		}
-
-		public Vector2 Vector
-		{
-			get { return new Vector2(X.Value, Y.Value); }
-		}
-
-		public bool IsPressed
-		{
-			get { return X.IsPressed || Y.IsPressed; }
-		}
-
-		public static implicit operator Vector2(TwoAxisInputControl control)
-		{
-			return control.Vector;
 		}
 	}
 }

@@ -58,21 +58,15 @@ namespace Prime31.TransitionKit
 		public float duration = 0.5f;
 		public float size = 0.3f;
 
-		// How far the wipe has got, 0..1.
-		public float progress;
-
 		public IEnumerator onScreenObscured(TransitionKit transitionKit)
 		{
 			Debug.Log("TransitionKit: wind transition (" + duration + " s) to scene " + nextScene);
 			float elapsed = 0f;
-			progress = 0f;
 			while (elapsed < duration)
 			{
 				yield return null;
 				elapsed += Time.unscaledDeltaTime;
-				progress = Mathf.Clamp01(duration > 0f ? elapsed / duration : 1f);
 			}
-			progress = 1f;
 			if (nextScene >= 0)
 			{
 				SceneManager.LoadScene(nextScene);

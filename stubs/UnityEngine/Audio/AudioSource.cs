@@ -1,6 +1,5 @@
 // Engine stand-in: AudioSource. Nothing is heard; it keeps the playing time of its clip, which
-// advances with unscaled game time times pitch, so isPlaying is true for the clip's length after
-// Play (for ever when looping).
+// advances with unscaled game time times pitch, up to the clip's length.
 using System;
 
 namespace UnityEngine
@@ -9,7 +8,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public bool loop;
 		public bool playOnAwake = true;
 
 		// Play state: the clip position at `since` (unscaled time); the sound starts at `since`.
@@ -21,9 +19,7 @@ namespace UnityEngine
 
 		float Position(float now)
 		{
-			float position = offset + Math.Max(0f, now - since) * Math.Abs(pitch);
-			if (loop && clip != null && clip.length > 0f) position %= clip.length;
-			return position;
+			return offset + Math.Max(0f, now - since) * Math.Abs(pitch);
 		}
 
 		public float time

@@ -1,4 +1,4 @@
-// Engine stand-in: Input driven by scripted events (see PLAN §2): keys and mouse buttons by Unity key name,
+// Engine stand-in: Input driven by the host's input script: keys and mouse buttons by Unity key name,
 // mouse position in pixels (y from the bottom of the 1280x720 screen), and UI clicks. Events apply at the
 // start of the first frame whose unscaled time reaches their time. GetKeyDown/Up are true during the frame
 // the event applied and, inside FixedUpdate, in exactly one fixed step: the first one run at or after it.

@@ -300,13 +300,13 @@ namespace UnityEngine
 			return new Vector3(axis == 0 ? value : 0f, axis == 1 ? value : 0f, axis == 2 ? value : 0f);
 		}
 
-		// Overlap depth per axis (negative: the gap).
+		// Depth per axis: the distance that separates the boxes (negative: the gap).
 		static Vector3 Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
 		{
 			return new Vector3(
-				Mathf.Min(amax.x, bmax.x) - Mathf.Max(amin.x, bmin.x),
-				Mathf.Min(amax.y, bmax.y) - Mathf.Max(amin.y, bmin.y),
-				Mathf.Min(amax.z, bmax.z) - Mathf.Max(amin.z, bmin.z));
+				Mathf.Min(amax.x - bmin.x, bmax.x - amin.x),
+				Mathf.Min(amax.y - bmin.y, bmax.y - amin.y),
+				Mathf.Min(amax.z - bmin.z, bmax.z - amin.z));
 		}
 
 		// ---- Contacts ----
