@@ -75,7 +75,6 @@ public class Advection : MonoBehaviour {
 					// frame.
 					pp1.velocity = Vector3.Lerp(pp1.velocity, pp2.velocity, deltaTime*g);
 					particles[i] = pp1;
-					particles[j] = pp2;
 				}
 			}
 

@@ -24,6 +24,6 @@ public class BackgroundCharacter : MonoComponent
 
     void LateUpdate()
     {
-        this.controller.target = CombatCamera.use.targetPosition;
+        if (this.controller) this.controller.target = CombatCamera.use.targetPosition;
     }
 }

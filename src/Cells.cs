@@ -150,7 +150,7 @@ public class Cell {
 		}
 
 		if (FOWSystem.exists == true && FOWSystem.use.IsExplored(position)) {
-			state.Add("_Cell Explored ");
+			state.Add("_Cell Explored");
 		}
 		else {
 			state.Add("_Cell Not Explored");

@@ -392,8 +392,12 @@ public class Character : MonoComponent
 			if (this.debug)
 				this.Log("Move completed: " + move.name);
 
+			// The looped move replaces this one and ends it itself, so nothing is left to clean up.
 			if (move.loop)
+			{
 				StartCoroutine(DoMove(move.prefab));
+				yield break;
+			}
 
 			// Block and grab states are read before End, because ending the move may clear them.
 			bool wasBlocking = this.state.Is("Blocking");
@@ -422,8 +426,8 @@ public class Character : MonoComponent
 
 		if (this.state)
 		{
-			// Remove then Add sets the state again for the new weapon.
-			this.state.Remove("Weapon " + name);
+			// The old weapon's state gives way to the new one's.
+			this.state.Remove("Weapon " + this.currentWeapon);
 			this.state.Add("Weapon " + name);
 		}
 
@@ -544,6 +548,7 @@ public class Character : MonoComponent
 		this.animator.animation.Stop(this.currentMove.clip.name);
 		ObjectPoolController.Destroy(this.currentMove.gameObject);
 		this.currentMove.End();
+		this.moveStatus = CharacterMoveStatus.None;
 	}
 	
 	public Vector2 GetFacingDirection()

@@ -39,6 +39,14 @@ public class CharacterShadow : MonoComponent
 				projector.material.SetFloat("_Fade", Helpers.RemapRange(raycastGround.distance, minDistance, maxDistance, 0.3f, 1));
 		}
 	
+		void OnDestroy()
+		{
+				// The copied material belongs to this shadow alone.
+				if (projector) {
+						Destroy(projector.material);
+				}
+		}
+	
 		public void SetVisible(bool visible)
 		{
 				if (projector != null) {

@@ -30,6 +30,8 @@ public class CharacterTimeHandler : MonoComponent
 	
 		public void Trigger()
 		{
+				// An earlier trigger still running stops here, so it can't end the new hold early.
+				StopAllCoroutines();
 				StartCoroutine(DoTrigger());
 		}
 	

@@ -16,6 +16,7 @@ public class DebugWeaponConfig : MonoBehaviour
     }
 
     bool show = true;
+    bool paused;
     void LateUpdate()
     {
         if (Input.GetKeyDown(keyToggle))
@@ -26,8 +27,14 @@ public class DebugWeaponConfig : MonoBehaviour
         if (show)
         {
             // Reapplied every frame while the panel is shown, which holds the game nearly paused.
-            // Hiding the panel does not restore the time scale.
             Time.timeScale = 0.001f;
+            paused = true;
+        }
+        else if (paused)
+        {
+            // Hiding the panel, by key or button, gives the game its time back.
+            Time.timeScale = 1f;
+            paused = false;
         }
     }
 

@@ -18,7 +18,7 @@ public class EmpireGame : MonoSingleton<EmpireGame> {
 	
 	public List<City> cities = new List<City>();
 	
-	bool dirtyCityVisibility = true;
+	bool dirtyCityVisibility = false;
 	
 
 	void Awake () {

@@ -407,7 +407,7 @@ public class EmpireSetup : MonoComponent {
 				}
 				City test = city;
 				if (test == null) {
-					Debug.LogError("Layout has bad city linked: " + city.name, layout);
+					Debug.LogError("Layout has bad city linked: " + city, layout);
 				}
 			}
 			// How many cities have been spawned into this area

@@ -30,6 +30,15 @@ public class EnemyAI : MonoComponent
     }
   }
 
+  // Only the AI of the enemy's active mode is its activeAI, so an inactive one is never asked to attack.
+  private void OnEnable() => this.enemy.activeAI = this;
+
+  private void OnDisable()
+  {
+    if (this.enemy.activeAI == this)
+      this.enemy.activeAI = null;
+  }
+
   private void FixedUpdate()
   {
     // Dizzy enemies neither advance their timers nor attack.
@@ -182,10 +191,13 @@ public class EnemyAI : MonoComponent
       attack.timeOfLastUse = Time.time;
       enemyAi.character.FaceDirection(MonoSingleton<CombatDirector>.use.player.transform.position - enemyAi.transform.position);
       MonoSingleton<CombatDirector>.use.SetLastMoveTime(attack.move);
-      // Marks that another attack happened, which lifts the repeat cooldown on every attack of
-      // this AI, including the one just used.
+      // Marks that another attack happened, which lifts the repeat cooldown on every other attack
+      // of this AI.
       foreach (EnemyAttack attack1 in enemyAi.attacks)
-        attack1.timeOfLastOther = Time.time;
+      {
+        if (attack1 != attack)
+          attack1.timeOfLastOther = Time.time;
+      }
       enemyAi.character.StartCoroutine(enemyAi.character.DoMove(attack.move, false));
     }
     enemyAi.tryingMove = false;

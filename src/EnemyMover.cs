@@ -72,7 +72,7 @@ public class EnemyMover : MonoComponent {
 
         enemy = this.GetComponentUpwards<Enemy>();
 
-        speed *= Random.Range(1f - speedVariance, 1f + speedVariance);
+        runSpeed *= Random.Range(1f - speedVariance, 1f + speedVariance);
         reaction *= Random.Range(1f - reactionDither, 1f + reactionDither);
     }
 
@@ -91,6 +91,8 @@ public class EnemyMover : MonoComponent {
     void FixedUpdate() {
         // Eases the follower toward target before any early return, so it keeps tracking while
         // ragdolled or busy. Example: reaction 1 with a 0.02 step closes 2% of the gap per tick.
+        // Its last position is kept first, so its velocity is always one step's movement.
+        lastTargetPos = targetTransform.position;
         targetTransform.position = Vector3.Lerp(targetTransform.position, target, reaction * Time.deltaTime);
         if (character.ragdoll && character.ragdoll.isRagdoll) { return; }
 
@@ -294,7 +296,7 @@ public class EnemyMover : MonoComponent {
         Vector3 deltaPos = targetPos - thisPos;
         // InverseLerp clamps to 0–1. With defaults 0 and 10, a gap of 5 asks for half of runSpeed,
         // and 10 or more asks for all of it.
-        Vector3 desiredVel = deltaPos.normalized * Mathf.InverseLerp(-speedFalloffDistMin, speedFalloffDistMax, deltaPos.magnitude) * runSpeed;
+        Vector3 desiredVel = deltaPos.normalized * Mathf.InverseLerp(speedFalloffDistMin, speedFalloffDistMax, deltaPos.magnitude) * runSpeed;
 
         //Make it relative to time.scale, so enemies can 'dodge' in slow-mo
         desiredVel *= character.time.scale;

@@ -24,7 +24,7 @@ public class EnergyPacket : MonoComponent {
 			var pos = Helpers.GetUnitOncircle() * Random.Range(innerRadius, outerRadius) + transform.position;
 			pos.y = 0;
 			Cell cell = Grid.use.WorldToCell(pos);
-			cell.energy.Add(energy, 1, msg.thisTick);
+			if (cell != null) cell.energy.Add(energy, 1, msg.thisTick);
 		}
 	}
 

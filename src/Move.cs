@@ -121,6 +121,7 @@ public class Move : MonoComponent
       return;
     this.isBegun = true;
     this.hitResultOverrides.Sort();
+    this.deathResultOverrides.Sort();
     this.AddState("Move");
     foreach (string add in this.addStates)
       this.AddState(add);
@@ -150,15 +151,15 @@ public class Move : MonoComponent
     // Reads the character's layer, so the character is required here as well.
     int layer = this.character.gameObject.layer;
     this.cacheHitboxes = this.GetComponentsInChildren<MoveHitbox>();
-    if (this.cacheHitboxes.Length > 0)
+    if (this.cacheHitboxes.Length > 0 && !this.effectsOnly)
       this.AddState("Move Hitbox");
     this.cacheTranslate = this.GetComponentInChildren<MoveTranslate>();
-    // Effects-only copies strip their hitboxes and translation. The destroyed hitboxes stay in the
-    // cached array, so later loops must check them for null.
+    // Effects-only copies strip their hitboxes and translation, and keep none in the cache.
     if (this.effectsOnly)
     {
       foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
         Object.Destroy((Object) cacheHitbox);
+      this.cacheHitboxes = new MoveHitbox[0];
       if ((bool) (Object) this.cacheTranslate)
         Object.Destroy((Object) this.cacheTranslate);
     }
@@ -227,10 +228,10 @@ public class Move : MonoComponent
 
   public void TimeEvent(string name)
   {
-    // The log points at the missing director, but the next line still calls it.
     if (!(bool) (Object) MonoSingleton<TimeDirector>.use)
       Debug.LogWarning((object) "TimeDirector not found.  Add the _Time Director prefab to scene!");
-    MonoSingleton<TimeDirector>.use.Trigger(name, this.gameObject);
+    else
+      MonoSingleton<TimeDirector>.use.Trigger(name, this.gameObject);
   }
 
   public void AddState(string state)

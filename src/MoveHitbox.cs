@@ -413,9 +413,8 @@ public class MoveHitbox : MonoComponent {
             if (otherHitbox && otherHitbox.parryable && otherHitbox.gameObject.layer == CombatDirector.use.GetOpponentLayer(gameObject.layer)) {
 
                 otherHitbox.wasParried = true;
-                // opponent is null when the collider carries no Character; TriggerTimeEvents then
-                // fails if timeEventOpponent is set.
-                TriggerTimeEvents(opponent);
+                // The collider is the attacking hitbox, so its move's character is the opponent.
+                TriggerTimeEvents(otherHitbox.move.character);
 
                 if(!hasHit) foreach (SpawnAndDetach spawn in spawners) spawn.gameObject.SetActive(true);
 

@@ -28,7 +28,7 @@ public class MoveLink : MonoComponent {
     void Start() {
         wasOn = on;
         if (!move) {
-            Debug.LogWarning("Linker with no move set: " + thisMove.name + " > " + name, this);
+            Debug.LogWarning("Linker with no move set: " + transform.parent.name + " > " + name, this);
             // Disabling stops FixedUpdate, so a link without a move never registers with combat.
             enabled = false;
         }
@@ -59,7 +59,7 @@ public class MoveLink : MonoComponent {
         }
 
         // OBVIOUSLY IF WE WANT TO JUST FORCE THE MOVE IT'S EASY TO TRIGGER
-        if (forceTrigger || triggerIfState.Check(thisMove.character.state, false)) {
+        if (on && (forceTrigger || triggerIfState.Check(thisMove.character.state, false))) {
 
             // ONE ADDITIONAL STEP: BEFORE FORCING A MOVE, CHECK FORCE STATE REQUIREMENT
             if (forceTriggerStateRequirement.Check(thisMove.character.state)) {

@@ -122,9 +122,9 @@ public class ParticleRender : MonoBehaviour {
             return;
         }
 
-        bool playerIsPlaying = false;
+        bool playerIsPlaying = Application.isPlaying;
 
-        if (playerIsPlaying) {
+        if (!playerIsPlaying) {
             DestroyImmediate(o);
         }
         else {

@@ -120,8 +120,8 @@ public class Player : MonoComponent {
 			return;
 		}
 		
-		// Either dash button triggers a dash. Which move is used comes from the state checks
-		// below, not from the button's direction.
+		// Either dash button triggers a dash. The button against the facing picks the backward
+		// dash, and the Grounded state the ground or air one.
 		bool dashDown = MonoGlobal<Game>.use.input.TestButtonDown(Button.DashLeft) || MonoGlobal<Game>.use.input.TestButtonDown(Button.DashRight);
 		
 		if (dashDown) {
@@ -138,9 +138,9 @@ public class Player : MonoComponent {
 			}
 			
 			if (thisDash) {
-				// When not blocking this always picks the air dash, even on the ground, unless
-				// alwaysDashForward chooses by the Grounded state instead.
-				var move = character.state.Is("Blocking") ? dashForwardGround : dashForwardAir;
+				// alwaysDashForward keeps to the forward dashes whichever button is pressed.
+				bool backward = MonoGlobal<Game>.use.input.TestButtonDown(character.isReversed ? Button.DashRight : Button.DashLeft);
+				var move = character.state.Is("Grounded") ? (backward ? dashBackwardGround : dashForwardGround) : (backward ? dashBackwardAir : dashForwardAir);
 				
 				if (alwaysDashForward) {
 					move = character.state.Is("Grounded") ? dashForwardGround : dashForwardAir;
@@ -512,7 +512,7 @@ public class Player : MonoComponent {
 	}
 	
 	/// <summary>
-	/// Before the delay, only horizontal speed above clipSpeedAtJump is added again. After the
+	/// Before the delay, horizontal speed above clipSpeedAtJump is taken off. After the
 	/// delay, vertical velocity is topped up to jumpStrength and never reduced. Example:
 	/// jumpStrength 10 with current y 3 adds 7.
 	/// </summary>
@@ -528,7 +528,7 @@ public class Player : MonoComponent {
 		}
 		
 		if (Mathf.Abs(velocity.x)>clipSpeedAtJump) {
-			jumpVector.x = (Mathf.Abs(velocity.x)-clipSpeedAtJump)*Mathf.Sign(velocity.x);
+			jumpVector.x = (clipSpeedAtJump-Mathf.Abs(velocity.x))*Mathf.Sign(velocity.x);
 		}
 		
 		rigidbody.AddForce(jumpVector,ForceMode.VelocityChange);

@@ -81,6 +81,9 @@ public class PositionForMove : MonoComponent {
 	}
 	
 	void OnDrawGizmos() {
+		if (!movePosition) {
+			return;
+		}
 		Gizmos.color = Color.red;
 		
 		var middle = (transform.position+target)/2.0f;

@@ -18,8 +18,8 @@ public class RaycastPosition : MonoComponent {
     void Start() {
         RaycastHit info;
         if (Physics.Raycast(transform.position  + from, direction, out info, range, layers)) {
-            transform.position = info.point;
-            // Measured after the snap, so this is always 0.
+            if (snapAtStart) transform.position = info.point;
+            // Measured after any snap, so it is 0 when snapped.
             distance = Vector3.Distance(transform.position, info.point);
         }
         // Removing the component also stops the per-step raycasts.

@@ -126,6 +126,7 @@ public class SaveManager : MonoSingleton<SaveManager>
 	{
 		var data = ReadSaveFile<DataSaveEmpire>( "empire", "game" );
 		yield return null;
+		if ( data == null ) yield break;
 		
 		EmpireCamera.use.SetPosition( data.cameraPosition, data.cameraRotation );
 		EmpireSimulation.use.Load( data.simulation );
@@ -192,7 +193,7 @@ public class SaveManager : MonoSingleton<SaveManager>
 		var json = Newtonsoft.Json.JsonConvert.SerializeObject( data, saveRawJSON ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None, settings );
 		
 		// Create Hash
-		var txt2 = Encoding.ASCII.GetBytes(json);
+		var txt2 = Encoding.UTF8.GetBytes(json);
 		var hash = xxHashSharp.xxHash.CalculateHash(txt2, -1, 0);
 		string hex = string.Format("{0:X16}", hash);		
 
@@ -203,11 +204,11 @@ public class SaveManager : MonoSingleton<SaveManager>
 		byte[] bytes = null;	
 		if ( compression == SaveCompressionType.CZF )
 		{
-			bytes = CLZF2.Compress( Encoding.ASCII.GetBytes(json) );
+			bytes = CLZF2.Compress( Encoding.UTF8.GetBytes(json) );
 		}
 		else if ( compression == SaveCompressionType.BZIP2 )
 		{
-			var inMemoryStream = new MemoryStream(Encoding.ASCII.GetBytes(json));
+			var inMemoryStream = new MemoryStream(Encoding.UTF8.GetBytes(json));
 			var outMemoryStream = new MemoryStream();
 			ICSharpCode.SharpZipLib.BZip2.BZip2.Compress( inMemoryStream, outMemoryStream,false, 8192 );
 			bytes = outMemoryStream.ToArray();
@@ -266,14 +267,14 @@ public class SaveManager : MonoSingleton<SaveManager>
 			output = outMemoryStream.ToArray();
 		}
 		
-		string json = Encoding.ASCII.GetString(output);
+		string json = Encoding.UTF8.GetString(output);
 		
 		// Find prefixed hash
 		var hashPrefix = json.Substring(0,16);
 
 		json = json.Substring(16);
 		
-		var txt2 = Encoding.ASCII.GetBytes(json);
+		var txt2 = Encoding.UTF8.GetBytes(json);
 		var hash = xxHashSharp.xxHash.CalculateHash(txt2, -1, 0);
 		string hex = string.Format("{0:X16}", hash);
 		
@@ -286,6 +287,7 @@ public class SaveManager : MonoSingleton<SaveManager>
 		var settings = new Newtonsoft.Json.JsonSerializerSettings
 		{
 			TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto,
+			SerializationBinder = new DataSaveBinder(),
 		};
 		settings.Converters.Add(new Vector2Converter());
 		settings.Converters.Add(new Vector3Converter());

@@ -52,7 +52,7 @@ public partial class Selector : MonoComponent
 
 	void Start()
 	{
-		// An empty list is logged here, but Update would still fail on a null closest.
+		// An empty list is logged here; Update then finds no closest and does nothing.
 		if(selectables.Length == 0) {
 			Debug.LogError("Selector has 0 Selectables!", this);
 			return;
@@ -90,6 +90,7 @@ public partial class Selector : MonoComponent
 				closestDist = dist;
 			}
 		}
+		if(closest == null) return;
 
 		// calculate if a selection should be made
 		float percentFromCenter = MonoSingleton<EmpireCamera>.use.PercentFromCenter(closest.center.position);
@@ -106,7 +107,7 @@ public partial class Selector : MonoComponent
 		}
 	}
 
-	void FixedUpdate()
+	void LateUpdate()
 	{
 		if(selectables.Length > 1) {
 			// Bumpers only cycle when there is more than one choice.

@@ -15,6 +15,8 @@ public class TimeDirectorHandler : MonoComponent {
     private Tweener tweenOut;
 
     public void Trigger(GameObject cancelIfDestroyed = null) {
+        // An earlier trigger still running stops here, so it can't end the new hold early.
+        StopAllCoroutines();
         StartCoroutine(DoTrigger(cancelIfDestroyed));
     }
 
@@ -33,9 +35,8 @@ public class TimeDirectorHandler : MonoComponent {
         while (stillWaiting) {
             yield return 0;
             wait += Time.unscaledDeltaTime;
-            // The hold counts transitionInTime too, so after the fade-in the hold lasts about
-            // duration only.
-            if (wait > (timeEvent.duration + timeEvent.transitionInTime)) stillWaiting = false;
+            // The hold starts after the fade-in and lasts duration.
+            if (wait > timeEvent.duration) stillWaiting = false;
             // A null destroy target ends the hold early; Unity's == null is true for destroyed
             // objects.
             if (watchCanceled && cancelIfDestroyed == null) stillWaiting = false;

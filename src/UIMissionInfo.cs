@@ -51,7 +51,7 @@ public class UIMissionInfo : MonoComponent
 		}
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if(InControl.InputManager.ActiveDevice.Action1.WasPressed) {
 			// Action1 starts the mission and Action2 returns to free camera.

@@ -101,7 +101,7 @@ public class WeaponUI : MonoComponent {
     ;
 
     // Wait
-    yield return new WaitForSeconds(1.2f);
+    yield return MonoGlobal<Global>.use.WaitForRealSeconds(1.2f);
     // Change order
     if (activeSlot) activeSlot.transform.SetAsLastSibling();
 

@@ -173,6 +173,7 @@ public class CombatRulesTests
 		Engine.Run(0.5f);
 
 		Place(enemy, 1.5f);
+		player.combatant.moveBlockGrounded.GetComponentInChildren<MoveHitbox>().timeEventOpponent = "Hit Pause";
 		enemy.character.DoMoveInterrupt(EnemySlash);
 		Engine.Run(0.3f);
 		Engine.KeyDown("e");
@@ -218,6 +219,13 @@ public class CombatRulesTests
 		Assert.True(valid());
 		CombatDirector.use.SetLastMoveTime(attack.move);
 		Assert.False(valid());
+
+		// Once launched, the attack waits out its repeat cooldown, past the local and global ones.
+		ai.DoSpecificAttack(attack);
+		Engine.Run(1.7f);
+		Assert.False(valid());
+		Engine.Run(1f);
+		Assert.True(valid());
 	}
 
 	[Fact]
@@ -270,6 +278,94 @@ public class CombatRulesTests
 	}
 
 	[Fact]
+	public void ALoopingMoveStaysUnderWayAndAForcedLinkWaitsForItsWindow()
+	{
+		Duel();
+		Engine.KeyDown("k");
+		Engine.Run(0.8f);
+		Assert.Equal("Absorb", player.currentMovePrefab.name);
+		Assert.Equal(CharacterMoveStatus.DoingMove, player.moveStatus);
+		Engine.KeyUp("k");
+		Engine.Run(0.5f);
+
+		// Slash 1's link to Slash 2 is on from 0.15 s.
+		player.DoMoveInterrupt(Opening("Slash 1"));
+		Engine.Step();
+		System.Array.Find(player.currentMove.GetComponentsInChildren<MoveLink>(), l => l.move.name == "Slash 2").forceTrigger = true;
+		Engine.Run(0.1f);
+		Assert.Equal("Slash 1", player.currentMovePrefab.name);
+		Engine.Run(0.1f);
+		Assert.Equal("Slash 2", player.currentMovePrefab.name);
+	}
+
+	[Fact]
+	public void AJumpClipsTheRunSpeedAndADashFollowsTheGroundAndTheFacing()
+	{
+		Duel();
+		Place(enemy, -8f);
+		Place(friend, -10f);
+		Engine.KeyDown("d");
+		Engine.Run(0.6f);
+		Assert.True(player.rigidbody.velocity.x > 5f);
+		Engine.KeyDown("j");
+		Engine.Step(2);
+		Assert.InRange(player.rigidbody.velocity.x, 0f, 4f);
+		Engine.KeyUp("d");
+		Engine.KeyUp("j");
+		Engine.Run(0.5f);
+		Assert.True(Harness.RunUntil(() => player.state.Is("Grounded"), 5f));
+		Engine.Run(0.3f);
+
+		Player p = CombatDirector.use.player;
+		p.dashBackwardGround = Opening("Slash 1");
+		p.dashForwardAir = Opening("Air Slash");
+		Engine.KeyDown("u");
+		Engine.Step(2);
+		Assert.Equal("Slash 1", player.currentMovePrefab.name);
+		Engine.KeyUp("u");
+		Engine.Run(0.6f);
+		Engine.KeyDown("o");
+		Engine.Step(2);
+		Assert.Same(p.dashForwardGround, player.currentMovePrefab);
+	}
+
+	[Fact]
+	public void AGroundProbeSnapsOnlyWhenAskedAndMeasuresTheDrop()
+	{
+		Harness.Start("Hub", 3);
+		var probe = Inert<RaycastPosition>("Probe");
+		probe.layers = 1 << Layers.Ground;
+		probe.snapAtStart = false;
+		probe.transform.position = new Vector3(0f, 3f, 0f);
+		probe.gameObject.SetActive(true);
+		Engine.Step();
+		Assert.Equal(3f, probe.transform.position.y);
+		Assert.Equal(3f, probe.distance, 3);
+	}
+
+	[Fact]
+	public void SlowMotionHoldsForItsDurationAfterItsFadeAndARetriggerRestartsTheHold()
+	{
+		Duel();
+		// Parry: 0.2 for 0.6 s, here after a 0.5 s fade-in; 0.2 s fade-out.
+		System.Array.Find(TimeDirector.use.events, e => e.name == "Parry").transitionInTime = 0.5f;
+		TimeDirector.use.Trigger("Parry");
+		Engine.Run(0.9f);
+		Assert.Equal(0.2f, Time.timeScale, 3);
+		Engine.Run(0.4f);
+		Assert.True(Time.timeScale > 0.5f);
+		Engine.Run(0.5f);
+
+		// Hit Pause: 0.05 for 0.06 s; the second trigger's hold runs to 0.11 s.
+		var time = enemy.GetComponent<CharacterTime>();
+		time.Trigger("Hit Pause");
+		Engine.Step(3);
+		time.Trigger("Hit Pause");
+		Engine.Step(2);
+		Assert.Equal(0.05f, enemy.GetComponentInChildren<CharacterTimeHandler>().current);
+	}
+
+	[Fact]
 	public void TemporaryStatesExpire()
 	{
 		Harness.Start();
@@ -295,9 +391,11 @@ public class CombatRulesTests
 		Engine.Run(3.5f);
 		strike();
 		Assert.Equal("Mode Retreat", enemy.currentMode.name);
+		Assert.Null(enemy.activeAI);
 		Assert.True(friend.character.hostility > 0.5f);
 		Engine.Run(3.2f);
 		Assert.Equal("Mode Melee", enemy.currentMode.name);
+		Assert.NotNull(enemy.activeAI);
 		strike();
 		Assert.Equal("Mode Melee", enemy.currentMode.name);
 		Engine.Run(1.5f);

@@ -1,5 +1,6 @@
 // Combat and its debug tools through the "Hub" scene.
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -38,7 +39,17 @@ public class CombatTests
 		Engine.Run(1.5f);
 		Assert.True(Harness.Logged("Spawned: Grunt"));
 		Assert.Equal(3, CombatDirector.use.activeEnemies.Count);
-		Assert.Equal("Knife", CombatDirector.use.player.character.currentWeapon);
+		var player = CombatDirector.use.player.character;
+		Assert.Equal("Knife", player.currentWeapon);
+		Assert.True(player.state.Is("Weapon Knife") && !player.state.Is("Weapon Sword"));
+
+		// Each grunt runs at its own speed; the new one, its taunt over, heads for its target.
+		var movers = CombatDirector.use.activeEnemies.ConvertAll(e => e.GetComponentInChildren<EnemyMover>());
+		Assert.Equal(3, movers.ConvertAll(m => m.runSpeed).Distinct().Count());
+		var spawned = CombatDirector.use.activeEnemies[2];
+		Assert.True(Harness.RunUntil(() => !spawned.character.currentMove, 1f));
+		Engine.Run(0.1f);
+		Assert.Equal(Mathf.Sign(movers[2].target.x - spawned.transform.position.x), Mathf.Sign(spawned.character.rigidbody.velocity.x));
 
 		Harness.Start("Hub", 3, save);
 		Engine.Step(2);

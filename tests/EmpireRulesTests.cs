@@ -44,6 +44,8 @@ public class EmpireRulesTests
 		foreach (var cell in ringed.neighbors.Cells) cell.energy.Set(EnergyType.Devotion, 20, 0);
 		var temple = Place<MarkerEmitEnergy>("Markers/Temple", templeCell);
 		temple._amount = 3;
+		// A temple in the corner drops what falls off the map.
+		Place<MarkerEmitEnergy>("Markers/Temple", At(0, 0));
 
 		sim.Simulate(0, 1);
 		Assert.Equal(1, sim.tickSimulated);

@@ -89,7 +89,7 @@ public class EmpireTests
 		// Fog lifted round the capital; one tile per cell; missions where every criterion allows them.
 		var capital = EmpireGame.use.cities.First(c => c.type == CityType.Tenochtitlan);
 		Assert.True(FOWSystem.use.IsVisible(capital.transform.position));
-		Assert.True(capital.marker.cell.state.Is("_City Visible Full"));
+		Assert.True(capital.marker.cell.state.Is("_City Visible Full") && capital.marker.cell.state.Is("_Cell Explored"));
 		Assert.Equal("Land City", capital.marker.cell.tile.originalPrefab.name);
 		Assert.Equal(2700, Grid.use.transform.childCount);
 		var missions = Grid.use.GetMarkersOfType("Mission").Select(m => m.GetComponent<Mission>()).ToList();
