@@ -20,7 +20,6 @@ public class EnemyAI : MonoComponent
   {
     this.character = this.GetComponentUpwards<Character>();
     this.enemy = this.GetComponentUpwards<Enemy>();
-    this.enemy.activeAI = this;
     foreach (EnemyAttack attack in this.attacks)
     {
       // Random offsets to start time and interval keep enemies that share a setup from attacking

@@ -287,8 +287,6 @@ public class EnemyMover : MonoComponent {
         predictTargetVel = Vector3.Lerp(predictTargetVel, (targetTransform.position - lastTargetPos) / Time.fixedDeltaTime,
                 Time.fixedDeltaTime * predictTargetSharpness);
 
-        lastTargetPos = targetTransform.position;
-
         //Add velocity predictions
         Vector3 targetPos = (targetTransform.position + predictTargetVel * predictTarget);
         Vector3 thisPos = (transform.position + predictThisVel * predictThis);
