@@ -69,8 +69,7 @@ public class DataSaveObject
 					if ( f.FieldType.IsSubclassOf(typeof(DataSave)) ) df.d = f.GetValue( c ) as DataSave;
 					if ( f.FieldType.IsSubclassOf(typeof(MonoComponent)) )
 					{
-						var s = Database.use.prefabs.GetPathFromPrefab(f.GetValue( c ) as MonoComponent);
-						df.s = s;
+						df.s = Database.use.prefabs.GetPathFromPrefab(f.GetValue( c ) as MonoComponent);
 					}
 					
 					savedFields.Add( df );
@@ -123,9 +122,9 @@ public class DataSaveObject
 			if ( f.FieldType.IsSubclassOf(typeof(DataSave)) ) f.SetValue( component, field.d );
 			if ( f.FieldType.IsSubclassOf(typeof(MonoComponent)) ) 
 			{
-				var getComponent = typeof(PrefabDatabase).GetMethod("GetPrefabForPath").MakeGenericMethod(f.FieldType);
-				var obj2 = getComponent.Invoke( Database.use.prefabs, new object[]{ field.s } );
-				f.SetValue( component, obj2 );
+				var getPrefabForPath = typeof(PrefabDatabase).GetMethod("GetPrefabForPath").MakeGenericMethod(f.FieldType);
+				var fieldPrefab = getPrefabForPath.Invoke( Database.use.prefabs, new object[]{ field.s } );
+				f.SetValue( component, fieldPrefab );
 			}
 		}
 		
