@@ -128,8 +128,8 @@ public class EmpireGame : MonoSingleton<EmpireGame> {
 	
 	void _PickedMission (Selectable selected) {
 		Debug.Log("mission selected: "+selected);
-		Handler h =  EmpireGUI.use.SwitchToHandler(EmpireGUI.use.prefabUIMissionInfo);
-		h.GetComponent<UIMissionInfo>().mission = selected.GetComponent<IconMission>().marker.gameObject.GetComponent<Mission>();
+		Handler handler =  EmpireGUI.use.SwitchToHandler(EmpireGUI.use.prefabUIMissionInfo);
+		handler.GetComponent<UIMissionInfo>().mission = selected.GetComponent<IconMission>().marker.gameObject.GetComponent<Mission>();
 	}
 	
 	public void DirtyCityVisibility () {
@@ -189,12 +189,12 @@ public class EmpireGame : MonoSingleton<EmpireGame> {
 			// do the placement
 			DataPossibleMission possibleMission = possible[i];
 			if (debug) Debug.Log("Mission: "+possibleMission.mission.name);
-			List<Cell> ccells = possibleMission.cells._cells;
+			List<Cell> candidateCells = possibleMission.cells._cells;
 			// Shuffling the candidate cells spreads placements instead of always taking the first
 			// valid cell.
-			ccells.Shuffle();
-			for (int j=0; j < ccells.Count; j ++) {
-				Cell cell = ccells[j];
+			candidateCells.Shuffle();
+			for (int j=0; j < candidateCells.Count; j ++) {
+				Cell cell = candidateCells[j];
 				if (debug) Debug.Log(" -testing cell: "+cell.name);
 				Marker nearestMission = Grid.use.GetNearestMarker("Mission", cell.position);
 				// do not place if a mission is too close
@@ -214,12 +214,12 @@ public class EmpireGame : MonoSingleton<EmpireGame> {
 	}
 
 	void PlaceMission (Mission prefab, Cell cell) {
-		Mission mis = (Mission)Instantiate(prefab, cell.position);
+		Mission mission = Instantiate(prefab, cell.position);
 		// Setting the name to the prefab name keeps later checks, such as the once-per-game
 		// history state, matching by name.
-		mis.name = prefab.name;
-		mis.marker.cell = cell;
-		mis.PlacementSetup();
+		mission.name = prefab.name;
+		mission.marker.cell = cell;
+		mission.PlacementSetup();
 	}
 
 	List<DataPossibleMission> GetPossibleMissions () {
