@@ -268,10 +268,10 @@ public class EmpireCamera : MonoSingleton<EmpireCamera>
 		ray = theCamera.ScreenPointToRay(new Vector3(0.0f, Camera.main.pixelHeight * 0.5f));
 		worldLeft = ray.GetPoint(Helpers.DistanceRayPlane(ray, Vector3.up, 0.0f));
 
-		ray = theCamera.ScreenPointToRay(new Vector3((float)Camera.main.pixelWidth, Camera.main.pixelHeight * 0.5f));
+		ray = theCamera.ScreenPointToRay(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight * 0.5f));
 		worldRight = ray.GetPoint(Helpers.DistanceRayPlane(ray, Vector3.up, 0.0f));
 
-		ray = theCamera.ScreenPointToRay(new Vector3(Camera.main.pixelWidth * 0.5f, (float)Camera.main.pixelHeight));
+		ray = theCamera.ScreenPointToRay(new Vector3(Camera.main.pixelWidth * 0.5f, Camera.main.pixelHeight));
 		worldTop = ray.GetPoint(Helpers.DistanceRayPlane(ray, Vector3.up, 0.0f));
 
 		ray = theCamera.ScreenPointToRay(new Vector3(Camera.main.pixelWidth * 0.5f, 0.0f));
