@@ -405,8 +405,7 @@ public class EmpireSetup : MonoComponent {
 				if (city == null) {
 					Debug.LogError("Layout has null city linked!", layout);
 				}
-				City test = city;
-				if (test == null) {
+				if (city == null) {
 					Debug.LogError("Layout has bad city linked: " + city, layout);
 				}
 			}
@@ -586,32 +585,32 @@ public class EmpireSetup : MonoComponent {
 		}
 	}
 	void SpawnMarker(Cell cell, Marker prefabMarker, string overrideName) {
-		Marker working = Instantiate<Marker>(prefabMarker, cell.position);
-		working.name = prefabMarker.name;
+		Marker marker = Instantiate<Marker>(prefabMarker, cell.position);
+		marker.name = prefabMarker.name;
 		if (!overrideName.IsNullOrEmpty()) {
-			working.name = overrideName;
+			marker.name = overrideName;
 		}
-		working.SetCell(cell);
-		Grid.use.RegisterMarker(working);
+		marker.SetCell(cell);
+		Grid.use.RegisterMarker(marker);
 	}
 	/// <summary>
 	/// Adds size × 5000 population, one lump per unit of size, to random land cells among the city
 	/// cell and its neighbors. This assumes at least one of them is land.
 	/// </summary>
 	City MakeCity(Cell cell, City prefab) {
-		City working = Instantiate<City>(prefab, cell.position);
-		working.name = prefab.name;
-		Marker marker = working.GetComponent<Marker>();
+		City city = Instantiate<City>(prefab, cell.position);
+		city.name = prefab.name;
+		Marker marker = city.GetComponent<Marker>();
 		marker.SetCell(cell);
 		marker.SetupSetType("City");
 		// Distribute energy from this cell
 		CellList distribute = cell.neighbors.Copy();
 		distribute.Add(cell);
 		distribute.FilterType(CellType.Land);
-		for (int i = 0; i < working.size; i++) {
+		for (int i = 0; i < city.size; i++) {
 			distribute.Random.energy.Add(EnergyType.Population, 5000, 0);
 		}
-		return working;
+		return city;
 	}
 
 	//--------------------------------------------------------------------------------------------------
