@@ -40,8 +40,7 @@ public class EnergyStore {
 			tick = EmpireSimulation.use ? EmpireSimulation.use.tickSimulated : 0;
 		}
 
-		var val = store[(tick * 10) + (int)type];
-		return val;
+		return store[(tick * 10) + (int)type];
 	}
 
 	/// <summary>
