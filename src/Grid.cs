@@ -194,8 +194,7 @@ public class Grid : MonoSingleton<Grid> {
 	// Find distance between two cells, in a straight line
 	//
 	float EuclideanDistance(FlatHexPoint p, FlatHexPoint q) {
-		float dist = (map[p] - map[q]).magnitude;
-		return dist;
+		return (map[p] - map[q]).magnitude;
 	}
 
 	//
@@ -217,10 +216,10 @@ public class Grid : MonoSingleton<Grid> {
 	//
 	//
 	//
-	public void CellChangeType(Cell data, CellType newType) {
-		cellTypes[data.cellType].Remove(data);
-		cellTypes[newType].Add(data);
-		data.cellType = newType;
+	public void CellChangeType(Cell cell, CellType newType) {
+		cellTypes[cell.cellType].Remove(cell);
+		cellTypes[newType].Add(cell);
+		cell.cellType = newType;
 	}
 
 	public Cell GetRandomCell(CellType type) {
