@@ -7,17 +7,16 @@ public class Layout : MonoComponent
 	
 	public Vector3 GetRandomPoint()
 	{
-		var v = Helpers.GetRandomPointOnMesh( gameObject );
-		return v;
+		return Helpers.GetRandomPointOnMesh( gameObject );
 	}
 	
 	public static List<Layout> GetLayoutsWithTag( string tag )
 	{
 		var list = new List<Layout>();
-		var layouts = GameObject.FindGameObjectsWithTag( tag );
-		foreach ( var obj in layouts ) 
+		var taggedObjects = GameObject.FindGameObjectsWithTag( tag );
+		foreach ( var taggedObject in taggedObjects ) 
 		{
-			var layout = obj.GetComponent<Layout>();
+			var layout = taggedObject.GetComponent<Layout>();
 			if ( !layout ) continue;
 			list.Add( layout );
 		}
