@@ -54,8 +54,7 @@ public class ReactionEnergyController
 	
 	public void SeekToTick( int tick )
 	{
-		var time = tick;
-		Update (time * 0.1f);
+		Update (tick * 0.1f);
 	}
 	
 	public void Update( float time )
