@@ -48,9 +48,9 @@ public class RenderGridEnergy : MonoComponent {
 
 				var itemOffset = itemIndex*25;			// just a magic number. Randomize position in circle.
 				for (int count = 0; count < value; count++) {
-					var boff = offset+itemOffset+count;
-					boff %= positions.Length;
-					var pos = cellPos + positions[boff] + new Vector3(0, yOffset, 0);
+					var positionIndex = offset+itemOffset+count;
+					positionIndex %= positions.Length;
+					var pos = cellPos + positions[positionIndex] + new Vector3(0, yOffset, 0);
 					particleSystem.Emit(pos, Vector3.zero, particleSize, deltaTime, item.color);
 				}
 			}
