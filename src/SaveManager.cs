@@ -193,8 +193,8 @@ public class SaveManager : MonoSingleton<SaveManager>
 		var json = Newtonsoft.Json.JsonConvert.SerializeObject( data, saveRawJSON ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None, settings );
 		
 		// Create Hash
-		var txt2 = Encoding.UTF8.GetBytes(json);
-		var hash = xxHashSharp.xxHash.CalculateHash(txt2, -1, 0);
+		var jsonBytes = Encoding.UTF8.GetBytes(json);
+		var hash = xxHashSharp.xxHash.CalculateHash(jsonBytes, -1, 0);
 		string hex = string.Format("{0:X16}", hash);		
 
 		// Prefix
@@ -274,8 +274,8 @@ public class SaveManager : MonoSingleton<SaveManager>
 
 		json = json.Substring(16);
 		
-		var txt2 = Encoding.UTF8.GetBytes(json);
-		var hash = xxHashSharp.xxHash.CalculateHash(txt2, -1, 0);
+		var jsonBytes = Encoding.UTF8.GetBytes(json);
+		var hash = xxHashSharp.xxHash.CalculateHash(jsonBytes, -1, 0);
 		string hex = string.Format("{0:X16}", hash);
 		
 		if ( hashPrefix != hex )
@@ -292,9 +292,7 @@ public class SaveManager : MonoSingleton<SaveManager>
 		settings.Converters.Add(new Vector2Converter());
 		settings.Converters.Add(new Vector3Converter());
 
-		var loaded = Newtonsoft.Json.JsonConvert.DeserializeObject<T>( json, settings);
-		
-		return loaded;
+		return Newtonsoft.Json.JsonConvert.DeserializeObject<T>( json, settings);
 	}
 	
 	public void RegisterObject( SaveObject so )
