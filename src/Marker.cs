@@ -61,8 +61,8 @@ public class Marker : MonoComponent {
 		cell = newCell;
 		cell.markers.Add(this);
 	}
-	public void SetCell(string newCell) {
-		SetCell(Grid.use.lookupCellByName[newCell]);
+	public void SetCell(string cellName) {
+		SetCell(Grid.use.lookupCellByName[cellName]);
 	}
 
 	//
