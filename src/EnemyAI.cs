@@ -55,23 +55,23 @@ public class EnemyAI : MonoComponent
       else
       {
         attack.timeCheck += Time.deltaTime;
-        if ((double) attack.timeCheck > (double) attack.checkEverySeconds)
+        if (attack.timeCheck > attack.checkEverySeconds)
         {
           // The timer resets even when the roll is skipped or fails, so a busy enemy waits a full
           // interval before trying again.
           attack.timeCheck = 0.0f;
-          if (!this.tryingMove && !(bool) (Object) this.character.currentMove)
+          if (!this.tryingMove && !this.character.currentMove)
           {
             // Hostility shifts the base chance. For example, 0.5 + (-1 × 0.3) = 0.2. A result of 1
             // or more always passes, and 0 or less never does.
-            float num = attack.chanceOfAttack + attack.hostilityModifier * this.character.hostility;
+            float chance = attack.chanceOfAttack + attack.hostilityModifier * this.character.hostility;
             if (attack.debugConsole)
-              Debug.Log((object) (attack.name + " chance: " + (object) num));
+              Debug.Log(attack.name + " chance: " + chance);
             float random = Random.Range(0.0f, 1f);
             if (attack.debugConsole)
-              Debug.Log((object) (attack.name + " roll: " + (object) random));
-            bool flag = (double) random < (double) num;
-            if (!(!flag || !this.CanDoAttack(attack)) && flag)
+              Debug.Log(attack.name + " roll: " + random);
+            bool rollPassed = random < chance;
+            if (!(!rollPassed || !this.CanDoAttack(attack)) && rollPassed)
               this.StartCoroutine(this.TryAttack(attack));
           }
         }
@@ -91,51 +91,51 @@ public class EnemyAI : MonoComponent
     if (!this.VerifyCounts(attack))
     {
       if (attack.debugConsole)
-        Debug.Log((object) (attack.name + " can't attack due to VerifyCounts"));
+        Debug.Log(attack.name + " can't attack due to VerifyCounts");
       return false;
     }
     // Order 0 is the enemy closest in the stack, and both bounds are inclusive.
     if (this.enemy.order < attack.minimumPlacement || this.enemy.order > attack.maximumPlacement)
     {
       if (attack.debugConsole)
-        Debug.Log((object) (attack.name + " can't attack due to placement"));
+        Debug.Log(attack.name + " can't attack due to placement");
       return false;
     }
-    if (attack.mustSeePlayer && !(bool) (Object) this.enemy.player)
+    if (attack.mustSeePlayer && !this.enemy.player)
     {
       if (attack.debugConsole)
-        Debug.Log((object) (attack.name + " can't attack due to can't see player"));
+        Debug.Log(attack.name + " can't attack due to can't see player");
       return false;
     }
     // Inputs are not checked for AI-driven moves, only state requirements and opponents.
     if (!attack.move.CanPerformBy(this.character, false))
     {
       if (attack.debugConsole)
-        Debug.Log((object) (attack.name + " can't attack due character state limits"));
+        Debug.Log(attack.name + " can't attack due character state limits");
       return false;
     }
-    float num1 = Time.time - attack.timeOfLastUse;
+    float sinceLastUse = Time.time - attack.timeOfLastUse;
     // The global cooldown is shared by every enemy that uses the same move, as tracked by
     // CombatDirector.
-    float num2 = Time.time - MonoSingleton<CombatDirector>.use.GetLastMoveTime(attack.move);
-    if ((double) num1 < (double) attack.timeCooldown)
+    float sinceGlobalUse = Time.time - MonoSingleton<CombatDirector>.use.GetLastMoveTime(attack.move);
+    if (sinceLastUse < attack.timeCooldown)
     {
       if (attack.debugConsole)
-        Debug.Log((object) (attack.name + " can't attack due to local cooldown"));
+        Debug.Log(attack.name + " can't attack due to local cooldown");
       return false;
     }
-    if ((double) num2 < (double) attack.timeGlobalCooldown)
+    if (sinceGlobalUse < attack.timeGlobalCooldown)
     {
       if (attack.debugConsole)
-        Debug.Log((object) (attack.name + " can't attack due to global cooldown"));
+        Debug.Log(attack.name + " can't attack due to global cooldown");
       return false;
     }
     // The repeat cooldown applies only when no other attack from this AI has started since this
     // one, so alternating attacks can skip it.
-    if ((double) num1 < (double) attack.timeRepeatCooldown && (double) attack.timeOfLastOther < (double) attack.timeOfLastUse)
+    if (sinceLastUse < attack.timeRepeatCooldown && attack.timeOfLastOther < attack.timeOfLastUse)
     {
       if (attack.debugConsole)
-        Debug.Log((object) (attack.name + " can't attack due to repeat cooldown"));
+        Debug.Log(attack.name + " can't attack due to repeat cooldown");
       return false;
     }
     return true;
@@ -147,59 +147,58 @@ public class EnemyAI : MonoComponent
   /// </summary>
   private bool VerifyCounts(EnemyAttack attack)
   {
-    bool flag = true;
-    foreach (PairTypeAmount requiredActiveMoveType in attack.maximumActiveMoveTypes)
+    bool countsPass = true;
+    foreach (PairTypeAmount maximumActiveMoveType in attack.maximumActiveMoveTypes)
     {
-      if (MonoSingleton<CombatDirector>.use.GetActiveTypeAI(requiredActiveMoveType.name) >= requiredActiveMoveType.amount)
-        flag = false;
+      if (MonoSingleton<CombatDirector>.use.GetActiveTypeAI(maximumActiveMoveType.name) >= maximumActiveMoveType.amount)
+        countsPass = false;
     }
     foreach (PairTypeAmount requiredActiveMoveType in attack.requiredActiveMoveTypes)
     {
       if (MonoSingleton<CombatDirector>.use.GetActiveTypeAI(requiredActiveMoveType.name) < requiredActiveMoveType.amount)
-        flag = false;
+        countsPass = false;
     }
-    return flag;
+    return countsPass;
   }
 
   private IEnumerator TryAttack(EnemyAttack attack)
   {
-    EnemyAI enemyAi = this;
-    enemyAi.tryingMove = true;
+    this.tryingMove = true;
     // Moves that need positioning wait until the PositionForMove component removes itself, and
     // that component is expected to set tryingOK.
-    if ((bool) (Object) attack.move.cachePosition)
+    if (attack.move.cachePosition)
     {
-      PositionForMove positionForMove = enemyAi.character.gameObject.AddComponent<PositionForMove>();
+      PositionForMove positionForMove = this.character.gameObject.AddComponent<PositionForMove>();
       positionForMove.move = attack.move;
-      positionForMove.ai = enemyAi;
+      positionForMove.ai = this;
       positionForMove.attack = attack;
-      enemyAi.character.moveStatus = CharacterMoveStatus.Positioning;
+      this.character.moveStatus = CharacterMoveStatus.Positioning;
       // Polls each frame while the enemy moves into position; tryingMove blocks new rolls in the
       // meantime.
-      while ((bool) (Object) positionForMove)
-        yield return (object) 0;
+      while (positionForMove)
+        yield return 0;
     }
     else
-      enemyAi.tryingOK = true;
+      this.tryingOK = true;
     // The player may be lost during positioning, so sight is checked again before committing.
-    if (attack.mustSeePlayer && !(bool) (Object) enemyAi.enemy.player)
-      enemyAi.tryingOK = false;
+    if (attack.mustSeePlayer && !this.enemy.player)
+      this.tryingOK = false;
     // A move that started during positioning also cancels the attack.
-    if (enemyAi.tryingOK && !(bool) (Object) enemyAi.character.currentMove)
+    if (this.tryingOK && !this.character.currentMove)
     {
       attack.timeOfLastUse = Time.time;
-      enemyAi.character.FaceDirection(MonoSingleton<CombatDirector>.use.player.transform.position - enemyAi.transform.position);
+      this.character.FaceDirection(MonoSingleton<CombatDirector>.use.player.transform.position - this.transform.position);
       MonoSingleton<CombatDirector>.use.SetLastMoveTime(attack.move);
       // Marks that another attack happened, which lifts the repeat cooldown on every other attack
       // of this AI.
-      foreach (EnemyAttack attack1 in enemyAi.attacks)
+      foreach (EnemyAttack otherAttack in this.attacks)
       {
-        if (attack1 != attack)
-          attack1.timeOfLastOther = Time.time;
+        if (otherAttack != attack)
+          otherAttack.timeOfLastOther = Time.time;
       }
-      enemyAi.character.StartCoroutine(enemyAi.character.DoMove(attack.move, false));
+      this.character.StartCoroutine(this.character.DoMove(attack.move, false));
     }
-    enemyAi.tryingMove = false;
+    this.tryingMove = false;
   }
 
   /// <summary>
