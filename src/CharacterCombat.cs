@@ -26,16 +26,16 @@ public class CharacterCombat : MonoComponent
     this.validMoves.Clear();
     // A move flagged absorbWillCancel is dropped while the Blood button is held, which lets an
     // opening move be chosen in this same step.
-    if ((bool) this.character.currentMove && this.character.currentMove.absorbWillCancel && (bool) MonoGlobal<Game>.use.input.TestButton(Button.Blood))
+    if (this.character.currentMove && this.character.currentMove.absorbWillCancel && MonoGlobal<Game>.use.input.TestButton(Button.Blood))
       this.character.CancelCurrentMove();
     // Opening moves are only offered when no move is running; links can still fire during a move.
-    if (!(bool) this.character.currentMove)
+    if (!this.character.currentMove)
     {
       for (int index = 0; index < this.openingMoves.Length; ++index)
       {
         Move openingMove = this.openingMoves[index];
         if (openingMove.CanPerformBy(this.character))
-          this.validMoves.Add(new MoveLinkPair(openingMove, (MoveLink) null));
+          this.validMoves.Add(new MoveLinkPair(openingMove, null));
       }
     }
     for (int index = 0; index < this.linkerMoves.Count; ++index)
@@ -51,7 +51,7 @@ public class CharacterCombat : MonoComponent
       return;
     MoveLinkPair validMove = this.validMoves[0];
     // Only a linked move can carry an override animation; opening moves pass a null clip.
-    this.DoMove(validMove.move, !(bool) (Object) validMove.link ? (AnimationClip) null : validMove.link.overrideMoveAnimation);
+    this.DoMove(validMove.move, !validMove.link ? null : validMove.link.overrideMoveAnimation);
   }
 
   public void LinkerBegin(MoveLink link)
