@@ -21,19 +21,19 @@ public class CombatDirectorDebug : MonoComponent
       if (Input.GetKeyDown(key.key))
         this.Spawn(key.GetPrefab(this.currentPower).prefab);
     }
-    if ((bool) Input.GetKeyDown(KeyCode.KeypadMinus))
+    if (Input.GetKeyDown(KeyCode.KeypadMinus))
       MonoSingleton<FightDirector>.use.GetComponentInChildren<FightTriggerTime>().seconds -= 10;
-    if (!(bool) Input.GetKeyDown(KeyCode.KeypadPlus))
+    if (!Input.GetKeyDown(KeyCode.KeypadPlus))
       return;
     MonoSingleton<FightDirector>.use.GetComponentInChildren<FightTriggerTime>().seconds += 10;
   }
 
   private void Spawn(Combatant prefab)
   {
-    Debug.Log((object) ("Spawned: " + prefab.name));
+    Debug.Log("Spawned: " + prefab.name);
     // Random side: the player's left or right, 1.5 to 3 units away.
-    Vector3 vector3 = (double) Helpers.CoinFlip() <= 0.0 ? Vector3.left : Vector3.right;
-    Combatant.Instantiate<Combatant>(prefab, MonoSingleton<CombatDirector>.use.player.transform.position + vector3 * Random.Range(1.5f, 3f), Quaternion.identity);
+    Vector3 side = Helpers.CoinFlip() <= 0.0f ? Vector3.left : Vector3.right;
+    Combatant.Instantiate<Combatant>(prefab, MonoSingleton<CombatDirector>.use.player.transform.position + side * Random.Range(1.5f, 3f), Quaternion.identity);
   }
 
   private void OnGUI()
@@ -42,9 +42,9 @@ public class CombatDirectorDebug : MonoComponent
       return;
     GUILayout.BeginVertical();
     // Pushes the button row to the bottom of the screen by leaving about 60 pixels for it.
-    GUILayout.Space((float) (Screen.height - 60));
+    GUILayout.Space(Screen.height - 60);
     GUILayout.BeginHorizontal();
-    GUILayout.Label("Power: " + (object) this.currentPower, "box");
+    GUILayout.Label("Power: " + this.currentPower, "box");
     foreach (DataCombatDirectorDebugKey key in this.keys)
     {
       DataCombatDirectorDebugPrefab prefab = key.GetPrefab(this.currentPower);
