@@ -19,14 +19,14 @@ public class CharacterTime : MonoComponent
 	private void Start()
 	{
 		this.handlers = new CharacterTimeHandler[MonoSingleton<TimeDirector>.use.characterEvents.Length];
-		int num = 0;
+		int index = 0;
 		foreach (CharacterTimeEvent characterTimeEvent in MonoSingleton<TimeDirector>.use.characterEvents)
 		{
 			GameObject gameObject = new GameObject(characterTimeEvent.name);
 			gameObject.transform.parent = base.transform;
 			CharacterTimeHandler characterTimeHandler = gameObject.AddComponent<CharacterTimeHandler>();
 			characterTimeHandler.timeEvent = characterTimeEvent;
-			this.handlers[num++] = characterTimeHandler;
+			this.handlers[index++] = characterTimeHandler;
 			// A repeated name keeps the later handler here; both stay in handlers.
 			this.lookupHandler[characterTimeEvent.name] = characterTimeHandler;
 		}
@@ -36,15 +36,15 @@ public class CharacterTime : MonoComponent
 	{
 		// Starting at 1 means handler values above 1 never speed time up: handlers 0.5 and 0.8
 		// with fastness 2 give scale 1.0.
-		float num = 1f;
+		float lowest = 1f;
 		foreach (CharacterTimeHandler characterTimeHandler in this.handlers)
 		{
-			if (characterTimeHandler.current < num)
+			if (characterTimeHandler.current < lowest)
 			{
-				num = characterTimeHandler.current;
+				lowest = characterTimeHandler.current;
 			}
 		}
-		this.scale = num * this.character.fastness;
+		this.scale = lowest * this.character.fastness;
 		// Speeds are rewritten only on change; lastScale starts at 0, so the first step applies
 		// them.
 		if (!Mathf.Approximately(this.scale, this.lastScale))
@@ -55,9 +55,9 @@ public class CharacterTime : MonoComponent
 			}
 			if (this.character.currentMove)
 			{
-				foreach (AnimationState animationState2 in this.character.currentMove.animation)
+				foreach (AnimationState animationState in this.character.currentMove.animation)
 				{
-					animationState2.speed = this.scale;
+					animationState.speed = this.scale;
 				}
 			}
 		}
