@@ -145,12 +145,12 @@ public class CombatGUI : MonoSingleton<CombatGUI>
 
 		if(CombatDirector.use.player)
 		{
-            float findav = CombatDirector.use.player.character.GetHealthPercent();
-			if(!Mathf.Approximately(findav, lastHealth))
+            float healthPercent = CombatDirector.use.player.character.GetHealthPercent();
+			if(!Mathf.Approximately(healthPercent, lastHealth))
 			{
-				meterHealth.fillAmount = findav;
-				meterBloodSplat.color = meterBloodSplat.color.SetAlpha(1 - findav);
-				lastHealth = findav;
+				meterHealth.fillAmount = healthPercent;
+				meterBloodSplat.color = meterBloodSplat.color.SetAlpha(1 - healthPercent);
+				lastHealth = healthPercent;
 			}
 		}
 
@@ -209,11 +209,11 @@ public class CombatGUI : MonoSingleton<CombatGUI>
 		meterThrob -= Time.deltaTime;
 		if(meterThrob < 0) meterThrob = 0;
 
-		// zook swings from 0 to 0.5; multiplied by meterThrob (0..2), the health meter can reach
+		// pulse swings from 0 to 0.5; multiplied by meterThrob (0..2), the health meter can reach
 		// full red at peak throb.
-		float zook = (Mathf.Sin(Time.time * 10.5f) + 1) * 0.5f;
-		zook *= 0.5f;
-		meterHealth.color = Color.Lerp(Color.white, Color.red, zook * meterThrob);
+		float pulse = (Mathf.Sin(Time.time * 10.5f) + 1) * 0.5f;
+		pulse *= 0.5f;
+		meterHealth.color = Color.Lerp(Color.white, Color.red, pulse * meterThrob);
 
 		// Combo labels destroy themselves, so dead references are pruned every frame.
 		listComboCharacter.RemoveAll(o=> o == null);
@@ -224,8 +224,7 @@ public class CombatGUI : MonoSingleton<CombatGUI>
 	Dictionary<Transform,UIComboCharacter> activeCharacterCombos = new Dictionary<Transform, UIComboCharacter>();
 	public UIComboGlobal SpawnGlobalCombo()
 	{
-		var findom = MonoComponent.Instantiate<UIComboGlobal>(prefabComboGlobal);
-        return findom;
+		return MonoComponent.Instantiate<UIComboGlobal>(prefabComboGlobal);
 	}
 	public UIComboCharacter SpawnCharacterCombo(Transform at, Vector3 offset, string text, bool attach)
 	{
@@ -249,36 +248,35 @@ public class CombatGUI : MonoSingleton<CombatGUI>
 	/// </summary>
 	private UIComboCharacter SpawnCharacterComboPrefab(UIComboCharacter prefab, Transform at, Vector3 offset, string text, bool attach)
 	{		
-        var findom = MonoComponent.Instantiate<UIComboCharacter>(prefab);
-		findom.transform.SetParent(worldCanvas.transform, false);
-		findom.SetText(text);
-		findom.transform.position = at.position + offset;
-		listComboCharacter.Add(findom);
+        var combo = MonoComponent.Instantiate<UIComboCharacter>(prefab);
+		combo.transform.SetParent(worldCanvas.transform, false);
+		combo.SetText(text);
+		combo.transform.position = at.position + offset;
+		listComboCharacter.Add(combo);
 		listComboCharacter.RemoveAll(item=>item == null);
 		// Each live label is pushed 0.02 units further toward the camera, so newer labels draw
 		// over older ones.
-		findom.transform.Translate(Vector3.forward * -0.02f * listComboCharacter.Count);
-		findom.at = at;
-		findom.attach = attach;
-		findom.offset = offset;
+		combo.transform.Translate(Vector3.forward * -0.02f * listComboCharacter.Count);
+		combo.at = at;
+		combo.attach = attach;
+		combo.offset = offset;
 		// The stored label may already be destroyed, which Unity's null check catches, so Remove
 		// is called only on a live one.
 		if(activeCharacterCombos.ContainsKey(at) && activeCharacterCombos[at] != null)
 		{
 			activeCharacterCombos[at].Remove();
 		}
-		activeCharacterCombos[at] = findom;
-		return findom;
+		activeCharacterCombos[at] = combo;
+		return combo;
 	}
 	public UIComboBonus SpawnComboBonus()
 	{
-        var findom = MonoComponent.Instantiate<UIComboBonus>(prefabComboBonus);
-        return findom;
+        return MonoComponent.Instantiate<UIComboBonus>(prefabComboBonus);
 	}
 	public void DemoOver(string text)
 	{
-		DemoResults findom = MonoComponent.Instantiate<DemoResults>(prefabDemoOver);
-		findom.resultText = text;
+		DemoResults results = MonoComponent.Instantiate<DemoResults>(prefabDemoOver);
+		results.resultText = text;
 	}
 	/// <summary>
 	/// The throb is seconds of pulsing, clamped to 0..2, and Update drains it by one per second.
