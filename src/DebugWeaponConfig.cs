@@ -54,17 +54,17 @@ public class DebugWeaponConfig : MonoBehaviour
 
             GUILayout.Label("Easiest to set everything to \"none\" on a new config");
 
-            var weapon = MonoSingleton<CombatDirector>.use.weaponLoadout;
+            var loadout = MonoSingleton<CombatDirector>.use.weaponLoadout;
             
             if (GUILayout.Button("Set All to None"))
             {
-                weapon.slot1 = Weapon.None;
-                weapon.slot2 = Weapon.None;
-                weapon.slot3 = Weapon.None;
-                weapon.slot4 = Weapon.None;
+                loadout.slot1 = Weapon.None;
+                loadout.slot2 = Weapon.None;
+                loadout.slot3 = Weapon.None;
+                loadout.slot4 = Weapon.None;
                 // Each change is written back through SetWeaponLoadout and followed by a weapon
                 // switch on the player.
-                MonoSingleton<CombatDirector>.use.SetWeaponLoadout(weapon);
+                MonoSingleton<CombatDirector>.use.SetWeaponLoadout(loadout);
                 MonoSingleton<CombatDirector>.use.player.character.ChangeToWeapon("None");
             }
 
@@ -72,7 +72,7 @@ public class DebugWeaponConfig : MonoBehaviour
             {
                 GUILayout.BeginHorizontal();
                 GUILayout.Label("Slot: " + (x + 1), GUILayout.Width(100));
-                Weapon holdingWeapon = weapon.GetWeaponForSlotZeroIndex(x);
+                Weapon holdingWeapon = loadout.GetWeaponForSlotZeroIndex(x);
                 GUILayout.Label(holdingWeapon.ToString().ToUpper(), GUILayout.Width(100));
 
                 foreach (var weaponType in availableWeapons)
@@ -80,21 +80,21 @@ public class DebugWeaponConfig : MonoBehaviour
                     GUI.enabled = true;
                     // A weapon already in any slot is greyed out so it cannot be placed twice.
                     // None stays enabled for every slot.
-                    if (weaponType != Weapon.None && weapon.Contains(weaponType))
+                    if (weaponType != Weapon.None && loadout.Contains(weaponType))
                     {
                         GUI.enabled = false;
                     }
 
                     if (GUILayout.Button(weaponType.ToString()))
                     {
-                        weapon.SetWeaponForSlotZeroIndex(x, weaponType);
-                        MonoSingleton<CombatDirector>.use.SetWeaponLoadout(weapon);
+                        loadout.SetWeaponForSlotZeroIndex(x, weaponType);
+                        MonoSingleton<CombatDirector>.use.SetWeaponLoadout(loadout);
                         MonoSingleton<CombatDirector>.use.player.character.ChangeToWeapon(weaponType.ToString());
                         // The change is saved only when a SaveManager is present. Otherwise it
                         // lasts only for the session.
                         if (MonoSingleton<SaveManager>.exists)
                         {
-                            MonoSingleton<SaveManager>.use.SaveWeaponLoadout(weapon);
+                            MonoSingleton<SaveManager>.use.SaveWeaponLoadout(loadout);
                         }
                     }
                 }
