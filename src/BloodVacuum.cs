@@ -129,8 +129,8 @@ void Suck()
 				Vector3 direction = (sourcePosition - particles[i].position).normalized * this.forceLockIn;
 				// The blend weight toward the fixed-speed heading goes from 20 at 0.6 units to 0
 				// at 3 units, so the lock-in grows stronger up close.
-				float work = Helpers.RemapRange(distance, 0.6f, 3.0f, 20.0f, 0.0f);
-				velocity = Vector3.Lerp(velocity, direction, work * Time.deltaTime);
+				float lockInWeight = Helpers.RemapRange(distance, 0.6f, 3.0f, 20.0f, 0.0f);
+				velocity = Vector3.Lerp(velocity, direction, lockInWeight * Time.deltaTime);
 				velocity.z = 0.0f;
 				
 				// The speed cap is 10 times the same 0.6 to 1.4 factor.
