@@ -41,12 +41,12 @@ public class CharacterDebug : MonoComponent
 				DebugWatch.Add("Health", character.health);
 				DebugWatch.Add("Move", character.currentMove ? character.currentMove.name : "None");
 			
-				int v = 0;
+				int number = 0;
 				string str = "\n";
 				// States are listed one per line and numbered from 1.
 				foreach (string state in character.state.current) {
-						++v;
-						str += v + ": " + state + "\n";
+						++number;
+						str += number + ": " + state + "\n";
 				}
 				DebugWatch.Add("States", str);
 			
