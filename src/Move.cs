@@ -135,8 +135,8 @@ public class Move : MonoComponent
     // Adds a "Move <type>" state for each type, and End removes them.
     foreach (string type in this.type)
       this.character.state.Add("Move " + type);
-    foreach (string str in this.removeStates)
-      this.RemoveState(str);
+    foreach (string state in this.removeStates)
+      this.RemoveState(state);
     if (!this.effectsOnly)
     {
       if (this.forceDirection != CharacterFacing.Default)
@@ -207,13 +207,13 @@ public class Move : MonoComponent
   /// </summary>
   public void HitboxOff(MoveHitbox hitbox)
   {
-    bool flag = true;
+    bool missed = true;
     foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
     {
       if (cacheHitbox.hasHit)
-        flag = false;
+        missed = false;
     }
-    if (!flag)
+    if (!missed)
       return;
     new MessageCombatMoveMissed(this.character, this);
     this.character.state.Add("Move Missed");
@@ -288,31 +288,31 @@ public class Move : MonoComponent
   {
     if ((Object) testCharacter == (Object) null)
       return false;
-    bool flag1 = false;
+    bool canPerform = false;
     if (!checkInputs)
-      flag1 = true;
+      canPerform = true;
     if (checkInputs && testCharacter.control == CharacterControl.Player && !testCharacter.state.Is("Stop Input"))
     {
       foreach (InputType input in this.inputs)
       {
         if (input.TriggerDown() && testCharacter.state.All(input.requiredStates))
-          flag1 = true;
+          canPerform = true;
       }
     }
-    if (!flag1)
+    if (!canPerform)
       return false;
     if (this.debug)
       Debug.Log((object) (this.name + " inputs OK"));
     if (this.requirement == StateRequirement.All)
     {
       if (!testCharacter.state.All(this.requiredStates))
-        flag1 = false;
+        canPerform = false;
     }
     else if (this.requirement == StateRequirement.Any && !testCharacter.state.Any(this.requiredStates))
-      flag1 = false;
+      canPerform = false;
     if (this.notInStates.Length > 0 && testCharacter.state.Any(this.notInStates))
-      flag1 = false;
-    if (!flag1)
+      canPerform = false;
+    if (!canPerform)
       return false;
     if (this.debug)
       Debug.Log((object) (this.name + " states OK"));
@@ -327,45 +327,45 @@ public class Move : MonoComponent
         if (cacheOpponent.grappleRequired)
         {
           if ((Object) testCharacter.grapple.grabbing == (Object) null)
-            flag1 = false;
+            canPerform = false;
           else if (!testCharacter.grapple.grabbing.character.state.All(cacheOpponent.opponentStates))
-            flag1 = false;
+            canPerform = false;
         }
         else
         {
           // The sweep starts 3 units in front of the point on z and runs 6 units forward, covering
           // about ±3 units of depth.
-          Vector3 vector3 = testCharacter.transform.TransformPoint(cacheOpponent.transform.localPosition);
-          vector3.z -= 3f;
+          Vector3 sweepStart = testCharacter.transform.TransformPoint(cacheOpponent.transform.localPosition);
+          sweepStart.z -= 3f;
           int[] layerArray = new int[1]
           {
             MonoSingleton<CombatDirector>.use.GetOpponentLayer(testCharacter.gameObject.layer)
           };
           int layerMask = (int) Layers.CreateInclusiveMask(layerArray);
-          RaycastHit[] raycastHitArray = Physics.SphereCastAll(vector3, cacheOpponent.radius, Vector3.forward, 6f, layerMask);
+          RaycastHit[] raycastHitArray = Physics.SphereCastAll(sweepStart, cacheOpponent.radius, Vector3.forward, 6f, layerMask);
           if (raycastHitArray.Length > 0)
           {
-            bool flag2 = false;
+            bool opponentFound = false;
             foreach (RaycastHit raycastHit in raycastHitArray)
             {
-              Character component = ((Component) raycastHit.collider).GetComponent<Character>();
+              Character opponent = ((Component) raycastHit.collider).GetComponent<Character>();
               if (cacheOpponent.opponentStates.Length > 0)
               {
-                if (component.state.All(cacheOpponent.opponentStates))
-                  flag2 = true;
+                if (opponent.state.All(cacheOpponent.opponentStates))
+                  opponentFound = true;
               }
               else if (cacheOpponent.opponentStates.Length == 0)
-                flag2 = true;
+                opponentFound = true;
             }
-            if (!flag2)
-              flag1 = false;
+            if (!opponentFound)
+              canPerform = false;
           }
           else
-            flag1 = false;
+            canPerform = false;
         }
       }
     }
-    return flag1;
+    return canPerform;
   }
 
   private IEnumerator GoRagdollInternal()
@@ -374,9 +374,9 @@ public class Move : MonoComponent
     yield return Yielders.FixedUpdate;
     if ((bool) (Object) this.character)
     {
-      Ragdoll component = this.character.GetComponent<Ragdoll>();
-      if ((bool) (Object) component)
-        component.BeginRagdoll();
+      Ragdoll ragdoll = this.character.GetComponent<Ragdoll>();
+      if ((bool) (Object) ragdoll)
+        ragdoll.BeginRagdoll();
     }
   }
 
