@@ -108,7 +108,7 @@ public class Move : MonoComponent
     this.inputs = this.GetComponents<InputType>();
     if (!this.debug)
       return;
-    Debug.Log((object) ("OnValidate: " + this.name + " at version: " + (object) this.version));
+    Debug.Log("OnValidate: " + this.name + " at version: " + this.version);
   }
 
   /// <summary>
@@ -127,7 +127,7 @@ public class Move : MonoComponent
       this.AddState(add);
     foreach (string statesPersistent in this.addStatesPersistent)
       this.AddStatePersistent(statesPersistent);
-    if ((bool) (Object) this.character)
+    if (this.character)
     {
       foreach (StateAndSeconds stateAndSeconds in this.addStatesTemporary)
         this.character.state.AddTemporary(stateAndSeconds.state, stateAndSeconds.seconds);
@@ -158,10 +158,10 @@ public class Move : MonoComponent
     if (this.effectsOnly)
     {
       foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
-        Object.Destroy((Object) cacheHitbox);
+        Object.Destroy(cacheHitbox);
       this.cacheHitboxes = new MoveHitbox[0];
-      if ((bool) (Object) this.cacheTranslate)
-        Object.Destroy((Object) this.cacheTranslate);
+      if (this.cacheTranslate)
+        Object.Destroy(this.cacheTranslate);
     }
     foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
     {
@@ -185,7 +185,7 @@ public class Move : MonoComponent
     // Picks one clip at random when the move wakes, and it stays fixed for the move's life.
     if (this.clips.Length == 0)
     {
-      Debug.LogWarning((object) ("Move has no clips defined: " + this.name), (Object) this);
+      Debug.LogWarning("Move has no clips defined: " + this.name, this);
     }
     else
     {
@@ -196,7 +196,7 @@ public class Move : MonoComponent
   private void Start()
   {
     // A move spawned without a character is sent back to the pool.
-    if ((bool) (Object) this.character)
+    if (this.character)
       this.Begin();
     else
       ObjectPoolController.Destroy(this.gameObject);
@@ -221,43 +221,43 @@ public class Move : MonoComponent
 
   public void CharacterEvent(string name)
   {
-    if (!(bool) (Object) this.character)
+    if (!this.character)
       return;
     this.character.PerformEvent(name);
   }
 
   public void TimeEvent(string name)
   {
-    if (!(bool) (Object) MonoSingleton<TimeDirector>.use)
-      Debug.LogWarning((object) "TimeDirector not found.  Add the _Time Director prefab to scene!");
+    if (!MonoSingleton<TimeDirector>.use)
+      Debug.LogWarning("TimeDirector not found.  Add the _Time Director prefab to scene!");
     else
       MonoSingleton<TimeDirector>.use.Trigger(name, this.gameObject);
   }
 
   public void AddState(string state)
   {
-    if ((bool) (Object) this.character)
+    if (this.character)
       this.character.state.Add(state);
     this.states.Add(state);
   }
 
   public void AddStatePersistent(string state)
   {
-    if (!(bool) (Object) this.character)
+    if (!this.character)
       return;
     this.character.state.Add(state);
   }
 
   public void RemoveState(string state)
   {
-    if (!(bool) (Object) this.character)
+    if (!this.character)
       return;
     this.character.state.Remove(state);
   }
 
   public void ChangeWeapon(string weapon)
   {
-    if ((bool) (Object) this.character)
+    if (this.character)
       this.character.ChangeToWeapon(weapon);
   }
 
@@ -268,13 +268,13 @@ public class Move : MonoComponent
 
   public void KillCharacterNoBake()
   {
-    if ((bool) (Object) this.character)
+    if (this.character)
       this.character.Die(false);
   }
 
   public void KillCharacterWithBake()
   {
-    if ((bool) (Object) this.character)
+    if (this.character)
       this.character.Die(true);
   }
 
@@ -286,7 +286,7 @@ public class Move : MonoComponent
   /// </summary>
   public bool CanPerformBy(Character testCharacter, bool checkInputs = true)
   {
-    if ((Object) testCharacter == (Object) null)
+    if (testCharacter == null)
       return false;
     bool canPerform = false;
     if (!checkInputs)
@@ -302,7 +302,7 @@ public class Move : MonoComponent
     if (!canPerform)
       return false;
     if (this.debug)
-      Debug.Log((object) (this.name + " inputs OK"));
+      Debug.Log(this.name + " inputs OK");
     if (this.requirement == StateRequirement.All)
     {
       if (!testCharacter.state.All(this.requiredStates))
@@ -315,18 +315,18 @@ public class Move : MonoComponent
     if (!canPerform)
       return false;
     if (this.debug)
-      Debug.Log((object) (this.name + " states OK"));
+      Debug.Log(this.name + " states OK");
     // Each opponent entry needs either a grappled target in the given states, or a character of
     // the opposing layer within the sweep volume.
     if (this.cacheOpponents.Length > 0)
     {
       foreach (MoveOpponent cacheOpponent in this.cacheOpponents)
       {
-        if (!(bool) (Object) cacheOpponent)
+        if (!cacheOpponent)
           continue;
         if (cacheOpponent.grappleRequired)
         {
-          if ((Object) testCharacter.grapple.grabbing == (Object) null)
+          if (testCharacter.grapple.grabbing == null)
             canPerform = false;
           else if (!testCharacter.grapple.grabbing.character.state.All(cacheOpponent.opponentStates))
             canPerform = false;
@@ -341,14 +341,14 @@ public class Move : MonoComponent
           {
             MonoSingleton<CombatDirector>.use.GetOpponentLayer(testCharacter.gameObject.layer)
           };
-          int layerMask = (int) Layers.CreateInclusiveMask(layerArray);
+          int layerMask = Layers.CreateInclusiveMask(layerArray);
           RaycastHit[] raycastHitArray = Physics.SphereCastAll(sweepStart, cacheOpponent.radius, Vector3.forward, 6f, layerMask);
           if (raycastHitArray.Length > 0)
           {
             bool opponentFound = false;
             foreach (RaycastHit raycastHit in raycastHitArray)
             {
-              Character opponent = ((Component) raycastHit.collider).GetComponent<Character>();
+              Character opponent = raycastHit.collider.GetComponent<Character>();
               if (cacheOpponent.opponentStates.Length > 0)
               {
                 if (opponent.state.All(cacheOpponent.opponentStates))
@@ -372,10 +372,10 @@ public class Move : MonoComponent
   {
     // Waits one physics step before going ragdoll, so the current step finishes first.
     yield return Yielders.FixedUpdate;
-    if ((bool) (Object) this.character)
+    if (this.character)
     {
       Ragdoll ragdoll = this.character.GetComponent<Ragdoll>();
-      if ((bool) (Object) ragdoll)
+      if (ragdoll)
         ragdoll.BeginRagdoll();
     }
   }
@@ -390,7 +390,7 @@ public class Move : MonoComponent
     Move[] hitResult = this.hitResult;
     List<MoveResultOverride> moveResultOverrideList = this.hitResultOverrides;
     // A hitbox with its own results replaces the move's results and overrides together.
-    if ((Object) this.lastHitbox != (Object) null && this.lastHitbox.hitResult.Length > 0)
+    if (this.lastHitbox != null && this.lastHitbox.hitResult.Length > 0)
     {
       hitResult = this.lastHitbox.hitResult;
       moveResultOverrideList = this.lastHitbox.hitResultOverrides;
@@ -411,7 +411,7 @@ public class Move : MonoComponent
   {
     Move[] deathResult = this.deathResult;
     List<MoveResultOverride> moveResultOverrideList = this.deathResultOverrides;
-    if ((Object) this.lastHitbox != (Object) null && this.lastHitbox.deathResult.Length > 0)
+    if (this.lastHitbox != null && this.lastHitbox.deathResult.Length > 0)
     {
       deathResult = this.lastHitbox.deathResult;
       moveResultOverrideList = this.lastHitbox.deathResultOverrides;
@@ -426,7 +426,7 @@ public class Move : MonoComponent
     }
     // Returns null when there is no death result, unlike GetHitResult, which expects at least one
     // result.
-    return deathResult.Length == 0 ? (Move) null : deathResult[Random.Range(0, deathResult.Length)];
+    return deathResult.Length == 0 ? null : deathResult[Random.Range(0, deathResult.Length)];
   }
 
   public void End()
@@ -436,17 +436,17 @@ public class Move : MonoComponent
     this.isEnded = true;
     foreach (MoveHitbox cacheHitbox in this.cacheHitboxes)
     {
-      if ((bool) (Object) cacheHitbox && cacheHitbox.on)
+      if (cacheHitbox && cacheHitbox.on)
         this.HitboxOff(cacheHitbox);
     }
-    if ((bool) (Object) this.character && this.character.state.Is("Move Hitbox Thrown"))
+    if (this.character && this.character.state.Is("Move Hitbox Thrown"))
       this.statesForNextMove.Add(this.character.state.Is("Move Connected") ? "Last Move Connected" : "Last Move Missed");
-    if ((bool) (Object) MonoSingleton<CombatDirector>.use)
+    if (MonoSingleton<CombatDirector>.use)
       MonoSingleton<CombatDirector>.use.MoveEnd(this);
     new MessageCombatMoveFinished(this.character, this);
-    if (!this.effectsOnly && (Object) this.character != (Object) null && (Object) this.character.animator != (Object) null)
+    if (!this.effectsOnly && this.character != null && this.character.animator != null)
       this.character.animator.RemoveClip(this.clip);
-    if (!(bool) (Object) this.character)
+    if (!this.character)
       return;
     foreach (string state in this.states)
       this.character.state.Remove(state);
@@ -457,19 +457,19 @@ public class Move : MonoComponent
     if (this.effectsOnly)
       return;
     // Effects-only moves leave currentMove alone, because they are not the character's main move.
-    this.character.currentMove = (Move) null;
+    this.character.currentMove = null;
   }
 
   public void Log(string text)
   {
     if (!this.debug)
       return;
-    Debug.Log((object) ("MOVE " + this.name + ": " + text + "(" + (object) Time.time + ")"));
+    Debug.Log("MOVE " + this.name + ": " + text + "(" + Time.time + ")");
   }
 
   public void PlaySound(string name)
   {
-    AudioController.Play(name, this.transform.position, (Transform) null);
+    AudioController.Play(name, this.transform.position, null);
   }
 
   public void GlobalTest(string data)
