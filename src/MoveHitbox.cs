@@ -321,14 +321,14 @@ public class MoveHitbox : MonoComponent {
         move.lastHitbox = this;
         if (move.debug) Debug.Log(this.name + " OnTriggerEnter against " + col.name);
 
-        Character opponent = col.gameObject.GetComponent<Character>() as Character;
+        Character opponent = col.gameObject.GetComponent<Character>();
         
         if (!opponent) {
-            RagdollPart part = col.gameObject.GetComponent<RagdollPart>() as RagdollPart;
+            RagdollPart part = col.gameObject.GetComponent<RagdollPart>();
             // Ragdoll limbs carry their own colliders; they count as the owner only while the
             // ragdoll is active.
             if (part && part.ragdoll.isRagdoll) {
-                opponent = part.ragdoll.GetComponent<Character>() as Character;
+                opponent = part.ragdoll.GetComponent<Character>();
             }
         }
 
@@ -361,7 +361,7 @@ public class MoveHitbox : MonoComponent {
 
             // Stored on the hitbox and overwritten by each new contact, so with several opponents
             // it refers to the last one touched.
-            blocker = opponent.GetComponentInChildren<Blocker>() as Blocker;
+            blocker = opponent.GetComponentInChildren<Blocker>();
         }
         
         // Runs even with no opponent, so a parry hitbox is also gated by our own state.
@@ -407,7 +407,7 @@ public class MoveHitbox : MonoComponent {
         // If a hitbox is going to be parryable, it should do something before the hitbox hits
         if (hitboxType == HitboxType.Parry) {
 
-            MoveHitbox otherHitbox = col.gameObject.GetComponent<MoveHitbox>() as MoveHitbox;
+            MoveHitbox otherHitbox = col.gameObject.GetComponent<MoveHitbox>();
             // Only hitboxes on the layer CombatDirector pairs with ours as the opponent layer can
             // be parried, so teammates' hitboxes are ignored.
             if (otherHitbox && otherHitbox.parryable && otherHitbox.gameObject.layer == CombatDirector.use.GetOpponentLayer(gameObject.layer)) {
