@@ -36,13 +36,13 @@ public class LastHitMonitor : MonoComponent
 		{
 			if(msg.attacker.state.Is("Type Sacrifice"))
 			{
-				Transform findt = MonoComponent.Instantiate<Transform>(MonoSingleton<CombatGUI>.use.prefabLastHitSacrifice);
-				Helpers.SetParentAndPosition(findt, MonoSingleton<CombatGUI>.use.spawnPoint);;	
+				Transform lastHitMarker = MonoComponent.Instantiate<Transform>(MonoSingleton<CombatGUI>.use.prefabLastHitSacrifice);
+				Helpers.SetParentAndPosition(lastHitMarker, MonoSingleton<CombatGUI>.use.spawnPoint);;	
 			}
 			else
 			{
-				Transform findt = MonoComponent.Instantiate<Transform>(MonoSingleton<CombatGUI>.use.prefabLastHitNormal);
-				Helpers.SetParentAndPosition(findt, MonoSingleton<CombatGUI>.use.spawnPoint);;	
+				Transform lastHitMarker = MonoComponent.Instantiate<Transform>(MonoSingleton<CombatGUI>.use.prefabLastHitNormal);
+				Helpers.SetParentAndPosition(lastHitMarker, MonoSingleton<CombatGUI>.use.spawnPoint);;	
 			}
 		}
         MonoSingleton<FightDirector>.use.Cleared();

@@ -22,10 +22,10 @@ public class ObjectOfInterest : MonoComponent
     }
     void OnDrawGizmos()
     {
-        Color findc = Colorx.orange;
+        Color color = Colorx.orange;
         // The gizmo fades out over the last second of interest.
-        findc.a = Mathf.Clamp01(time);
-        Gizmos.color = findc;
+        color.a = Mathf.Clamp01(time);
+        Gizmos.color = color;
         Gizmos.DrawSphere(transform.position,0.2f);
     }
 }

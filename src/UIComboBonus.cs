@@ -19,12 +19,12 @@ public class UIComboBonus : MonoComponent
 	}
 	public int GetBonusCount()
 	{
-        int findi = 0;
+        int total = 0;
         foreach (var item in items)
         {
-            findi += item.Value.value;
+            total += item.Value.value;
         }
-        return findi;
+        return total;
 	}
 	public void Bonus(DataComboEvent combo, int value)
 	{
@@ -33,18 +33,18 @@ public class UIComboBonus : MonoComponent
 		
 		if(!items.ContainsKey(combo.id))
 		{
-			var findom = MonoComponent.Instantiate<UIComboBonusItem>(prefabBonusItem);
-			items[combo.id] = findom;
-			findom.transform.SetParent(slider);
+			var newItem = MonoComponent.Instantiate<UIComboBonusItem>(prefabBonusItem);
+			items[combo.id] = newItem;
+			newItem.transform.SetParent(slider);
 			// Items sit 365 units apart. The slider shifts left by one slot per item, so the
 			// newest item ends at slider offset -365.
-			findom.transform.localPosition = Vector3.right * (items.Count - 1) * 365;
+			newItem.transform.localPosition = Vector3.right * (items.Count - 1) * 365;
 			slider.DOLocalMove(Vector3.right * -1 * items.Count * 365, 0.5f).SetEase(Ease.OutBack);
 		}	
-		UIComboBonusItem findi = items[combo.id];
+		UIComboBonusItem item = items[combo.id];
 		// combat.text is a format string, and the value is inserted at {0}.
-		findi.SetText(string.Format(combo.text, value));
-		findi.value = value;
+		item.SetText(string.Format(combo.text, value));
+		item.value = value;
 	}
 	Tweener tweenFinish;
     public void End(string reason)

@@ -10,9 +10,9 @@ public class UIComboBonusItem : MonoComponent
     {
     	labelText.text = text;
     	// Each text change gives a short 1.2x pop, then settles back to unit scale.
-    	Sequence findsequence = DOTween.Sequence();
-        findsequence.Append(transform.DOScale(Vector3.one * 1.2f, 0.15f).SetEase(Ease.OutBack));
-        findsequence.Append(transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.InOutSine));
-        findsequence.Play();
+    	Sequence sequence = DOTween.Sequence();
+        sequence.Append(transform.DOScale(Vector3.one * 1.2f, 0.15f).SetEase(Ease.OutBack));
+        sequence.Append(transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.InOutSine));
+        sequence.Play();
     }
 }

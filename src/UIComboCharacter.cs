@@ -17,12 +17,12 @@ public class UIComboCharacter : MonoComponent
      	scaler.localScale = Vector3.one * 0.1f; 
      	scaler.DOScale(Vector3.one, 0.35f).SetEase(Ease.OutBack);
 
-        Sequence findsequence = DOTween.Sequence();
-        findsequence.Append(rotater.DOLocalRotate(new Vector3(0, 0, Random.Range(-2f, 2f)), 0.35f).SetEase(Ease.InSine));
+        Sequence sequence = DOTween.Sequence();
+        sequence.Append(rotater.DOLocalRotate(new Vector3(0, 0, Random.Range(-2f, 2f)), 0.35f).SetEase(Ease.InSine));
         // The return target is read at sequence creation, before the tilt, so the label rotates
         // back to its starting angle.
-        findsequence.Append(rotater.DOLocalRotate(rotater.localEulerAngles, 0.25f).SetEase(Ease.OutSine));
-        findsequence.Play();
+        sequence.Append(rotater.DOLocalRotate(rotater.localEulerAngles, 0.25f).SetEase(Ease.OutSine));
+        sequence.Play();
     	// Labels remove themselves after 0.9s, whether or not they are replaced sooner.
     	Invoke("Remove", 0.9f);
     }
