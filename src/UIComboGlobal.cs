@@ -40,17 +40,17 @@ public class UIComboGlobal : MonoComponent
         #endregion
 
         #region
-        Sequence a = DOTween.Sequence();
-        a.Append(punchRotate.DOLocalRotate(new Vector3(0, 0, Random.Range(-10f, 10f)), 0.35f).SetEase(Ease.InSine));
+        Sequence sequencePunch = DOTween.Sequence();
+        sequencePunch.Append(punchRotate.DOLocalRotate(new Vector3(0, 0, Random.Range(-10f, 10f)), 0.35f).SetEase(Ease.InSine));
         // The angle is captured before the punch runs, so the second step returns to the pre-punch
         // rotation.
-        a.Append(punchRotate.DOLocalRotate(punchRotate.localEulerAngles, 0.25f).SetEase(Ease.InOutSine));
-        a.Play();
+        sequencePunch.Append(punchRotate.DOLocalRotate(punchRotate.localEulerAngles, 0.25f).SetEase(Ease.InOutSine));
+        sequencePunch.Play();
 
-        Sequence b = DOTween.Sequence();
-        b.Append(labelCount.transform.DOLocalRotate(new Vector3(0, 0, Random.Range(-2f, 2f)), 0.25f).SetEase(Ease.InSine));
-        b.Append(labelCount.transform.DOLocalRotate(labelCount.transform.localEulerAngles, 0.25f).SetEase(Ease.OutSine));
-        b.Play();
+        Sequence sequenceWobble = DOTween.Sequence();
+        sequenceWobble.Append(labelCount.transform.DOLocalRotate(new Vector3(0, 0, Random.Range(-2f, 2f)), 0.25f).SetEase(Ease.InSine));
+        sequenceWobble.Append(labelCount.transform.DOLocalRotate(labelCount.transform.localEulerAngles, 0.25f).SetEase(Ease.OutSine));
+        sequenceWobble.Play();
         #endregion
         }
     }
@@ -99,19 +99,19 @@ public class UIComboGlobal : MonoComponent
     void FlashColor(Color color)
     {
 
-        Sequence a = DOTween.Sequence();
-        a.Append(labelCount.DOColor(color, 0.23f).SetEase(Ease.OutBack));
+        Sequence sequenceCountFlash = DOTween.Sequence();
+        sequenceCountFlash.Append(labelCount.DOColor(color, 0.23f).SetEase(Ease.OutBack));
         // The original colour is read before the sequence runs, so the flash goes color, original,
         // then holds on color.
-        a.Append(labelCount.DOColor(labelCount.color, 0.2f).SetEase(Ease.InOutSine));
-        a.Append(labelCount.DOColor(color, 0.5f).SetEase(Ease.InOutSine));
-        a.Play();
+        sequenceCountFlash.Append(labelCount.DOColor(labelCount.color, 0.2f).SetEase(Ease.InOutSine));
+        sequenceCountFlash.Append(labelCount.DOColor(color, 0.5f).SetEase(Ease.InOutSine));
+        sequenceCountFlash.Play();
 
-        Sequence b = DOTween.Sequence();
-        b.Append(labelText.DOColor(color, 0.23f).SetEase(Ease.OutBack));
-        b.Append(labelText.DOColor(labelText.color, 0.2f).SetEase(Ease.InOutSine));
-        b.Append(labelText.DOColor(color, 0.5f).SetEase(Ease.InOutSine));
-        b.Play();
+        Sequence sequenceTextFlash = DOTween.Sequence();
+        sequenceTextFlash.Append(labelText.DOColor(color, 0.23f).SetEase(Ease.OutBack));
+        sequenceTextFlash.Append(labelText.DOColor(labelText.color, 0.2f).SetEase(Ease.InOutSine));
+        sequenceTextFlash.Append(labelText.DOColor(color, 0.5f).SetEase(Ease.InOutSine));
+        sequenceTextFlash.Play();
     }
     void Remove()
     {
