@@ -126,18 +126,18 @@ public class Player : MonoComponent {
 		
 		if (dashDown) {
 			
-			bool thisDash = true;
+			bool canDash = true;
 			
 			// A running move blocks the dash unless that move is marked as cancellable by dashing.
 			if (character.currentMove && !character.currentMove.dashWillCancel) {
-				thisDash = false;
+				canDash = false;
 			}
 			
 			if (character.state.Is("Blocking")) {
-				thisDash = false;
+				canDash = false;
 			}
 			
-			if (thisDash) {
+			if (canDash) {
 				// alwaysDashForward keeps to the forward dashes whichever button is pressed.
 				bool backward = MonoGlobal<Game>.use.input.TestButtonDown(character.isReversed ? Button.DashRight : Button.DashLeft);
 				var move = character.state.Is("Grounded") ? (backward ? dashBackwardGround : dashForwardGround) : (backward ? dashBackwardAir : dashForwardAir);
@@ -306,13 +306,13 @@ public class Player : MonoComponent {
 		
 		// Air acceleration is lower when speeding up than when slowing down. With the defaults,
 		// speeding up closes 1% of the gap per step and slowing down closes 10%.
-		float downControl = Mathf.Abs(targetVelocity.x) > Mathf.Abs(baseVelocity.x) ? airControlSpeedUp : airControlSlowDown;
+		float airControl = Mathf.Abs(targetVelocity.x) > Mathf.Abs(baseVelocity.x) ? airControlSpeedUp : airControlSlowDown;
 		
 		if (debug) {
-			DebugWatch.Add("Air Control",downControl);
+			DebugWatch.Add("Air Control",airControl);
 		}
 		
-		float currentControl = fullyGrounded ? groundControl : downControl;
+		float currentControl = fullyGrounded ? groundControl : airControl;
 
 		// Only a fraction of the gap to the target speed is closed each step. Example: target 20,
 		// current 0, ground control 0.9 gives a change of 18 this step.
@@ -396,19 +396,19 @@ public class Player : MonoComponent {
 		if (JumpDown()) {
 			if (isGrounded) {
 				
-				bool thisJump = true;
+				bool canJump = true;
 				
 				if (character.currentMove && !character.currentMove.jumpWillCancel) {
-					thisJump = false;
+					canJump = false;
 				}
 				if (character.state.Is("Just Jumped")) {
-					thisJump = false;
+					canJump = false;
 				}
 				if (character.state.Is("Stop Input")) {
-					thisJump = false;
+					canJump = false;
 				}
 				
-				if (thisJump) {
+				if (canJump) {
 					if (character.currentMove) {
 						character.CancelCurrentMove();
 					}
@@ -523,7 +523,7 @@ public class Player : MonoComponent {
 		Vector3 jumpVector = Vector3.zero;
 
 		if (prefabJumpEffect) {
-			var jumpEffect = Instantiate(prefabJumpEffect,transform.position,transform.rotation) as GameObject;
+			var jumpEffect = Instantiate(prefabJumpEffect,transform.position,transform.rotation);
 			jumpEffect.transform.parent = transform;
 		}
 		
