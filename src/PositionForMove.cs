@@ -54,10 +54,10 @@ public class PositionForMove : MonoComponent {
 		// chosen.
 		altLocation.x *= -1.0f;
 		
-		var end = enemy.player.transform.TransformPoint(altLocation);
+		var altTarget = enemy.player.transform.TransformPoint(altLocation);
 		
-		if (Vector3.Distance(transform.position,target)>Vector3.Distance(transform.position,end)) {
-			target = end;
+		if (Vector3.Distance(transform.position,target)>Vector3.Distance(transform.position,altTarget)) {
+			target = altTarget;
 		}
 		
 		// Height is ignored so that only horizontal distance counts toward range.

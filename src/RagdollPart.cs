@@ -28,8 +28,8 @@ public class RagdollPart : MonoComponent {
 	}
 	
 	public Vector3 GetTorque() {
-		var dist = Quaternion.Inverse(lastRotation) * transform.rotation;
-		var rot = dist.eulerAngles;
+		var rotationDelta = Quaternion.Inverse(lastRotation) * transform.rotation;
+		var rot = rotationDelta.eulerAngles;
 		
 		// Angles are wrapped into the -180 to 180 range so a small backward turn is not read as
 		// nearly a full turn. The angle change in degrees is passed back as a torque.
