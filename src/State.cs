@@ -37,13 +37,13 @@ public class State : MonoComponent
     public string[] ToArrayForSave()
     {
         List<string> stateList = new List<string>();
-        foreach (string stateObj in this.current)
+        foreach (string state in this.current)
         {
             // States that start with '_' are left out of saves. An empty state string would throw
             // here.
-            if (stateObj[0] != '_')
+            if (state[0] != '_')
             {
-                stateList.Add(stateObj);
+                stateList.Add(state);
             }
         }
         return stateList.ToArray();

@@ -22,12 +22,12 @@ public class StateObject
     public string[] ToArrayForSave()
     {
         List<string> stateList = new List<string>();
-        foreach (string stateObj in this.current)
+        foreach (string state in this.current)
         {
             // States that start with '_' are not saved. An empty state string would throw.
-            if (stateObj[0] != '_')
+            if (state[0] != '_')
             {
-                stateList.Add(stateObj);
+                stateList.Add(state);
             }
         }
         return stateList.ToArray();
