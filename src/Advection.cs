@@ -64,17 +64,17 @@ public class Advection : MonoBehaviour {
 		for(int i=rangeBegin;i<rangeEnd;i++) {
 			// Each pair is visited once, with j > i; only particle i is changed.
 			for(int j=i+1;j<particles.Length;j++) {
-				ParticleSystem.Particle pp1 = particles[i];
-				ParticleSystem.Particle pp2 = particles[j];
+				ParticleSystem.Particle particle = particles[i];
+				ParticleSystem.Particle neighbour = particles[j];
 				
 				// Distance uses x and y only; z is ignored.
-				float distance = ((Vector2)pp1.position-(Vector2)pp2.position).magnitude;
+				float distance = ((Vector2)particle.position-(Vector2)neighbour.position).magnitude;
 				
 				if ((distance > forceDistanceRange.x) && (distance < forceDistanceRange.y)) {
 					// Blend fraction is deltaTime*g, e.g. 1/60 * 0.8 ≈ 0.013 per neighbour per
 					// frame.
-					pp1.velocity = Vector3.Lerp(pp1.velocity, pp2.velocity, deltaTime*g);
-					particles[i] = pp1;
+					particle.velocity = Vector3.Lerp(particle.velocity, neighbour.velocity, deltaTime*g);
+					particles[i] = particle;
 				}
 			}
 
