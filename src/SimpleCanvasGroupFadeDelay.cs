@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using DG.Tweening;
 using UnityEngine;
 
@@ -15,7 +14,7 @@ public class SimpleCanvasGroupFadeDelay : MonoComponent
 
 	private void Start()
 	{
-		this.group = base.GetComponent<CanvasGroup>();
+		this.group = this.GetComponent<CanvasGroup>();
 		// Alpha is set to fadeFrom at once, so that value shows for the whole delay.
 		this.group.alpha = this.fadeFrom;
 		this.group.DOFade(this.fadeTo, this.fadeTime).SetEase(this.easeType).SetDelay(this.delay);

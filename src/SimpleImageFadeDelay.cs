@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,13 +15,13 @@ public class SimpleImageFadeDelay : MonoComponent
 
 	private void Start()
 	{
-		this.image = base.GetComponent<Image>();
+		this.image = this.GetComponent<Image>();
 		this.image.color = this.image.color.SetAlpha(this.fadeFrom);
 		// SetUpdate(true) runs the tween on unscaled time, so it still plays when timeScale is 0.
 		DOTween.To(() => this.percent, delegate(float x)
 		{
 			this.percent = x;
-		}, 1f, this.fadeTime).SetEase(this.easeType).OnUpdate(new TweenCallback(this.OnUpdate)).SetUpdate(true).SetDelay(this.delay);
+		}, 1f, this.fadeTime).SetEase(this.easeType).OnUpdate(this.OnUpdate).SetUpdate(true).SetDelay(this.delay);
 	}
 
 	private void OnUpdate()

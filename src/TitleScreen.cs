@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using DG.Tweening;
 using Prime31.TransitionKit;
 using UnityEngine;
