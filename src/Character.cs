@@ -97,7 +97,7 @@ public class Character : MonoComponent
 		this.id = MonoSingleton<CombatDirector>.use.count;
 		this.name = "(" + this.id + ") " + this.name;
 
-		this.gear = base.GetComponent<CharacterGear>();
+		this.gear = this.GetComponent<CharacterGear>();
 		if (!this.gear)
 		{
 			// When no CharacterGear exists yet, the hooks set in the inspector move onto the new

@@ -23,7 +23,7 @@ public class CharacterTime : MonoComponent
 		foreach (CharacterTimeEvent characterTimeEvent in MonoSingleton<TimeDirector>.use.characterEvents)
 		{
 			GameObject gameObject = new GameObject(characterTimeEvent.name);
-			gameObject.transform.parent = base.transform;
+			gameObject.transform.parent = this.transform;
 			CharacterTimeHandler characterTimeHandler = gameObject.AddComponent<CharacterTimeHandler>();
 			characterTimeHandler.timeEvent = characterTimeEvent;
 			this.handlers[index++] = characterTimeHandler;
