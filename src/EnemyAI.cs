@@ -71,7 +71,7 @@ public class EnemyAI : MonoComponent
             if (attack.debugConsole)
               Debug.Log(attack.name + " roll: " + random);
             bool rollPassed = random < chance;
-            if (!(!rollPassed || !this.CanDoAttack(attack)) && rollPassed)
+            if (rollPassed && this.CanDoAttack(attack))
               this.StartCoroutine(this.TryAttack(attack));
           }
         }
